@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members of its own.
+/// </summary>
+public class CreateWaveRock : MonoBehaviour
+{
+
+
+
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+namespace FiBTournament
+{
+    public class HomeManager : MonoBehaviour
+    {
+        public void OnTournamentClick()
+        {
+			SceneManager.LoadScene("Tournament");
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+
+/// <summary>
+/// Response wrapper holding a status flag and a list of ads.
+/// </summary>
+public class GameAdData
+{
+    public bool status;
+    public GameAd[] data;
+}
+
+public class GameInfoData
+{
+    public bool status;
+    public GameAd data;
+}
+
+public class AdmobConfigData
+{
+    public bool status;
+    public AdmobConfig data;
+}
+
+[System.Serializable]
+public class AdmobConfig
+{
+    public bool bannerShow;
+    public bool interShow;
+
+
+    public int showType;
+    public int interNumberShow;
+    public int interTimeShow;
+
+    public string bannerId;
+    public string interId;
+}
+
+public class GameConfig
+{
+    public int version;
+    public bool forceUpdate;
+    public string message;
+    public string url;
+}
+
+public class GameAd
+{
+    public string _id;
+    public string gameName;
+    public string smallImageUrl;
+    public string bigImageUrl;
+    public string icon;
+    public string url;
+    public string gPlus;
+
+    public GameConfig gameConfig;
+
+    public bool adStatus;
+    public bool isMoregame;
+    public bool status;
+
+    /// <summary>
+    /// Textures are filled in at runtime, not by the response data.
+    /// </summary>
+    public Texture2D textureAdSmall;
+    public Texture2D textureAdFull;
+}

@@ -1,0 +1,29 @@
+using Localization;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.UI;
+
+public class LeagueDectect : MonoBehaviour
+{
+    private void Start()
+    {
+        // tournamentLeague is 1-based, so league 1 maps to index 0 of the names and icons; it must
+        // be at least 1.
+        int num = ItemManager.tournamentLeague - 1;
+        this.UpdateChampions(num);
+        this.leagueIcon.ChangeImageUI(num, true);
+    }
+
+    private void UpdateChampions(int index)
+    {
+        string[] array = RoomManager.LeagueName();
+        if (this.champions != null)
+        {
+            this.champions.text = array[index];
+        }
+    }
+
+    public Text champions;
+
+    public ImageChange leagueIcon;
+}

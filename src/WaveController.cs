@@ -1,0 +1,7 @@
+using UnityEngine;
+using DG.Tweening;
+using Localization;
+
+public class WaveController : MonoBehaviour {
+    
+}
