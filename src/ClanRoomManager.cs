@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using TordeFen;
 using Localization;
 
 public class ClanRoomManager : PvPRoomMonoBehaviour

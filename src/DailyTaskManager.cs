@@ -1,5 +1,4 @@
 using UnityEngine;
-using ABIPlugins;
 using DG.Tweening;
 using System;
 

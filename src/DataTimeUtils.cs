@@ -12,6 +12,11 @@ public static class DataTimeUtils
 		PlayerPrefs.SetString(key + "date", utcDateInString);
 	}
 
+	public static string ToString_yyyyMMddHHmmss(this DateTime date)
+	{
+		return date.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+	}
+
 	public static DateTime GetDate(string key)
 	{
 		string keyType = key + "date";

@@ -91,7 +91,7 @@ public class RoomManager : PvPRoomMonoBehaviour
 		}
 		// The lobby events are fired only after the float ads are hidden and the leave button is
 		// shown, so the player can still leave before anyone joins.
-		TordeFen.Singleton<TordeFen.CrossAdsManager>.Instance.HideFloatAds();
+		ABIPlugins.Singleton<ABIPlugins.CrossAdsManager>.Instance.HideFloatAds();
 		ShowLeaveButton();
 		PvPGameFlowHandler flowHandler = TSingleton<PvPGameFlowHandler>.Instance;
 		flowHandler.FireGameEvent(PvPSyncDataCode.LoadRoomCompleted);
@@ -287,7 +287,7 @@ public class RoomManager : PvPRoomMonoBehaviour
 				PvPGameManager.CheckResetPVPMode();
 				TSingleton<PvPGameFlowHandler>.Instance.LeaveRoom();
                     message = TSingleton<Localization.LocalizationManager>.Instance.GetLocalizedValue(LocalizationKey.msg_wait_one_player_timeout);
-                    TordeFen.SingletonPopup<DialogConfirm>.Instance.Show(message, null, delegate
+                    ABIPlugins.SingletonPopup<DialogConfirm>.Instance.Show(message, null, delegate
 				{
 					if (TSingleton<PvPGameFlowHandler>.Instance.Config != null) 
 					{
@@ -313,7 +313,7 @@ public class RoomManager : PvPRoomMonoBehaviour
 				PvPGameManager.CheckResetPVPMode();
 				TSingleton<PvPGameFlowHandler>.Instance.LeaveRoom();
 				message = TSingleton<Localization.LocalizationManager>.Instance.GetLocalizedValue(LocalizationKey.msg_join_room_failed);
-				TordeFen.SingletonPopup<DialogConfirm>.Instance.Show(message, null, delegate
+				ABIPlugins.SingletonPopup<DialogConfirm>.Instance.Show(message, null, delegate
 				{
 					if (TSingleton<PvPGameFlowHandler>.Instance.Config != null) 
 					{
@@ -328,7 +328,7 @@ public class RoomManager : PvPRoomMonoBehaviour
 			case PvPGameFlowEvent.Disconnected:
 				PvPGameManager.CheckResetPVPMode();
 				TSingleton<PvPGameFlowHandler>.Instance.LeaveRoom();
-				TordeFen.SingletonPopup<DialogConfirm>.Instance.Show(TSingleton<Localization.LocalizationManager>.Instance.GetLocalizedValue (LocalizationKey.popup_disconnected), null, delegate
+				ABIPlugins.SingletonPopup<DialogConfirm>.Instance.Show(TSingleton<Localization.LocalizationManager>.Instance.GetLocalizedValue (LocalizationKey.popup_disconnected), null, delegate
 				{
 					if (TSingleton<PvPGameFlowHandler>.Instance.Config != null) 
 					{
@@ -836,9 +836,9 @@ public class RoomManager : PvPRoomMonoBehaviour
 		
 		CombatPowerManager cpManager = new CombatPowerManager();
 		float[] configCPRanges = null;
-		if (TordeFen.Singleton<TordeFen.CrossAdsManager>.Instance.Config != null)
+		if (ABIPlugins.Singleton<ABIPlugins.CrossAdsManager>.Instance.Config != null)
 		{
-			configCPRanges = TordeFen.Singleton<TordeFen.CrossAdsManager>.Instance.Config.combatPowerPvPRanges;
+			configCPRanges = ABIPlugins.Singleton<ABIPlugins.CrossAdsManager>.Instance.Config.combatPowerPvPRanges;
 		}
 		return (CPRange)(cpManager.GetPvPRangeByCombat(cp, configCPRanges));
 	}
@@ -854,7 +854,7 @@ public class RoomManager : PvPRoomMonoBehaviour
 	{
 		CombatPowerManager cpManager = new CombatPowerManager();
 		int[] cpRange = new int[0];
-		var crossAdsConfig = TordeFen.Singleton<TordeFen.CrossAdsManager>.Instance.Config;
+		var crossAdsConfig = ABIPlugins.Singleton<ABIPlugins.CrossAdsManager>.Instance.Config;
 		cpRange = cpManager.GetDevideCPRange(crossAdsConfig == null?null:crossAdsConfig.combatPowerPvPRanges, range);
 		return cpRange;
 	}
@@ -871,7 +871,7 @@ public class RoomManager : PvPRoomMonoBehaviour
 	{
 		if(Application.internetReachability == NetworkReachability.NotReachable) {
 			
-			TordeFen.SingletonPopup<DialogConfirm>.Instance.Show(TSingleton<Localization.LocalizationManager>.Instance.GetLocalizedValue (LocalizationKey.msg_check_internet), null, null);
+			ABIPlugins.SingletonPopup<DialogConfirm>.Instance.Show(TSingleton<Localization.LocalizationManager>.Instance.GetLocalizedValue (LocalizationKey.msg_check_internet), null, null);
 			return false;
 		}
 		return true;

@@ -1,4 +1,3 @@
-using TordeFen;
 using DG.Tweening;
 using Firebase.Analytics;
 using Localization;

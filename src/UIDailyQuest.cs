@@ -301,14 +301,14 @@ public class UIDailyQuest : MonoBehaviour
 				break;
 			case 9:
 				DailyQuestManager.isGoVideo = true;
-				SingletonPopup<ABIPlugins.DialogInapp>.Instance.Show(0, true);
+				SingletonPopup<DialogInapp>.Instance.Show(0, true);
 				break;
 			case 10:
 				DailyQuestManager.isGoChest = true;
 				Singleton<WaitScene>.Instance.LoadScene("Home");
 				break;
 			case 11:
-				SingletonPopup<ABIPlugins.DialogInapp>.Instance.Show(3, true);
+				SingletonPopup<DialogInapp>.Instance.Show(3, true);
 				break;
 			case 12:
 				DailyQuestManager.isGoMiniship = true;

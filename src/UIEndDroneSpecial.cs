@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Localization;
-using TordeFen;
+using ABIPlugins;
 
 /// <summary>
 /// Drone mission result screen. The first victory in each mode grants a table reward; replays grant
@@ -221,7 +221,7 @@ public class UIEndDroneSpecial : MonoBehaviour
     private void DeactiveAll()
     {
         UIGameplay.instance.bgDark.SetActive(false);
-        TordeFen.Singleton<CrossAdsManager>.Instance.HideFloatAds();
+        ABIPlugins.Singleton<CrossAdsManager>.Instance.HideFloatAds();
     }
 
     void ClickHome()

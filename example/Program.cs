@@ -1,0 +1,15 @@
+// The start: does Unity's part and no more. It sets the stand-in engine going, opens the first
+// scene ("LoadStart"), runs frames and prints the log.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    public static void Main()
+    {
+        SceneManager.LoadScene("LoadStart");
+        Engine.RunFor(3f);
+        Debug.Log("Ran " + Time.frameCount + " frames; active scene: " + SceneManager.GetActiveScene().name);
+        PlayerPrefs.Save();
+    }
+}

@@ -1,0 +1,4 @@
+namespace Localization
+{
+    public delegate void OnLanguageChangeDelegate();
+}

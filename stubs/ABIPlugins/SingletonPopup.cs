@@ -1,0 +1,24 @@
+// Stand-in for the ABIPlugins plugin's popup base: Show activates the popup and stacks it, Hide
+// takes it off the stack, deactivates it and runs the callback.
+using System;
+using UnityEngine;
+
+namespace ABIPlugins
+{
+    public class SingletonPopup<T> : Singleton<T>, IPopup where T : MonoBehaviour
+    {
+        public void Show(Action callback = null)
+        {
+            PopupManager.Instance.Push(this);
+            gameObject.SetActive(true);
+            callback?.Invoke();
+        }
+
+        public void Hide(Action callback = null)
+        {
+            PopupManager.Instance.Remove(this);
+            gameObject.SetActive(false);
+            callback?.Invoke();
+        }
+    }
+}

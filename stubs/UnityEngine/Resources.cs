@@ -1,0 +1,56 @@
+// Stand-in for the Unity engine's Resources folder: text assets are read from the Resources folder
+// copied beside the program (src/Resources); prefabs do not exist here and load as null, and other
+// art loads as a blank placeholder.
+using System;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+        public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text); }
+        internal TextAsset(byte[] bytes) { data = bytes; }
+        public string text { get { return System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
+        public byte[] bytes { get { return data; } }
+    }
+
+    public static class Resources
+    {
+        /// <summary>Folders searched for resources, first match wins.</summary>
+        public static string Root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static Object Load(string path, Type type)
+        {
+            if (type == typeof(TextAsset) || type == typeof(Object))
+            {
+                string file = FindFile(path);
+                if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
+                if (type == typeof(TextAsset)) return null;
+            }
+            if (type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type)) return null;
+            return Placeholder.Create(type, Path.GetFileName(path));
+        }
+
+        static string FindFile(string path)
+        {
+            string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
+            if (!Directory.Exists(dir)) return null;
+            string name = Path.GetFileName(path);
+            return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name);
+        }
+    }
+
+    static class Placeholder
+    {
+        internal static Object Create(Type type, string name)
+        {
+            var o = (Object)Activator.CreateInstance(type, true);
+            o.name = name;
+            return o;
+        }
+    }
+}
