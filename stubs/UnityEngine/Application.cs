@@ -21,17 +21,11 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static string version { get; set; } = "1.0.0";
-        public static string identifier { get; set; } = "com.game.spaceshooter";
         public static int targetFrameRate { get; set; } = 60;
-        public static bool runInBackground { get; set; }
-        public static string persistentDataPath { get { return Directory.GetCurrentDirectory(); } }
         public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
         /// <summary>URLs the game asked to open (nothing is opened here).</summary>
         public static event Action<string> urlOpened;
@@ -47,5 +41,35 @@ namespace UnityEngine
             LogType t = type == "Error" ? LogType.Error : type == "Warning" ? LogType.Warning : type == "Exception" ? LogType.Exception : LogType.Log;
             logMessageReceived?.Invoke(message, "", t);
         }
+    }
+}
+
+namespace UnityEngine
+{
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1080;
+        public static int height { get; set; } = 1920;
+        public static int sleepTimeout { get; set; }
+        public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
+        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+    }
+
+    public static class SystemInfo
+    {
+        /// <summary>A fixed id of this machine's player.</summary>
+        public static string deviceUniqueIdentifier { get; set; } = "device-0001";
+    }
+
+    public static class AudioListener
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
     }
 }

@@ -1,0 +1,11 @@
+public enum GamePlayMode
+{
+    Campaign,
+    Endless,
+    PVP,
+    Event,
+    BossCampaign,
+    Tournament,
+    ClanBoss,
+    BossWorld,
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Why gold or crystals moved.
+/// </summary>
+public enum SpendGold
+{
+    BossWorld,
+    ItemInGame,
+    PvP,
+    PvPClan,
+    Relife,
+    Spin,
+}
