@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Dortalor;
 using DG.Tweening;
 using UnityEngine.UI;
 using JsonFx.Json;

@@ -5,7 +5,6 @@ using ABIPlugins;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
-using GameSelector;
 using DG.Tweening;
 using Localization;
 

@@ -2,7 +2,6 @@ using BraroTo.Message.Impl;
 using ABIPlugins;
 using Facebook.MiniJSON;
 using Facebook.Unity;
-using GameStates;
 using SimpleJSON;
 using System;
 using System.Collections;
@@ -11,7 +10,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static GameStates.GameState;
 
 public class FBManager : SingletonGame<FBManager>
 {

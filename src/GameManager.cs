@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using ABIPlugins;
-using com.ootii.Messages;
 using DG.Tweening;
-using Ez.Pooly;
 using Firebase.Analytics;
 using UnityEngine;
 using UnityEngine.UI;

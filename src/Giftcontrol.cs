@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using AssemblyCSharp;
 using System.Collections;
 using ABIPlugins;
 using System.Collections.Generic;

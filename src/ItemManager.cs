@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using GooglePlayInstant;
-using DeadMosquito.IosGoodies;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System;
-using GoogleMobileAds.Api;
 using ChatRoom;
 using System.Collections;
 using System.Linq;

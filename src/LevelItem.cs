@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ABIPlugins;
-using Database;
 using Facebook.Unity;
-using Masters;
-using Services;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using ABIPlugins;
 using DG.Tweening;
-using GameDataEditor;
 using UnityEngine;
 using UnityEngine.UI;
 

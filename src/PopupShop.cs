@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using ABI.CCLocalize;
 using UnityEngine;
 using UnityEngine.UI;
-using SDK.Prime.SDK.Package;
-using SkyGameKit;
 using ABIPlugins;
 using Localization;
 

@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
-using ABI.CCLocalize;
 using Facebook.Unity;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using SDK.Prime.SDK.Package;
-using SkyGameKit;
 using Clan;
-using TrackManager;
 
 /// <summary>
 /// Lists the clan-battle requests this clan has sent. Rejected ones are cancelled instead of shown.

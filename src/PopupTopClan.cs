@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using ABI.CCLocalize;
 using Clan;
 using UnityEngine;
 using UnityEngine.UI;
-using SDK.Prime.SDK.Package;
-using SkyGameKit;
 
 /// <summary>
 /// Fills the clan ranking list before the popup opens.

@@ -1,6 +1,5 @@
 using System;
 using Clan;
-using TrackManager;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

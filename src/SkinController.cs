@@ -1,10 +1,7 @@
 using UnityEngine;
-using Metrix.Data;
-using Metrix;
 using ABIPlugins;
 using UnityEngine.UI;
 using DG.Tweening;
-using Metrix.Touchnet;
 using Firebase;
 using Firebase.Analytics;
 using Localization;

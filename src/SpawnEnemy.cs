@@ -440,7 +440,7 @@ public class SpawnEnemy : BaseSpawner
         TextAsset dataelement = (TextAsset)Resources.Load("DataEnemy/" + fileName);
 
         // Unlike the LitJson overload, this does not check for a missing asset.
-        return JsonReader.Deserialize<T>(dataelement.ToString());
+        return JsonFx.Json.JsonReader.Deserialize<T>(dataelement.ToString());
     }
 
 }

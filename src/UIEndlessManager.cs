@@ -1,6 +1,5 @@
 using UnityEngine;
 using Firebase.Analytics;
-using Server;
 using Localization;
 using DG.Tweening;
 

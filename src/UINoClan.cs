@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using ABI.CCLocalize;
 using UnityEngine;
 using UnityEngine.UI;
-using SDK.Prime.SDK.Package;
 
 /// <summary>
 /// Screen shown when the player has no clan. The help button opens a video link.
