@@ -61,6 +61,16 @@ namespace UnityEngine
         public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
+    public static class Handheld
+    {
+        public static void StartActivityIndicator() { }
+    }
+
     public static class SystemInfo
     {
         /// <summary>A fixed id of this machine's player.</summary>

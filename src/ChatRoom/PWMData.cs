@@ -1,0 +1,9 @@
+namespace ChatRoom
+{
+    /// <summary>
+    /// A private match invitation received in chat.
+    /// </summary>
+    public class PWMData
+    {
+    }
+}

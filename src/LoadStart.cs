@@ -1,0 +1,44 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The first scene's start. It converts a save from the old keys once, creates the game's
+/// persistent objects (each keeps itself across scenes), starts remote config and loads Home.
+/// </summary>
+public class LoadStart : MonoBehaviour
+{
+    public string firebaseUrl = string.Empty;
+    public int remoteConfigReloadCycleInDay = 1;
+
+    void Start()
+    {
+        if (DecodeData.Get("FirsTimeConvertData", 0) == 0)
+        {
+            SyncDataUtil.CovertData();
+            DecodeData.Set("FirsTimeConvertData", 1);
+        }
+        new SwipPrefShip().CheckSwipShip();
+        TSingleton<FBRemoteConfigManager>.Instance.Init(firebaseUrl, remoteConfigReloadCycleInDay, null);
+        FiBAnalytic.Instance.Init(true);
+
+        Keep<SoundManager>();
+        Keep<TimeFromToGoogle>();
+        Keep<AchivermentManager>();
+        Keep<WaitScene>();
+        Keep<LoadDataJson>();
+        Keep<LoadLevelDesign>();
+        Keep<WeekyQuestManager>();
+        Keep<DailyQuestManager>();
+        Keep<Rentmanager>();
+        Keep<ItemManager>();
+
+        SceneManager.LoadScene("Home");
+    }
+
+    static void Keep<T>() where T : MonoBehaviour
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        DontDestroyOnLoad(go);
+        go.AddComponent<T>();
+    }
+}
