@@ -29,4 +29,9 @@ public class AnalysticManager : Singleton<AnalysticManager>
     {
         FirebaseAnalytics.LogEvent(result, "url", url);
     }
+
+    public void LeageTournament(int league)
+    {
+        FirebaseAnalytics.LogEvent("leage_tournament", "league", league);
+    }
 }

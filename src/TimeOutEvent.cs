@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when a countdown reaches its end.
+/// </summary>
+public delegate void TimeOutEvent();
