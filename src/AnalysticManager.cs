@@ -29,4 +29,54 @@ public class AnalysticManager : Singleton<AnalysticManager>
     {
         FirebaseAnalytics.LogEvent(result, "url", url);
     }
+
+    public void DailyTask(int idQuest)
+    {
+        FirebaseAnalytics.LogEvent("daily_task", "quest", idQuest);
+    }
+
+    public void DailyTaskDone(int idQuest)
+    {
+        FirebaseAnalytics.LogEvent("daily_task_done", "quest", idQuest);
+    }
+
+    public void Achievement(string idAchievement, int level)
+    {
+        FirebaseAnalytics.LogEvent("achievement_" + idAchievement, "level", level);
+    }
+
+    public void DailyGift(int day)
+    {
+        FirebaseAnalytics.LogEvent("daily_gift", "day", day);
+    }
+
+    public void Spin(int segment)
+    {
+        FirebaseAnalytics.LogEvent("spin", "segment", segment);
+    }
+
+    public void VideoPopupShow(string where)
+    {
+        FirebaseAnalytics.LogEvent("video_popup_show", "where", where);
+    }
+
+    public void VideoPopupClick(string where)
+    {
+        FirebaseAnalytics.LogEvent("video_popup_click", "where", where);
+    }
+
+    public void VideoWatched(string where)
+    {
+        FirebaseAnalytics.LogEvent("video_watched", "where", where);
+    }
+
+    public void ShowVideoButton(VideoPlace videoPlace, string state)
+    {
+        FirebaseAnalytics.LogEvent("video_button_" + state.ToLower(), "place", videoPlace.ToString());
+    }
+
+    public void WatchVideo(VideoPlace videoPlace)
+    {
+        FirebaseAnalytics.LogEvent("watch_video", "place", videoPlace.ToString());
+    }
 }

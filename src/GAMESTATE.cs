@@ -118,4 +118,5 @@ public class GAMESTATE : MonoBehaviour
     public static int[] turnDropSpaceShip = new int[10];
     public static int[] contributeClanPoint = new int[5];
     public static List<string> ListIdFriend = new List<string>();
+    public static WorldBossConfig bossWorld = new WorldBossConfig();
 }

@@ -325,7 +325,7 @@ public class UIDailyGiftNew : SingletonPopup<UIDailyGiftNew>
                 }
                 else
                 {
-                    StarterPack starterPack = Singleton<ItemManager>.Instance.GetStarterPackOnDay();
+                    StarterPack starterPack = (StarterPack)Singleton<ItemManager>.Instance.GetStarterPackOnDay();
                     if (ItemManager.Instance.CheckShowPopupInapp())
                     {
                         UIRecommendStartpack.Instance.Show(starterPack);
@@ -349,7 +349,7 @@ public class UIDailyGiftNew : SingletonPopup<UIDailyGiftNew>
                 }
                 else
                 {
-                    StarterPack starterPack = Singleton<ItemManager>.Instance.GetStarterPackOnDay();
+                    StarterPack starterPack = (StarterPack)Singleton<ItemManager>.Instance.GetStarterPackOnDay();
                     if (ItemManager.Instance.CheckShowPopupInapp())
                     {
                         UIRecommendStartpack.Instance.Show(starterPack);

@@ -14,6 +14,12 @@ namespace ABIPlugins
             callback?.Invoke();
         }
 
+        /// <summary>The plugin's show with or without its opening animation; no animation plays here.</summary>
+        public void Show(Action callback, bool animate)
+        {
+            Show(callback);
+        }
+
         public void Hide(Action callback = null)
         {
             PopupManager.Instance.Remove(this);
