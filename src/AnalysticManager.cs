@@ -29,4 +29,24 @@ public class AnalysticManager : Singleton<AnalysticManager>
     {
         FirebaseAnalytics.LogEvent(result, "url", url);
     }
+
+    public void PVPDifficultControl(int maxPlayer, float bonusHPPercentage)
+    {
+        FirebaseAnalytics.LogEvent("pvp_difficult_control_" + maxPlayer, "bonus_hp", bonusHPPercentage);
+    }
+
+    public void JoinPvPFromChat(int bet)
+    {
+        FirebaseAnalytics.LogEvent("join_pvp_from_chat", "bet", bet);
+    }
+
+    public void WinPVP(TypePvP typePvP, int bet)
+    {
+        FirebaseAnalytics.LogEvent("win_" + typePvP.ToString().ToLower(), "bet", bet);
+    }
+
+    public void LosePVP(TypePvP typePvP, int bet)
+    {
+        FirebaseAnalytics.LogEvent("lose_" + typePvP.ToString().ToLower(), "bet", bet);
+    }
 }

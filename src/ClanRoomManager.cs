@@ -211,7 +211,7 @@ public class ClanRoomManager : PvPRoomMonoBehaviour
     {
         PvPPlayerData playerData = new PvPPlayerData();
         string userID = string.Empty;
-        FiBPvPLeaderBoard.GetOrRandomUserId(out userID);
+        FiBPvPLeaderBoard.GetOrRandomUserId(ref userID);
         playerData.id = userID;
         playerData.isDefeat = false;
         playerData.name = PlayerPrefs.GetString("NameUser", "NoName");

@@ -1,0 +1,4 @@
+/// <summary>
+/// An opponent started a ship skin skill (PVPPlayerInGame).
+/// </summary>
+public delegate void OpponentPVPSkinStartEvent(int playerPosIndex, int ship);

@@ -1,0 +1,34 @@
+/// <summary>
+/// What a PvP room is for: size, stake, kind of match, the room code of a private room and the
+/// filters quick play matches on. The joiner of a room by code takes the stake and kind from the
+/// room.
+/// </summary>
+public class PvPGameConfig
+{
+    public int maxPlayer;
+    public int bet;
+    public BetType betType;
+    /// <summary>Room code of a private room; empty for quick play.</summary>
+    public string password;
+    public PVPType pvpType;
+    /// <summary>Length of the match in minutes.</summary>
+    public int matchMinutes;
+    /// <summary>Match filters in the order quick play tries them (CP bands, arena index, clan).</summary>
+    public int[] roomFilters = new int[0];
+
+    /// <summary>
+    /// gameMode is the room size, hardLevel the stake, startTime the room code and numberOfPlayer
+    /// the match length in minutes.
+    /// </summary>
+    public static PvPGameConfig CreateGameConfig(int gameMode, int hardLevel, BetType betType, string startTime, PVPType pvpType, int numberOfPlayer)
+    {
+        PvPGameConfig config = new PvPGameConfig();
+        config.maxPlayer = gameMode;
+        config.bet = hardLevel;
+        config.betType = betType;
+        config.password = startTime ?? string.Empty;
+        config.pvpType = pvpType;
+        config.matchMinutes = numberOfPlayer;
+        return config;
+    }
+}
