@@ -100,7 +100,7 @@ public class InGameChatManager : SingletonGame<InGameChatManager>
 
     private void ShowBubble(GameObject bubble, Text text, int chatCode)
     {
-        if (bubble == null || chatCode < 1 || chatCode > shortChats.Length)
+        if (bubble == null || shortChats == null || chatCode < 1 || chatCode > shortChats.Length)
         {
             return;
         }

@@ -730,6 +730,11 @@ public class PvPGameFlowHandler : TSingleton<PvPGameFlowHandler>
             case PvPSyncDataCode.RoomDataChange:
             case PvPSyncDataCode.GameDataChange:
             case PvPSyncDataCode.Replay:
+                if (roomEvent.code == (int)PvPSyncDataCode.GameDataChange && (phase == Phase.WaitingRoom || phase == Phase.StartCountdown))
+                {
+                    // A player still on the result screen of the last match.
+                    break;
+                }
                 PvPPlayerData data = JsonConvert.DeserializeObject<PvPPlayerData>(roomEvent.data);
                 PVPController.SetData(sender, data);
                 if (roomEvent.code == (int)PvPSyncDataCode.Replay)

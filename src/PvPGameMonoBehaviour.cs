@@ -12,7 +12,7 @@ public class PvPGameMonoBehaviour : PvPRoomMonoBehaviour
     /// </summary>
     public virtual void OnSomePlayerDataChangeEvent(PvPPlayerData[] listPlayerDatas, DataIn dataPlace, ArrayList disconnectedPlayers = null)
     {
-        OnSomePlayerDataChangeEvent(listPlayerDatas, dataPlace);
+        ((PvPRoomMonoBehaviour)this).OnSomePlayerDataChangeEvent(listPlayerDatas, dataPlace);
     }
 
     /// <summary>

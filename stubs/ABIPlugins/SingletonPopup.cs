@@ -19,6 +19,20 @@ namespace ABIPlugins
             PopupManager.Instance.Remove(this);
             gameObject.SetActive(false);
             callback?.Invoke();
+            Action onHide = hideCallback;
+            hideCallback = null;
+            onHide?.Invoke();
+        }
+
+        Action hideCallback;
+
+        /// <summary>Shows the popup, on the popup stack only when stacked; hideCallback runs once it hides.</summary>
+        public void Show(Action callback, bool stacked, Action hideCallback)
+        {
+            this.hideCallback = hideCallback;
+            if (stacked) PopupManager.Instance.Push(this);
+            gameObject.SetActive(true);
+            callback?.Invoke();
         }
     }
 }
