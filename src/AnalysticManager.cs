@@ -29,4 +29,9 @@ public class AnalysticManager : Singleton<AnalysticManager>
     {
         FirebaseAnalytics.LogEvent(result, "url", url);
     }
+
+    public void BossMode(TypeBossMode mode, int level)
+    {
+        FirebaseAnalytics.LogEvent("boss_mode_" + mode.ToString().ToLower(), "level", level);
+    }
 }

@@ -102,4 +102,9 @@ public class SoundManager : Singleton<SoundManager>
             source.Play();
         }
     }
+
+    /// <summary>
+    /// The mixer group that gameplay sound sources (a boss's) play through.
+    /// </summary>
+    public UnityEngine.Audio.AudioMixerGroup mixerGroupSFX;
 }

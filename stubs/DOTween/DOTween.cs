@@ -114,6 +114,10 @@ namespace DG.Tweening
         {
             return Make(null, getter, setter, endValue, duration, (a, b, t) => Mathf.RoundToInt(Mathf.LerpUnclamped(a, b, t)));
         }
+        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
+        {
+            return Make(null, getter, setter, endValue, duration, Vector3.LerpUnclamped);
+        }
     }
 
     public static class ShortcutExtensions

@@ -17,7 +17,10 @@ namespace PathologicalGames
         public Transform prefab;
         public int preloadAmount;
         internal readonly List<Transform> despawned = new List<Transform>();
+        public PrefabPool() { }
         public PrefabPool(Transform prefab) { this.prefab = prefab; }
+        /// <summary>Readies a pool set up in the inspector (no instances held yet).</summary>
+        public void inspectorInstanceConstructor() { despawned.Clear(); }
     }
 
     public class SpawnPool : MonoBehaviour

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player settings and device facts (UnityEngine.Application,
-// Screen, SystemInfo): plain fixed values, no device.
+// Screen, SystemInfo, QualitySettings): plain fixed values, no device.
 using System;
 using System.IO;
 
@@ -71,5 +71,10 @@ namespace UnityEngine
     {
         public static float volume { get; set; } = 1f;
         public static bool pause { get; set; }
+    }
+
+    public static class QualitySettings
+    {
+        public static int vSyncCount { get; set; } = 1;
     }
 }

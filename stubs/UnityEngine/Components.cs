@@ -52,16 +52,36 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public float speed { get; set; } = 1f;
         public string currentState { get; private set; }
         public void Play(string stateName) { currentState = stateName; }
         public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
+        public void SetTrigger(string name) { values[name] = true; }
+        public void SetBool(string name, bool value) { values[name] = value; }
+        public void SetInteger(string name, int value) { values[name] = value; }
+        public bool GetBool(string name) { return values.TryGetValue(name, out object v) && v is bool b && b; }
+        /// <summary>The parameters set so far (there is no controller asset here).</summary>
+        public AnimatorControllerParameter[] parameters
+        {
+            get
+            {
+                var list = new List<AnimatorControllerParameter>();
+                foreach (string key in values.Keys) list.Add(new AnimatorControllerParameter { name = key });
+                return list.ToArray();
+            }
+        }
+        /// <summary>The clip of the state last played, named after it; empty before any Play.</summary>
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            if (currentState == null) return new AnimatorClipInfo[0];
+            return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = currentState } } };
+        }
     }
+
+    public class AnimatorControllerParameter { public string name { get; set; } }
+    public class AnimationClip : Object { public float length { get; set; } }
+    public struct AnimatorClipInfo { public AnimationClip clip { get; set; } }
 
     public class AudioClip : Object { public float length { get; set; } }
     public class AudioSource : Behaviour
@@ -70,8 +90,11 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public bool mute { get; set; }
         public bool loop { get; set; }
+        public float pitch { get; set; } = 1f;
+        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
+        public void Play(ulong delay) { isPlaying = true; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { }
@@ -79,6 +102,32 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
+        float startLifetimeMax = 5f, rateOverDistanceMultiplier = 1f;
+        int maxParticles = 1000;
+
+        public struct MinMaxCurve
+        {
+            public float constant { get; set; }
+            public float constantMax { get; set; }
+        }
+        /// <summary>A view on the system's main settings, written through to it as in Unity.</summary>
+        public struct MainModule
+        {
+            readonly ParticleSystem ps;
+            internal MainModule(ParticleSystem ps) { this.ps = ps; }
+            public MinMaxCurve startLifetime { get { return new MinMaxCurve { constant = ps.startLifetimeMax, constantMax = ps.startLifetimeMax }; } set { ps.startLifetimeMax = value.constantMax; } }
+            public int maxParticles { get { return ps.maxParticles; } set { ps.maxParticles = value; } }
+        }
+        /// <summary>A view on the system's emission settings, written through to it as in Unity.</summary>
+        public struct EmissionModule
+        {
+            readonly ParticleSystem ps;
+            internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
+            public float rateOverDistanceMultiplier { get { return ps.rateOverDistanceMultiplier; } set { ps.rateOverDistanceMultiplier = value; } }
+        }
+        public MainModule main { get { return new MainModule(this); } }
+        public EmissionModule emission { get { return new EmissionModule(this); } }
+
         public bool isPlaying { get; private set; }
         public void Play() { Play(true); }
         public void Play(bool withChildren) { isPlaying = true; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.isPlaying = true; }
@@ -99,6 +148,16 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
     }
+
+    public struct ContactPoint2D { public Vector2 point { get; set; } }
+    /// <summary>What OnCollisionEnter2D receives (nothing is simulated: callers fill it in).</summary>
+    public class Collision2D
+    {
+        public GameObject gameObject { get; set; }
+        public Collider2D collider { get; set; }
+        public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
+        public Transform transform { get { return gameObject.transform; } }
+    }
     public class BoxCollider2D : Collider2D { public Vector2 size { get; set; } = Vector2.one; }
     public class CircleCollider2D : Collider2D { public float radius { get; set; } = 0.5f; }
 
@@ -115,4 +174,9 @@ namespace UnityEngine
         public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
         public float orthographicSize { get; set; } = 5f;
     }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object { }
 }

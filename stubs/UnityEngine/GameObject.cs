@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.GameObject): a live object graph with components,
-// activation and the lifecycle calls that Unity makes on them.
+// Stand-in for the Unity engine (UnityEngine.GameObject, LayerMask): a live object graph with
+// components, activation and the lifecycle calls that Unity makes on them; layers by name.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -116,6 +116,41 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+        }
+    }
+
+    /// <summary>
+    /// A set of layers as bits. Layer names: Unity's built-in ones, and each other name the game
+    /// asks for gets the next free user layer (from 8), kept for the run.
+    /// </summary>
+    public struct LayerMask
+    {
+        static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+
+        public int value { get; set; }
+
+        public static implicit operator int(LayerMask mask) { return mask.value; }
+        public static implicit operator LayerMask(int intVal) { return new LayerMask { value = intVal }; }
+
+        public static int NameToLayer(string layerName)
+        {
+            if (string.IsNullOrEmpty(layerName)) return -1;
+            int index = names.IndexOf(layerName);
+            if (index >= 0) return index;
+            if (names.Count >= 32) return -1;
+            names.Add(layerName);
+            return names.Count - 1;
+        }
+        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] : ""; }
+        public static int GetMask(params string[] layerNames)
+        {
+            int mask = 0;
+            foreach (string n in layerNames)
+            {
+                int layer = NameToLayer(n);
+                if (layer >= 0) mask |= 1 << layer;
+            }
+            return mask;
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Resources folder: text assets are read from the Resources folder
 // copied beside the program (src/Resources); prefabs do not exist here and load as null, and other
-// art loads as a blank placeholder.
+// art loads as a blank placeholder. No asset bundle is ever loaded (AssetBundle).
 using System;
 using System.IO;
 using System.Linq;
@@ -52,5 +52,11 @@ namespace UnityEngine
             o.name = name;
             return o;
         }
+    }
+
+    /// <summary>Asset bundles: none are ever loaded here.</summary>
+    public class AssetBundle : Object
+    {
+        public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
     }
 }
