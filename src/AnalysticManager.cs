@@ -101,5 +101,9 @@ public class AnalysticManager : Singleton<AnalysticManager>
     public void LosePVP(TypePvP typePvP, int bet)
     {
         FirebaseAnalytics.LogEvent("lose_" + typePvP.ToString().ToLower(), "bet", bet);
+
+    public void BossMode(TypeBossMode mode, int level)
+    {
+        FirebaseAnalytics.LogEvent("boss_mode_" + mode.ToString().ToLower(), "level", level);
     }
 }
