@@ -1061,3 +1061,12 @@ public class PvPGameFlowHandler : TSingleton<PvPGameFlowHandler>
 
     #endregion
 }
+
+/// <summary>
+/// Which match rules PvPGameFlowHandler uses: every player for themself, or two teams of two.
+/// </summary>
+public enum PVPMode
+{
+    PVPSingle = 0,
+    PVPTeam = 1
+}
