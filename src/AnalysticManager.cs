@@ -29,4 +29,29 @@ public class AnalysticManager : Singleton<AnalysticManager>
     {
         FirebaseAnalytics.LogEvent(result, "url", url);
     }
+
+    public void VipGet(int vip)
+    {
+        FirebaseAnalytics.LogEvent("vip_get", "vip", vip);
+    }
+
+    public void VideoPopupShow(string place)
+    {
+        FirebaseAnalytics.LogEvent("video_popup_show", "place", place);
+    }
+
+    public void VideoPopupClick(string place)
+    {
+        FirebaseAnalytics.LogEvent("video_popup_click", "place", place);
+    }
+
+    public void VideoWatched(string place)
+    {
+        FirebaseAnalytics.LogEvent("video_watched", "place", place);
+    }
+
+    public void BuySkin(ShipType ship, int skin)
+    {
+        FirebaseAnalytics.LogEvent("buy_skin", "skin", ship.ToString() + "_" + skin);
+    }
 }

@@ -27,4 +27,5 @@ public enum CollectCrystal
     VIPdailyReward,
     VIPreward,
     VideoReward,
+    Inapp,
 }

@@ -29,4 +29,5 @@ public enum CollectGold
     WatchVideoBonus,
     WatchVideoInShop,
     WatchVideoX2,
+    Inapp,
 }

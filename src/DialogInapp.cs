@@ -495,7 +495,7 @@ public class DialogInapp : SingletonPopup<DialogInapp>
         Dictionary<string, object> objFb = new Dictionary<string, object>();
         objFb["fb_content_id"] = "Free Coin";
         SingletonGame<FBManager>.Instance.PutEventFB("TimesShowVideo", 100, objFb);
-        Singleton<ItemManager>.Instance.SetDailyVideoWatched();
+        Singleton<ItemManager>.Instance.SetDailyVideoWatched(1);
         yield return new WaitForSeconds(3.1f);
         btnFreeGold.interactable = false;
         animFreeGold.enabled = false;

@@ -118,4 +118,8 @@ public class GAMESTATE : MonoBehaviour
     public static int[] turnDropSpaceShip = new int[10];
     public static int[] contributeClanPoint = new int[5];
     public static List<string> ListIdFriend = new List<string>();
+    public static Award award;
+    public static MessageInfo Mes;
+    public static BestSaleInfo dataBestSale;
+    public static User Us = new User();
 }

@@ -31,7 +31,7 @@ public class Giftcontrol : Singleton<Giftcontrol> {
                 btnMessage.gameObject.SetActive(true);
                 yield break;
             }
-            else if (ClientSubscriptionManager.showSubscription != ClientSubscriptionManager.FromGame.NONE)
+            else if (ClientSubscriptionManager.showSubscription != SubscriptionState.Nothing)
             {
                 // FromGame values start at 1 for the first sprite, so listSubs needs one entry per
                 // non-NONE value in that order.

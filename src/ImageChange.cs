@@ -22,4 +22,21 @@ public class ImageChange : MonoBehaviour
             image.SetNativeSize();
         }
     }
+
+    /// <summary>
+    /// Shows the skin equipped on the ship of this type (stored as "SkinActive" + type); listSprite
+    /// holds the ship's skins by index.
+    /// </summary>
+    public void UpdateSkinSpaceship(int typeSpaceship)
+    {
+        int skin = PlayerPrefs.GetInt("SkinActive" + typeSpaceship, 0);
+        if (GetComponent<Image>() != null)
+        {
+            ChangeImageUI(skin);
+        }
+        else
+        {
+            ChangeImage(skin);
+        }
+    }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP's subscription facts (UnityEngine.Purchasing.SubscriptionInfo, Result):
-// billing is not rebuilt, so no store fills in a subscription; one without an expiry date in the
-// future answers expired, that is, not subscribed.
+// SubscriptionManager fills in the dates of a subscription paid on FakeStore; one without an expiry
+// date in the future answers expired, that is, not subscribed.
 using System;
 
 namespace UnityEngine.Purchasing

@@ -24,6 +24,7 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static string version { get; set; } = "1.0.0";
+        public static string productName { get; set; } = "Space Shooter";
         public static int targetFrameRate { get; set; } = 60;
         public static string dataPath { get { return AppContext.BaseDirectory; } }
 

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's Resources folder: text assets are read from the Resources folder
-// copied beside the program (src/Resources); prefabs do not exist here and load as null, and other
-// art loads as a blank placeholder.
+// copied beside the program (src/Resources); prefabs do not exist here and load as null unless a test
+// registers one for its path, and other art loads as a blank placeholder.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
@@ -21,10 +22,21 @@ namespace UnityEngine
         /// <summary>Folders searched for resources, first match wins.</summary>
         public static string Root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
+        static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
+
+        /// <summary>Test hook: Load answers this object (a prefab a test built) for the path; null removes it.</summary>
+        public static void Register(string path, Object asset)
+        {
+            if (asset == null) registered.Remove(path);
+            else registered[path] = asset;
+        }
+
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
+            Object asset;
+            if (registered.TryGetValue(path, out asset) && type.IsInstanceOfType(asset)) return asset;
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
                 string file = FindFile(path);
