@@ -105,5 +105,29 @@ public class AnalysticManager : Singleton<AnalysticManager>
     public void BossMode(TypeBossMode mode, int level)
     {
         FirebaseAnalytics.LogEvent("boss_mode_" + mode.ToString().ToLower(), "level", level);
+
+    public void VipGet(int vip)
+    {
+        FirebaseAnalytics.LogEvent("vip_get", "vip", vip);
+    }
+
+    public void VideoPopupShow(string place)
+    {
+        FirebaseAnalytics.LogEvent("video_popup_show", "place", place);
+    }
+
+    public void VideoPopupClick(string place)
+    {
+        FirebaseAnalytics.LogEvent("video_popup_click", "place", place);
+    }
+
+    public void VideoWatched(string place)
+    {
+        FirebaseAnalytics.LogEvent("video_watched", "place", place);
+    }
+
+    public void BuySkin(ShipType ship, int skin)
+    {
+        FirebaseAnalytics.LogEvent("buy_skin", "skin", ship.ToString() + "_" + skin);
     }
 }

@@ -119,4 +119,9 @@ public class GAMESTATE : MonoBehaviour
     public static int[] contributeClanPoint = new int[5];
     public static List<string> ListIdFriend = new List<string>();
     public static WorldBossConfig bossWorld = new WorldBossConfig();
+
+    public static Award award;
+    public static MessageInfo Mes;
+    public static BestSaleInfo dataBestSale;
+    public static User Us = new User();
 }

@@ -3,9 +3,9 @@
 /// </summary>
 public enum SubscriptionState
 {
-    none,
-    Nothing,
-    GoldenSubscription,
-    CrystalSubcription,
-    LegendarySubscription,
+    Nothing = 0,
+    GoldenSubscription = 1,
+    CrystalSubcription = 2,
+    LegendarySubscription = 3,
+    none = 4,
 }

@@ -1,5 +1,5 @@
 // Stand-in for the ABIPlugins plugin's popup base: Show activates the popup and stacks it, Hide
-// takes it off the stack, deactivates it and runs the callback.
+// takes it off the stack, deactivates it and runs the callbacks.
 using System;
 using UnityEngine;
 
@@ -7,6 +7,8 @@ namespace ABIPlugins
 {
     public class SingletonPopup<T> : Singleton<T>, IPopup where T : MonoBehaviour
     {
+        Action hiddenAction;
+
         public void Show(Action callback = null)
         {
             PopupManager.Instance.Push(this);
@@ -14,9 +16,20 @@ namespace ABIPlugins
             callback?.Invoke();
         }
 
-        /// <summary>The plugin's show with or without its opening animation; no animation plays here.</summary>
-        public void Show(Action callback, bool animate)
+        /// <summary>
+        /// With overlay false the popups on show are hidden first; hiddenCallback runs when this
+        /// popup is next hidden.
+        /// </summary>
+        public void Show(Action callback, bool overlay, Action hiddenCallback = null)
         {
+            if (!overlay)
+            {
+                foreach (IPopup popup in PopupManager.Instance.popupStacks.ToArray())
+                {
+                    if (popup != (IPopup)this) popup.Hide();
+                }
+            }
+            hiddenAction = hiddenCallback;
             Show(callback);
         }
 
@@ -24,20 +37,9 @@ namespace ABIPlugins
         {
             PopupManager.Instance.Remove(this);
             gameObject.SetActive(false);
-            callback?.Invoke();
-            Action onHide = hideCallback;
-            hideCallback = null;
-            onHide?.Invoke();
-        }
-
-        Action hideCallback;
-
-        /// <summary>Shows the popup, on the popup stack only when stacked; hideCallback runs once it hides.</summary>
-        public void Show(Action callback, bool stacked, Action hideCallback)
-        {
-            this.hideCallback = hideCallback;
-            if (stacked) PopupManager.Instance.Push(this);
-            gameObject.SetActive(true);
+            Action hidden = hiddenAction;
+            hiddenAction = null;
+            hidden?.Invoke();
             callback?.Invoke();
         }
     }
