@@ -29,4 +29,19 @@ public class AnalysticManager : Singleton<AnalysticManager>
     {
         FirebaseAnalytics.LogEvent(result, "url", url);
     }
+
+    public void FacebookLogin()
+    {
+        FirebaseAnalytics.LogEvent("facebook_login");
+    }
+
+    public void SetFacebookIdProperties(string facebookId)
+    {
+        FirebaseAnalytics.LogEvent("facebook_id", "id", facebookId);
+    }
+
+    public void FriendClaim(int friends)
+    {
+        FirebaseAnalytics.LogEvent("friend_claim", "friends", friends);
+    }
 }

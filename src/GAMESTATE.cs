@@ -118,4 +118,18 @@ public class GAMESTATE : MonoBehaviour
     public static int[] turnDropSpaceShip = new int[10];
     public static int[] contributeClanPoint = new int[5];
     public static List<string> ListIdFriend = new List<string>();
+    public static Texture2D avatar;
+    /// <summary>
+    /// The Facebook friends' scores, loaded at login by QueryLeaderBoardFriendBehaviour.
+    /// </summary>
+    public static List<User> friend = new List<User>();
+
+    /// <summary>
+    /// The friends whose unlocked level is this one; null when none.
+    /// </summary>
+    public List<User> GetFriendByLevel(int level)
+    {
+        List<User> atLevel = friend.FindAll((user) => user.c == level);
+        return atLevel.Count > 0 ? atLevel : null;
+    }
 }

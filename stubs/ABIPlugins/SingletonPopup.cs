@@ -14,10 +14,24 @@ namespace ABIPlugins
             callback?.Invoke();
         }
 
+        /// <summary>Shows the popup, on the popup stack when pushToStack; hideCallback runs when it is hidden next.</summary>
+        public void Show(Action callback, bool pushToStack, Action hideCallback = null)
+        {
+            if (pushToStack) PopupManager.Instance.Push(this);
+            onHidden = hideCallback;
+            gameObject.SetActive(true);
+            callback?.Invoke();
+        }
+
+        Action onHidden;
+
         public void Hide(Action callback = null)
         {
             PopupManager.Instance.Remove(this);
             gameObject.SetActive(false);
+            Action hidden = onHidden;
+            onHidden = null;
+            hidden?.Invoke();
             callback?.Invoke();
         }
     }

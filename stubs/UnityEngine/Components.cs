@@ -6,14 +6,72 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public class Texture : Object { public int width { get; set; } public int height { get; set; } }
+    public enum TextureFormat { RGB24 = 3 }
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
+
+        /// <summary>Nothing is drawn here, so there are no pixels to read.</summary>
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void Apply() { }
+
+        /// <summary>A PNG of the texture's size; nothing is drawn here, so every pixel is black.</summary>
+        public byte[] EncodeToPNG()
+        {
+            var pixels = new System.IO.MemoryStream();
+            using (var zlib = new System.IO.Compression.ZLibStream(pixels, System.IO.Compression.CompressionLevel.Fastest, true))
+            {
+                byte[] row = new byte[1 + width * 3];
+                for (int y = 0; y < height; y++) zlib.Write(row, 0, row.Length);
+            }
+            var png = new System.IO.MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            byte[] header = new byte[13];
+            BigEndian(header, 0, (uint)width);
+            BigEndian(header, 4, (uint)height);
+            header[8] = 8;
+            header[9] = 2;
+            PngChunk(png, "IHDR", header);
+            PngChunk(png, "IDAT", pixels.ToArray());
+            PngChunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        static void PngChunk(System.IO.Stream png, string type, byte[] data)
+        {
+            byte[] chunk = new byte[data.Length + 12];
+            BigEndian(chunk, 0, (uint)data.Length);
+            for (int i = 0; i < 4; i++) chunk[4 + i] = (byte)type[i];
+            System.Array.Copy(data, 0, chunk, 8, data.Length);
+            uint crc = 0xFFFFFFFF;
+            for (int i = 4; i < data.Length + 8; i++)
+            {
+                crc ^= chunk[i];
+                for (int bit = 0; bit < 8; bit++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+            }
+            BigEndian(chunk, data.Length + 8, ~crc);
+            png.Write(chunk, 0, chunk.Length);
+        }
+
+        static void BigEndian(byte[] buffer, int at, uint value)
+        {
+            buffer[at] = (byte)(value >> 24);
+            buffer[at + 1] = (byte)(value >> 16);
+            buffer[at + 2] = (byte)(value >> 8);
+            buffer[at + 3] = (byte)value;
+        }
+    }
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active { get; set; }
     }
     public class Sprite : Object
     {
         public Texture2D texture { get; set; }
         public Rect rect { get; set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
     }
 
     public class Renderer : Component

@@ -1,0 +1,6 @@
+/// <summary>
+/// The names of the events FiBAnalytic sends to Firebase Analytics.
+/// </summary>
+public enum GameEvent
+{
+}
