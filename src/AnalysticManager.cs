@@ -30,10 +30,6 @@ public class AnalysticManager : Singleton<AnalysticManager>
         FirebaseAnalytics.LogEvent(result, "url", url);
     }
 
-    public void LeageTournament(int league)
-    {
-        FirebaseAnalytics.LogEvent("leage_tournament", "league", league);
-
     public void DailyTask(int idQuest)
     {
         FirebaseAnalytics.LogEvent("daily_task", "quest", idQuest);
@@ -82,6 +78,27 @@ public class AnalysticManager : Singleton<AnalysticManager>
     public void WatchVideo(VideoPlace videoPlace)
     {
         FirebaseAnalytics.LogEvent("watch_video", "place", videoPlace.ToString());
+    }
+
+    public void VipGet(int vip)
+    {
+        FirebaseAnalytics.LogEvent("vip_get", "vip", vip);
+    }
+
+    public void BuySkin(ShipType ship, int skin)
+    {
+        FirebaseAnalytics.LogEvent("buy_skin", "skin", ship.ToString() + "_" + skin);
+    }
+
+    public void BossMode(TypeBossMode mode, int level)
+    {
+        FirebaseAnalytics.LogEvent("boss_mode_" + mode.ToString().ToLower(), "level", level);
+    }
+
+    public void LeageTournament(int league)
+    {
+        FirebaseAnalytics.LogEvent("leage_tournament", "league", league);
+    }
 
     public void PVPDifficultControl(int maxPlayer, float bonusHPPercentage)
     {
@@ -101,33 +118,20 @@ public class AnalysticManager : Singleton<AnalysticManager>
     public void LosePVP(TypePvP typePvP, int bet)
     {
         FirebaseAnalytics.LogEvent("lose_" + typePvP.ToString().ToLower(), "bet", bet);
-
-    public void BossMode(TypeBossMode mode, int level)
-    {
-        FirebaseAnalytics.LogEvent("boss_mode_" + mode.ToString().ToLower(), "level", level);
-
-    public void VipGet(int vip)
-    {
-        FirebaseAnalytics.LogEvent("vip_get", "vip", vip);
     }
 
-    public void VideoPopupShow(string place)
+    public void FacebookLogin()
     {
-        FirebaseAnalytics.LogEvent("video_popup_show", "place", place);
+        FirebaseAnalytics.LogEvent("facebook_login");
     }
 
-    public void VideoPopupClick(string place)
+    public void SetFacebookIdProperties(string facebookId)
     {
-        FirebaseAnalytics.LogEvent("video_popup_click", "place", place);
+        FirebaseAnalytics.LogEvent("facebook_id", "id", facebookId);
     }
 
-    public void VideoWatched(string place)
+    public void FriendClaim(int friends)
     {
-        FirebaseAnalytics.LogEvent("video_watched", "place", place);
-    }
-
-    public void BuySkin(ShipType ship, int skin)
-    {
-        FirebaseAnalytics.LogEvent("buy_skin", "skin", ship.ToString() + "_" + skin);
+        FirebaseAnalytics.LogEvent("friend_claim", "friends", friends);
     }
 }

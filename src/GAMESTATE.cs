@@ -124,4 +124,19 @@ public class GAMESTATE : MonoBehaviour
     public static MessageInfo Mes;
     public static BestSaleInfo dataBestSale;
     public static User Us = new User();
+
+    public static Texture2D avatar;
+    /// <summary>
+    /// The Facebook friends' scores, loaded at login by QueryLeaderBoardFriendBehaviour.
+    /// </summary>
+    public static List<User> friend = new List<User>();
+
+    /// <summary>
+    /// The friends whose unlocked level is this one; null when none.
+    /// </summary>
+    public List<User> GetFriendByLevel(int level)
+    {
+        List<User> atLevel = friend.FindAll((user) => user.c == level);
+        return atLevel.Count > 0 ? atLevel : null;
+    }
 }
