@@ -118,4 +118,37 @@ public class GAMESTATE : MonoBehaviour
     public static int[] turnDropSpaceShip = new int[10];
     public static int[] contributeClanPoint = new int[5];
     public static List<string> ListIdFriend = new List<string>();
+
+    /// <summary>
+    /// The enemies of the wave that trade places (EnemyFly isSwapped); a new wave clears it.
+    /// </summary>
+    public static List<EnemyFly> listSwappEne = new List<EnemyFly>();
+    /// <summary>
+    /// The player's Facebook friends who play, with their progress (User.c is the level).
+    /// </summary>
+    public static List<User> friend = new List<User>();
+    /// <summary>
+    /// The help page of each campaign level, by level - 1; an empty entry means none. No level
+    /// has one here.
+    /// </summary>
+    public static string[] Url = CreateUrls();
+
+    private static string[] CreateUrls()
+    {
+        string[] urls = new string[SyncDataUtil.MAX_LEVEL];
+        for (int i = 0; i < urls.Length; i++)
+        {
+            urls[i] = string.Empty;
+        }
+        return urls;
+    }
+
+    /// <summary>
+    /// The friends who have reached the given level, or null when none has.
+    /// </summary>
+    public List<User> GetFriendByLevel(int level)
+    {
+        List<User> list = friend.FindAll(f => f.c == level);
+        return list.Count > 0 ? list : null;
+    }
 }

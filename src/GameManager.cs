@@ -21,7 +21,10 @@ public class GameManager : PvPGameMonoBehaviour
 		DontLoadMulti,
 		Die,
 		Lose4PvP,
-		Win4Pvp
+		Win4Pvp,
+		Lose,
+		WaitStart,
+		Preparing
 	}
 
 	public MGCanvasHUD hud;

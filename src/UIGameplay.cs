@@ -477,7 +477,7 @@ public class UIGameplay : MonoBehaviour
 
 	private void ClickHomeTournament()
 	{
-		if (Singleton<ItemManager>.Instance.CheckSpamInter() && TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.is_accept_spam_show_inter, 0) == 1)
+		if (Singleton<ItemManager>.Instance.CheckSpamInter() && TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.is_accept_spam_show_inter) == 1)
 		{
 			if (TSingleton<AdmobManager>.Instance.IsInterAvailable)
 			{
@@ -580,7 +580,7 @@ public class UIGameplay : MonoBehaviour
 
 	private void CheckShowAd(Action callback)
 	{
-		if (Singleton<ItemManager>.Instance.CheckSpamInter() && TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.is_accept_spam_show_inter, 0) == 1)
+		if (Singleton<ItemManager>.Instance.CheckSpamInter() && TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.is_accept_spam_show_inter) == 1)
 		{
 			if (TSingleton<AdmobManager>.Instance.IsInterAvailable)
 			{
@@ -627,7 +627,7 @@ public class UIGameplay : MonoBehaviour
 	public void CheckShowAdClickHome()
 	{
 		Debug.Log("Log show inter ");
-		if (Singleton<ItemManager>.Instance.CheckSpamInter() && TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.is_accept_spam_show_inter, 0) == 1)
+		if (Singleton<ItemManager>.Instance.CheckSpamInter() && TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.is_accept_spam_show_inter) == 1)
 		{
 			if (TSingleton<AdmobManager>.Instance.IsInterAvailable)
 			{
@@ -728,7 +728,7 @@ public class UIGameplay : MonoBehaviour
 				SingletonPopup<UICustomItem>.Instance.Show(false);
 			});
 		}
-		else if (Singleton<ItemManager>.Instance.CheckSpamInter() && TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.is_accept_spam_show_inter, 0) == 1)
+		else if (Singleton<ItemManager>.Instance.CheckSpamInter() && TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.is_accept_spam_show_inter) == 1)
 		{
 			if (TSingleton<AdmobManager>.Instance.IsInterAvailable)
 			{
@@ -760,7 +760,7 @@ public class UIGameplay : MonoBehaviour
 		Singleton<SoundManager>.Instance.PlaySoundUI(GAMESTATE.SOUND_CLICK, false);
 		ItemManager.activeBoom = false;
 		ItemManager.activeInvi = false;
-		if (Singleton<ItemManager>.Instance.CheckSpamInter() && TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.is_accept_spam_show_inter, 0) == 1)
+		if (Singleton<ItemManager>.Instance.CheckSpamInter() && TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.is_accept_spam_show_inter) == 1)
 		{
 			if (TSingleton<AdmobManager>.Instance.IsInterAvailable)
 			{
@@ -963,7 +963,7 @@ public class UIGameplay : MonoBehaviour
 		else
 		{
 			GameManager.levelScene++;
-			if (Singleton<ItemManager>.Instance.CheckSpamInter() && TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.is_accept_spam_show_inter, 0) == 1)
+			if (Singleton<ItemManager>.Instance.CheckSpamInter() && TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.is_accept_spam_show_inter) == 1)
 			{
 				if (TSingleton<AdmobManager>.Instance.IsInterAvailable)
 				{
@@ -1349,7 +1349,7 @@ public class UIGameplay : MonoBehaviour
 				return;
 			}
 		case 3:
-			if (ClientSubscriptionManager.showSubscription != SubScrptionPackID.None)
+			if (ClientSubscriptionManager.showSubscription != SubscriptionState.Nothing)
 			{
 				Singleton<CrossAdsManager>.Instance.HideFloatAds();
 				SingletonPopup<UiSubscription>.Instance.Show(delegate

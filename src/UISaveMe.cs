@@ -286,7 +286,7 @@ public class UISaveMe : MonoBehaviour
         }
         else {
             MGDebug.Log(DevId.Quarelix, "CallShowInapp");
-            UIGameplay.instance.ShowInappPopup();
+            UIGameplay.instance.ShowInappPopup(0);
         }
     }
     void Update()

@@ -15,19 +15,28 @@ public class UbhShotCtrl : MonoBehaviour
     {
         internal UbhBaseShot shot;
         internal float afterDelay;
+        public float _AfterDelay { get { return afterDelay; } set { afterDelay = value; } }
     }
 
     public float shotDelayMult = 1f;
     internal List<ShotInfo> shotList = new List<ShotInfo>();
 
+    /// <summary>Without a list of its own, the controller fires the shots on it and under it, in order.</summary>
+    public List<ShotInfo> _ShotList
+    {
+        get
+        {
+            if (shotList.Count == 0)
+                foreach (UbhBaseShot s in GetComponentsInChildren<UbhBaseShot>(true)) shotList.Add(new ShotInfo { shot = s });
+            return shotList;
+        }
+    }
+
     public void StartShotRoutine() { StartCoroutine(ShotRoutine()); }
 
     IEnumerator ShotRoutine()
     {
-        // Without a list of its own, the controller fires the shots on it and under it, in order.
-        if (shotList.Count == 0)
-            foreach (UbhBaseShot s in GetComponentsInChildren<UbhBaseShot>(true)) shotList.Add(new ShotInfo { shot = s });
-        foreach (ShotInfo info in shotList.ToList())
+        foreach (ShotInfo info in _ShotList.ToList())
         {
             if (info.shot) info.shot.Shot();
             float wait = info.afterDelay * shotDelayMult;

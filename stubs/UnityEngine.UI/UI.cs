@@ -117,6 +117,11 @@ namespace UnityEngine
         public int left, right, top, bottom;
     }
 
+    public class Canvas : Behaviour
+    {
+        public int sortingOrder { get; set; }
+    }
+
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player settings and device facts (UnityEngine.Application,
-// Screen, SystemInfo): plain fixed values, no device.
+// Screen, SystemInfo, Input): plain fixed values, no device.
 using System;
 using System.IO;
 
@@ -65,6 +65,17 @@ namespace UnityEngine
     {
         /// <summary>A fixed id of this machine's player.</summary>
         public static string deviceUniqueIdentifier { get; set; } = "device-0001";
+    }
+
+    public enum KeyCode { None = 0, Escape = 27, Space = 32, F1 = 282, F2 = 283, F4 = 285 }
+
+    /// <summary>No device: no key, button or touch is ever down.</summary>
+    public static class Input
+    {
+        public static bool multiTouchEnabled { get; set; } = true;
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool GetMouseButton(int button) { return false; }
     }
 
     public static class AudioListener

@@ -1,0 +1,7 @@
+/// <summary>
+/// What a recommendation popup offers.
+/// </summary>
+public enum TypeRecommend
+{
+    SHIP
+}
