@@ -65,13 +65,16 @@ public class Player : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the ship up with the boosters taken before the match: the chosen start ship, the
-    /// power-up, the super star and the extra life.
+    /// Sets the ship up with the boosters taken before the match: the chosen start ship (the drawn
+    /// ship in a random-ship PvP match), the power-up (the top level in a full-skill PvP match), the
+    /// super star and the extra life.
     /// </summary>
     private void Start()
     {
         isDie = false;
-        SetShip(ItemManager.startShip, ItemManager.powerUp ? 3 : 0);
+        bool pvp = GameManager.Instance != null && (GameManager.Instance.multiPlayer || GameManager.Instance.fourPvP);
+        int ship = pvp && ItemManager.IsPVPRandomShip() ? ItemManager.pvpRandomShip : ItemManager.startShip;
+        SetShip(ship, pvp && ItemManager.isPvpFullSkill ? 13 : ItemManager.powerUp ? 3 : 0);
         if (ItemManager.superPower)
         {
             SuperPower();

@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The popup of a special level (ship levels, or ship skin levels when ItemManager.isSpecialSkin
-/// is on): it names the mission and Play starts it in the campaign scene.
+/// is on): it names the mission and Play starts it in the campaign scene. Special level n is flown
+/// with ship n.
 /// </summary>
 public class UILevelSpecial : ABIPlugins.SingletonPopup<UILevelSpecial>
 {
@@ -41,6 +42,7 @@ public class UILevelSpecial : ABIPlugins.SingletonPopup<UILevelSpecial>
         ItemManager.isSpecialMode = true;
         ItemManager.isSpecialDrone = false;
         ItemManager.levelSpecial = level;
+        ItemManager.startShip = level - 1;
         GameManager.levelScene = level;
         Hide();
         Singleton<WaitScene>.Instance.LoadScene("Loading");
