@@ -139,4 +139,25 @@ public class GAMESTATE : MonoBehaviour
         List<User> atLevel = friend.FindAll((user) => user.c == level);
         return atLevel.Count > 0 ? atLevel : null;
     }
+
+
+    /// <summary>
+    /// The enemies of the wave that trade places (EnemyFly isSwapped); a new wave clears it.
+    /// </summary>
+    public static List<EnemyFly> listSwappEne = new List<EnemyFly>();
+    /// <summary>
+    /// The help page of each campaign level, by level - 1; an empty entry means none. No level
+    /// has one here.
+    /// </summary>
+    public static string[] Url = CreateUrls();
+
+    private static string[] CreateUrls()
+    {
+        string[] urls = new string[SyncDataUtil.MAX_LEVEL];
+        for (int i = 0; i < urls.Length; i++)
+        {
+            urls[i] = string.Empty;
+        }
+        return urls;
+    }
 }
