@@ -397,6 +397,34 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>
+        /// As Unity's serializer does for a new component: serialized arrays, lists, strings, events
+        /// and [Serializable] class fields that are null start empty.
+        /// </summary>
+        internal static void InitSerialized(object target, int depth)
+        {
+            Type type = target.GetType();
+            if (depth > 6 || type.Assembly == typeof(Engine).Assembly) return;
+            foreach (FieldInfo f in AllFields(type))
+            {
+                if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+                if (f.GetValue(target) != null) continue;
+                Type t = f.FieldType;
+                object value = null;
+                if (t == typeof(string)) value = "";
+                else if (t.IsArray && t.GetArrayRank() == 1) value = Array.CreateInstance(t.GetElementType(), 0);
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
+                else if (typeof(Events.UnityEventBase).IsAssignableFrom(t) && !t.IsAbstract) value = Activator.CreateInstance(t);
+                else if (t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Object).IsAssignableFrom(t)
+                    && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null && t.Namespace?.StartsWith("System") != true)
+                {
+                    value = Activator.CreateInstance(t);
+                    InitSerialized(value, depth + 1);
+                }
+                if (value != null) f.SetValue(target, value);
+            }
+        }
+
         static IEnumerable<FieldInfo> AllFields(Type type)
         {
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)

@@ -54,6 +54,7 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             var c = (Component)Activator.CreateInstance(componentType, true);
+            Engine.InitSerialized(c, 0);
             c.gameObjectField = this;
             components.Add(c);
             Engine.ComponentAdded(c);
