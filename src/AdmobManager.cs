@@ -30,4 +30,6 @@ public class AdmobManager : Singleton<AdmobManager>
             onClosed();
         }
     }
+
+    public AdShowHandler handler = new AdShowHandler();
 }

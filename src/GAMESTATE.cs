@@ -118,4 +118,31 @@ public class GAMESTATE : MonoBehaviour
     public static int[] turnDropSpaceShip = new int[10];
     public static int[] contributeClanPoint = new int[5];
     public static List<string> ListIdFriend = new List<string>();
+
+    // The clan, the world boss and the event as the game server last gave them.
+    public static Clan.ClanInfo clanInfo = new Clan.ClanInfo();
+    public static Clan.MemberInfo memberInfo = new Clan.MemberInfo();
+    public static Clan.ClanBossConfig clanBoss;
+    public static int freeTurn;
+    public static long mScore;
+    public static WorldBossConfig bossWorld = new WorldBossConfig();
+    public static ClanPvPMatch clanPvPMatch;
+    public static ClanPvPHistory dataEndClanPvP = new ClanPvPHistory();
+    public static ClanTourInfo clanTourInfo = new ClanTourInfo();
+    public static int resetClanMarketRemain;
+    public static int CheckClamGive;
+
+    // The clan avatars, basic and premium, by avatar id.
+    public List<Sprite> avatarClan = new List<Sprite>();
+    public List<Sprite> avatarClanVip = new List<Sprite>();
+
+    /// <summary>
+    /// The clan avatar of the id, from the premium list when avatarVip is not 0; null for an id
+    /// without art.
+    /// </summary>
+    public Sprite GetAvatarClan(int avatar, int avatarVip)
+    {
+        List<Sprite> avatars = avatarVip == 0 ? avatarClan : avatarClanVip;
+        return avatar >= 0 && avatar < avatars.Count ? avatars[avatar] : null;
+    }
 }

@@ -7,6 +7,7 @@ using Facebook.Unity;
 using Newtonsoft.Json;
 using DG.Tweening;
 using ABIPlugins;
+using BraroTo;
 
 /// <summary>
 /// Home screen controller. Start reads remote settings into ItemManager statics, wires the menu

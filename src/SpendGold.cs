@@ -9,4 +9,6 @@ public enum SpendGold
     PvPClan,
     Relife,
     Spin,
+    JoinClan,
+    DonateClan,
 }

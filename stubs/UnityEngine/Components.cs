@@ -14,6 +14,8 @@ namespace UnityEngine
     {
         public Texture2D texture { get; set; }
         public Rect rect { get; set; }
+        public Vector2 pivot { get; set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot }; }
     }
 
     public class Renderer : Component

@@ -1,0 +1,39 @@
+using System;
+using Clan;
+using System.Collections.Generic;
+
+/// <summary>
+/// Reads the clan battle requests the player's clan has sent and hands them to the caller.
+/// </summary>
+public class FetchSentClanPvP : ClanRequestBehaviour<FetchSentClanPvPRequest, FetchSentClanPvPResponse>
+{
+    private Action<List<ClanPvPReq>> resultReqs;
+    private Action<string> resultString;
+
+    public void Request(Action<List<ClanPvPReq>> resultReqs, Action<string> resultString)
+    {
+        this.resultReqs = resultReqs;
+        this.resultString = resultString;
+        FetchSentClanPvPRequest request = new FetchSentClanPvPRequest();
+        request.userId = GAMESTATE.user_id;
+        PostRequest(request, 5, 1);
+    }
+
+    public override void OnError(string error)
+    {
+        resultString.Invoke(error);
+        base.OnError(error);
+    }
+
+    public override void Process(FetchSentClanPvPResponse data)
+    {
+        if (data != null && data.status == 0)
+        {
+            resultReqs.Invoke(data.reqs ?? new List<ClanPvPReq>());
+        }
+        else
+        {
+            resultString.Invoke(data == null ? "Error" : DungRequestBehaviour.Instance.ConvertClanSttToString((ClanStt)data.status));
+        }
+    }
+}

@@ -1,0 +1,72 @@
+// Stand-in for the game's servers: the wire codes of their calls, the "type" of each request. The game
+// and clan servers number their calls as the client's BraroTo.Message.AbiRequestType does, the
+// analytics server as ARRequestType does.
+namespace GameServer
+{
+    public enum ApiType
+    {
+        USER_PRESS_IAP_GOOGLE,
+        USER_PRESS_IAP_APPLE,
+        READ_WORLD_BOSS_CONFIG,
+        JOIN_WORLD_BOSS,
+        READ_TOP_WORLD_BOSS,
+        DAMAGE_WORLD_BOSS,
+        GET_USER_SCORE,
+        VALIDATE_BEFORE_PLAY,
+        PLAY_TOURNAMENT,
+        UPDATE_TOP_TOURNAMENT,
+        READ_EVENT_INFO,
+        READ_AWARD_EVENT,
+        PUSH_EVENT,
+        READ_TOP_EVENT,
+        CHECK_VERSION,
+        TRANSFER_ACCOUNT,
+        PUSH_USER_PVP_HISTORY,
+        READ_MEMBER_INFO,
+        CREATE_CLAN,
+        EDIT_CLAN,
+        SEARCH_CLAN,
+        READ_TOP_CLAN,
+        FETCH_RANDOM_CLAN,
+        ASK_JOIN_CLAN,
+        FETCH_JOIN_CLAN,
+        FETCH_SENT_JOIN_CLAN,
+        APPROVE_JOIN_CLAN,
+        DONATE_CLAN,
+        CHECK_DONATE_CLAN,
+        LEAVE_CLAN,
+        DELETE_CLAN,
+        KICK_MEMBER,
+        RELINQUISH_LEADER,
+        READ_TOP_MEMBER,
+        READ_HISTORY_TOP_MEMBER,
+        CHECK_ATTEND,
+        ATTEND_CLAN,
+        CHECK_CLAIM_ACCUM,
+        READ_CLAN_MARKET,
+        CONSUME_CLAN_GOLD,
+        CONTRIBUTE_CLAN_POINT,
+        VIP_BENEFIT_CLAN,
+        FETCH_SENT_CLAN_PVP,
+        FETCH_RECEIVED_CLAN_PVP,
+        CANCEL_SENT_CLAN_PVP,
+        STORE_CLAN_PVP_HISTORY,
+        READ_CLAN_TOUR,
+        BEGIN_CLAN_TOUR,
+        PUSH_CLAN_TOUR_RESULT,
+        READ_CLAN_BOSS_CONFIG,
+        MODIFY_CLAN_BOSS,
+        JOIN_CLAN_BOSS,
+        DAMAGE_CLAN_BOSS,
+        READ_TOP_CLAN_BOSS,
+    }
+
+    public enum ArType
+    {
+        FIRST_OPEN,
+        SESSION_START,
+        USER_ENGAGEMENT,
+        USER_RETENTION,
+        USER_ACTIVITY,
+    }
+}
