@@ -30,7 +30,7 @@ public class DungRequestBehaviour : Singleton<DungRequestBehaviour>
     public static CheckVersionUpdate mCheckVersionUpdate { get { return Get<CheckVersionUpdate>(); } }
     public static TranferAcount mTranferAcount { get { return Get<TranferAcount>(); } }
     public static PushUserPvPHistory mPushUserPvPHistory { get { return Get<PushUserPvPHistory>(); } }
-    public static ReadMemberInfo mReadMemberInfo { get { return Get<ReadMemberInfo>(); } }
+    private static ReadMemberInfo mReadMemberInfo { get { return Get<ReadMemberInfo>(); } }
     public static CreatClan mCreatClan { get { return Get<CreatClan>(); } }
     public static EditClan mEditClan { get { return Get<EditClan>(); } }
     public static SearchClan mSearchClan { get { return Get<SearchClan>(); } }
@@ -53,8 +53,8 @@ public class DungRequestBehaviour : Singleton<DungRequestBehaviour>
     public static CheckClaimAccum mCheckClaimAccum { get { return Get<CheckClaimAccum>(); } }
     public static GetInforMarket mGetInforMarket { get { return Get<GetInforMarket>(); } }
     public static ConsumeClanGold mConsumeClanGold { get { return Get<ConsumeClanGold>(); } }
-    public static PushClanPoint mPushClanPoint { get { return Get<PushClanPoint>(); } }
-    public static VipBenefit mVipBenefit { get { return Get<VipBenefit>(); } }
+    private static PushClanPoint mPushClanPoint { get { return Get<PushClanPoint>(); } }
+    private static VipBenefit mVipBenefit { get { return Get<VipBenefit>(); } }
     public static FetchSentClanPvP mFetchSentClanPvP { get { return Get<FetchSentClanPvP>(); } }
     public static FetchReceivedClanPvP mFetchReceivedClanPvP { get { return Get<FetchReceivedClanPvP>(); } }
     public static CancelSentClanPvP mCancelSentClanPvP { get { return Get<CancelSentClanPvP>(); } }
@@ -62,7 +62,7 @@ public class DungRequestBehaviour : Singleton<DungRequestBehaviour>
     public static ReadClanTourConfig mReadClanTourConfig { get { return Get<ReadClanTourConfig>(); } }
     public static BeginClanTour mBeginClanTour { get { return Get<BeginClanTour>(); } }
     public static PushClanTourResult mPushClanTourResult { get { return Get<PushClanTourResult>(); } }
-    public static ReadConfigBoss mReadConfigBoss { get { return Get<ReadConfigBoss>(); } }
+    private static ReadConfigBoss mReadConfigBoss { get { return Get<ReadConfigBoss>(); } }
 
     /// <summary>
     /// The request behaviour of type T on the client's object, added the first time it is asked

@@ -37,9 +37,9 @@ public class ReadMemberInfo : ClanRequestBehaviour<ReadMemberInfoRequest, ReadMe
             GAMESTATE.nameLeader = GAMESTATE.clanInfo.leaderName;
             GAMESTATE.rankClan = data.rank;
             GAMESTATE.clanPvPMatch = data.pvpMatch;
+            int[] contribute = GAMESTATE.memberInfo.contribute;
             for (int i = 0; i < GAMESTATE.contributeClanPoint.Length; i++)
             {
-                int[] contribute = GAMESTATE.memberInfo.contribute;
                 GAMESTATE.contributeClanPoint[i] = contribute != null && i < contribute.Length ? contribute[i] : 0;
             }
             result.Invoke(true);
