@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The game's shared state: save keys, sound ids and the live state of the session.
 /// </summary>
-public class GAMESTATE : MonoBehaviour
+public class GAMESTATE : Singleton<GAMESTATE>
 {
     // Keys of DecodeData values: the old PlayerPrefs key with "DC" added.
     public const string GOLD = "GoldDC";
@@ -140,7 +140,6 @@ public class GAMESTATE : MonoBehaviour
         return atLevel.Count > 0 ? atLevel : null;
     }
 
-
     /// <summary>
     /// The enemies of the wave that trade places (EnemyFly isSwapped); a new wave clears it.
     /// </summary>
@@ -159,5 +158,31 @@ public class GAMESTATE : MonoBehaviour
             urls[i] = string.Empty;
         }
         return urls;
+    }
+
+    // The clan, the world boss and the event as the game server last gave them.
+    public static Clan.ClanInfo clanInfo = new Clan.ClanInfo();
+    public static Clan.MemberInfo memberInfo = new Clan.MemberInfo();
+    public static Clan.ClanBossConfig clanBoss;
+    public static int freeTurn;
+    public static long mScore;
+    public static ClanPvPMatch clanPvPMatch;
+    public static ClanPvPHistory dataEndClanPvP = new ClanPvPHistory();
+    public static ClanTourInfo clanTourInfo = new ClanTourInfo();
+    public static int resetClanMarketRemain;
+    public static int CheckClamGive;
+
+    // The clan avatars, basic and premium, by avatar id.
+    public List<Sprite> avatarClan = new List<Sprite>();
+    public List<Sprite> avatarClanVip = new List<Sprite>();
+
+    /// <summary>
+    /// The clan avatar of the id, from the premium list when avatarVip is not 0; null for an id
+    /// without art.
+    /// </summary>
+    public Sprite GetAvatarClan(int avatar, int avatarVip)
+    {
+        List<Sprite> avatars = avatarVip == 0 ? avatarClan : avatarClanVip;
+        return avatar >= 0 && avatar < avatars.Count ? avatars[avatar] : null;
     }
 }
