@@ -94,6 +94,8 @@ public class GAMESTATE : Singleton<GAMESTATE>
     public static string idLeader;
     public static string nameLeader;
     public static string rankClan;
+    public static string rankGlobal;
+    public static string rankCountry;
     public static string videoClan;
     public static bool isPvP;
     public static bool isBossWorld;

@@ -3,7 +3,7 @@
 /// </summary>
 public class JoinPvPSurvivalRequest : BraroTo.Message.BaseRequest
 {
-    public JoinPvPSurvivalRequest() : base(AbiRequestType.JOIN_PVP_SURVIVAL)
+    public JoinPvPSurvivalRequest() : base(BraroTo.Message.AbiRequestType.JOIN_PVP_SURVIVAL)
     {
     }
 

@@ -3,7 +3,7 @@
 /// </summary>
 public class PushDataPvPSurvivalRequest : BraroTo.Message.BaseRequest
 {
-    public PushDataPvPSurvivalRequest() : base(AbiRequestType.PUSH_DATA_PVP_SURVIVAL)
+    public PushDataPvPSurvivalRequest() : base(BraroTo.Message.AbiRequestType.PUSH_DATA_PVP_SURVIVAL)
     {
     }
 

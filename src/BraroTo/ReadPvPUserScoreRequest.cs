@@ -1,3 +1,5 @@
+using BraroTo.Message;
+
 namespace BraroTo
 {
     /// <summary>

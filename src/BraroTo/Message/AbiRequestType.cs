@@ -59,5 +59,18 @@ namespace BraroTo.Message
         JOIN_CLAN_BOSS,
         DAMAGE_CLAN_BOSS,
         READ_TOP_CLAN_BOSS,
+        READ_PVP_USER_SCORE,
+        CLAIM_PVP_REWARD,
+        STORE_PVP_HISTORY,
+        PVP_ARENA_MATCHING,
+        PUSH_PVP_ARENA,
+        READ_PVP_RANDOM_INFO,
+        JOIN_PVP_SURVIVAL,
+        PUSH_DATA_PVP_SURVIVAL,
+        LINK_DEVICE_TO_SOCIAL,
+        LOAD_GAME_VERSIONED,
+        SAVE_GAME_VERSIONED,
+        READ_TOP_GLOBAL,
+        READ_TOP_COUNTRY,
     }
 }
