@@ -23,6 +23,9 @@ namespace ChatService
         readonly HashSet<string> channels = new HashSet<string>();
         readonly Queue<ChatMessage> inbox = new Queue<ChatMessage>();
 
+        /// <summary>Test hook: disconnects every client.</summary>
+        public static void Reset() { lock (sync) clients.Clear(); }
+
         public string UserId { get; private set; }
         public bool IsConnected { get; private set; }
         public int Status { get; set; }

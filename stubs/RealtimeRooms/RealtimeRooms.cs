@@ -45,6 +45,9 @@ namespace RealtimeRooms
         internal static readonly List<Room> rooms = new List<Room>();
 
         public static Room[] Rooms { get { lock (sync) return rooms.ToArray(); } }
+
+        /// <summary>Test hook: forgets every room.</summary>
+        public static void Reset() { lock (sync) rooms.Clear(); }
     }
 
     public class Client

@@ -8,7 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Base of every test: a fresh engine and an empty PlayerPrefs file of its own, as on a new device.
+    /// Base of every test: a fresh engine, an empty PlayerPrefs file of its own and empty stand-in
+    /// services (database, sign-in, server, store, rooms, chat), as on a new device.
     /// </summary>
     public abstract class Fresh : IDisposable
     {
@@ -20,6 +21,15 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", prefsDir);
             Engine.Reset();
             PlayerPrefs.DeleteAll();
+            Firebase.Analytics.FirebaseAnalytics.Reset();
+            Firebase.RemoteConfig.FirebaseRemoteConfig.Reset();
+            Firebase.Database.FirebaseDatabase.Reset();
+            Facebook.Unity.FB.TestUsers.Reset();
+            GameServer.GameApi.Reset();
+            GameServer.SaveGames.Reset();
+            UnityEngine.Purchasing.FakeStore.Reset();
+            RealtimeRooms.Server.Reset();
+            ChatService.ChatClient.Reset();
         }
 
         public void Dispose()
