@@ -103,6 +103,10 @@ namespace GameServer
             catch (MessagePackSerializationException) { call = null; }
             if (call == null) return new Response(400, new byte[0]);
 
+            // The save-game calls are answered by the save-game stand-in (SaveGames) on the same URLs.
+            ApiType api = (ApiType)Int(call, "type");
+            if (!analytics && (api == ApiType.LINK_DEVICE_TO_SOCIAL || api == ApiType.LOAD_GAME_VERSIONED || api == ApiType.SAVE_GAME_VERSIONED)) return null;
+
             Map answer;
             lock (tables)
             {

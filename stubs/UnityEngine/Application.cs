@@ -32,7 +32,7 @@ namespace UnityEngine
         public static event Action<string> urlOpened;
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); urlOpened?.Invoke(url); }
 
-        public static bool quitRequested { get; private set; }
+        public static bool quitRequested { get; internal set; }
         public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
 
         public static event LogCallback logMessageReceived;

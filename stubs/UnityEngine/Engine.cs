@@ -92,7 +92,7 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Destroys every object, scene and timer: a fresh player.</summary>
+        /// <summary>Destroys every object, scene and timer and forgets a quit request: a fresh player.</summary>
         public static void Reset()
         {
             foreach (GameObject go in Live().Where(g => g.transform.parent == null)) DestroyNow(go);
@@ -101,6 +101,7 @@ namespace UnityEngine
             pendingSceneLoad = null;
             Time.Reset();
             SceneManager.Reset();
+            Application.quitRequested = false;
         }
 
         // ---------- lifecycle ----------
