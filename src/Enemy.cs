@@ -14,7 +14,11 @@ public class Enemy : MonoBehaviour
     /// </summary>
     [Header("Health")]
     public float hp = 1f;
-    public float health;
+    /// <summary>
+    /// The health left (a boss module's is its hp).
+    /// </summary>
+    [field: SerializeField]
+    public virtual float health { get; set; }
     public float maxHp;
     /// <summary>
     /// A boss takes bombs and lasers as a percent of its maxHp, and its death rolls a crystal.
@@ -70,7 +74,7 @@ public class Enemy : MonoBehaviour
     private Transform mTransform;
     private EnemyFly enemyFly;
 
-    private void Awake()
+    protected virtual void Awake()
     {
         mTransform = transform;
         enemyFly = GetComponent<EnemyFly>();
@@ -312,7 +316,10 @@ public class Enemy : MonoBehaviour
         TakeDamage(damage);
     }
 
-    private void TakeDamage(float damage)
+    /// <summary>
+    /// Every hit ends here: bullets, lasers, bombs and rams (a boss module takes it its own way).
+    /// </summary>
+    protected virtual void TakeDamage(float damage)
     {
         if (isDead || !gameObject.activeInHierarchy || damage <= 0f)
         {

@@ -21,10 +21,14 @@ public class LoadStart : MonoBehaviour
         TSingleton<FBRemoteConfigManager>.Instance.Init(firebaseUrl, remoteConfigReloadCycleInDay, null);
         FiBAnalytic.Instance.Init(true);
 
+        Keep<Localization.LocalizationManager>();
         Keep<SoundManager>();
         Keep<TimeFromToGoogle>();
         Keep<AchivermentManager>();
-        Keep<WaitScene>();
+        // WaitScene's prefab holds its loading screen and its purchase overlay, both hidden.
+        WaitScene waitScene = Keep<WaitScene>();
+        waitScene.contentLoading = HiddenChild(waitScene, "ContentLoading");
+        waitScene.objLoadInapp = HiddenChild(waitScene, "LoadInapp");
         Keep<LoadDataJson>();
         Keep<LoadLevelDesign>();
         Keep<WeekyQuestManager>();
@@ -35,10 +39,18 @@ public class LoadStart : MonoBehaviour
         SceneManager.LoadScene("Home");
     }
 
-    static void Keep<T>() where T : MonoBehaviour
+    static T Keep<T>() where T : MonoBehaviour
     {
         GameObject go = new GameObject(typeof(T).Name);
         DontDestroyOnLoad(go);
-        go.AddComponent<T>();
+        return go.AddComponent<T>();
+    }
+
+    static GameObject HiddenChild(Component owner, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(owner.transform);
+        child.SetActive(false);
+        return child;
     }
 }

@@ -9,15 +9,15 @@ using UnityEngine.Events;
 /// module too: its child modules are all the modules under it, and every death below it is passed
 /// up to it through OnChildDie. What the boss does when a module dies (phase, shots, animations)
 /// is read from the fields under "ON DEATH". A dead module stays as a burning wreck, unless it is
-/// the top module or removeOnDes is set: then ObjBossDes removes it.
+/// the top module or removeOnDes is set: then ObjBossDes removes it. Each part is an Enemy, so
+/// the player's bullets, lasers and bombs reach it; its hp (Enemy's hp, health and maxHp) is the
+/// hp it has now.
 /// </summary>
-public class MGBaseModule : MonoBehaviour
+public class MGBaseModule : Enemy
 {
     [Header("[ MODULE ]")]
     [Tooltip("Key of the module in the boss (and in multiplayer data); numbered by the boss when empty.")]
     public string moduleId;
-    public float hp = 100f;
-    public float maxHp;
     [Tooltip("Fraction of the parent's hp given to this module when the boss distributes its health.")]
     public float parentHealthShare;
     [Tooltip("Keeps its own hp when the boss distributes its health.")]
@@ -90,14 +90,15 @@ public class MGBaseModule : MonoBehaviour
     /// <summary>
     /// The current hp (the same value as hp).
     /// </summary>
-    public float health
+    public override float health
     {
         get { return hp; }
         set { hp = value; }
     }
 
-    protected virtual void Awake()
+    protected override void Awake()
     {
+        base.Awake();
         mTransform = transform;
 
         if (mTransform.parent != null)
@@ -157,7 +158,7 @@ public class MGBaseModule : MonoBehaviour
     /// <summary>
     /// Damage from the player. Nothing happens while damage is disabled or once the module is dead.
     /// </summary>
-    public virtual void TakeDame(float damage)
+    protected override void TakeDamage(float damage)
     {
         if (!enableDamage || isDead || damage <= 0f)
         {
