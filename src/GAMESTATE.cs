@@ -115,7 +115,10 @@ public class GAMESTATE : Singleton<GAMESTATE>
     public static int lastLoseLevel;
     public static int turnPlayClanPvP;
     public static int turnPercentDropSpaceShip;
-    public static int timeWaitForOneTurn;
+    /// <summary>
+    /// The minutes a world boss turn takes to refill, the 30 of UiLoseBossWorld's wait.
+    /// </summary>
+    public static int timeWaitForOneTurn = 30;
     public static int percentLuckyShip = 1;
     public static int[] turnDropSpaceShip = new int[10];
     public static int[] contributeClanPoint = new int[5];

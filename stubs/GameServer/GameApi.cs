@@ -5,9 +5,10 @@
 // ArType); the answer is a map of the response's members, "status" 0 for success. The server keeps
 // what the write calls send (clans, members, join requests, donations, sign-ins, boss damage, event
 // coins, histories, every call in the log) as records in tables, and answers the read calls from
-// them; a call it has nothing for answers an empty success. What the real servers are set up with
-// (the world boss, a clan's boss, the event, players' profiles, reward histories, clan battles) a
-// test puts in with Put. No server rules beyond that; nothing reaches the network.
+// them; a call it has nothing for answers an empty success. The save-game calls it passes on to
+// SaveGames, which shares its URLs. What the real servers are set up with (the world boss, a
+// clan's boss, the event, players' profiles, reward histories, clan battles) a test puts in with
+// Put. No server rules beyond that; nothing reaches the network.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -102,6 +103,7 @@ namespace GameServer
             try { call = Normalize(MessagePackSerializer.Deserialize<object>(request.Body, byName)) as Map; }
             catch (MessagePackSerializationException) { call = null; }
             if (call == null) return new Response(400, new byte[0]);
+            if (!analytics && IsSaveGame((ApiType)Int(call, "type"))) return null;
 
             Map answer;
             lock (tables)
@@ -113,6 +115,12 @@ namespace GameServer
             answer = answer == null ? new Map() : new Map(answer);
             if (!answer.ContainsKey("status")) answer["status"] = 0;
             return new Response(200, MessagePackSerializer.Serialize<object>(answer, byName));
+        }
+
+        /// <summary>The save-game calls, which SaveGames answers on the same URLs.</summary>
+        static bool IsSaveGame(ApiType type)
+        {
+            return type == ApiType.LINK_DEVICE_TO_SOCIAL || type == ApiType.LOAD_GAME_VERSIONED || type == ApiType.SAVE_GAME_VERSIONED;
         }
 
         static Map Answer(ApiType type, Map call)

@@ -1,7 +1,7 @@
 // Stand-in for the game's HTTP servers: an in-process registry. A stand-in server registers a
-// handler for a URL prefix; UnityWebRequest and WWW hand each request to the handler of the longest
-// matching prefix and get its answer, or a network error when no handler answers. Nothing reaches
-// the network.
+// handler for a URL prefix (several may share one); UnityWebRequest and WWW hand each request to
+// the handlers of the matching prefixes, longest first and then in the order they came, and get the
+// first answer, or a network error when no handler answers. Nothing reaches the network.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,17 +26,17 @@ namespace GameServer
 
     public static class Server
     {
-        static readonly Dictionary<string, Func<Request, Response>> handlers = new Dictionary<string, Func<Request, Response>>();
+        static readonly List<KeyValuePair<string, Func<Request, Response>>> handlers = new List<KeyValuePair<string, Func<Request, Response>>>();
 
         /// <summary>Answers requests whose URL starts with the prefix; a handler that returns null passes the request on.</summary>
         public static void Register(string urlPrefix, Func<Request, Response> handler)
         {
-            lock (handlers) handlers[urlPrefix] = handler;
+            lock (handlers) handlers.Add(new KeyValuePair<string, Func<Request, Response>>(urlPrefix, handler));
         }
 
         public static void Unregister(string urlPrefix)
         {
-            lock (handlers) handlers.Remove(urlPrefix);
+            lock (handlers) handlers.RemoveAll(h => h.Key == urlPrefix);
         }
 
         /// <summary>The answer of the longest matching prefix's handler, or null (no server reached).</summary>
