@@ -39,7 +39,7 @@ namespace GameServer
             lock (handlers) handlers.RemoveAll(h => h.Key == urlPrefix);
         }
 
-        /// <summary>The answer of the longest matching prefix's handler, or null (no server reached).</summary>
+        /// <summary>The first answer of the matching handlers, longest prefix first, or null (no server reached).</summary>
         public static Response Send(Request request)
         {
             List<Func<Request, Response>> matching;
