@@ -658,6 +658,7 @@ public class TournamentHandler : TSingleton<TournamentHandler>
         if (newWave > curWave)
         {
             mAsynPlayerInfo.wave = newWave;
+            mAsynPlayerInfo.maTime = matchTime;
             PlayerPrefs.SetInt("wave", newWave);
         }
         else if (newWave == curWave)

@@ -102,6 +102,8 @@ namespace GameServer
             try { call = Normalize(MessagePackSerializer.Deserialize<object>(request.Body, byName)) as Map; }
             catch (MessagePackSerializationException) { call = null; }
             if (call == null) return new Response(400, new byte[0]);
+            if (!analytics && Int(call, "type") >= (int)ApiType.LINK_DEVICE_TO_SOCIAL && Int(call, "type") <= (int)ApiType.SAVE_GAME_VERSIONED)
+                return null; // the save-game calls, on the same URLs, are SaveGames'
 
             Map answer;
             lock (tables)

@@ -26,12 +26,19 @@ namespace GameServer
 
     public static class Server
     {
-        static readonly Dictionary<string, Func<Request, Response>> handlers = new Dictionary<string, Func<Request, Response>>();
+        static readonly Dictionary<string, List<Func<Request, Response>>> handlers = new Dictionary<string, List<Func<Request, Response>>>();
 
-        /// <summary>Answers requests whose URL starts with the prefix; a handler that returns null passes the request on.</summary>
+        /// <summary>
+        /// Answers requests whose URL starts with the prefix, beside the handlers already there for
+        /// it; a handler that returns null passes the request on.
+        /// </summary>
         public static void Register(string urlPrefix, Func<Request, Response> handler)
         {
-            lock (handlers) handlers[urlPrefix] = handler;
+            lock (handlers)
+            {
+                if (!handlers.ContainsKey(urlPrefix)) handlers[urlPrefix] = new List<Func<Request, Response>>();
+                handlers[urlPrefix].Add(handler);
+            }
         }
 
         public static void Unregister(string urlPrefix)
@@ -46,7 +53,7 @@ namespace GameServer
             lock (handlers)
             {
                 matching = handlers.Where(h => request.Url != null && request.Url.StartsWith(h.Key, StringComparison.Ordinal))
-                    .OrderByDescending(h => h.Key.Length).Select(h => h.Value).ToList();
+                    .OrderByDescending(h => h.Key.Length).SelectMany(h => h.Value).ToList();
             }
             foreach (Func<Request, Response> handler in matching)
             {

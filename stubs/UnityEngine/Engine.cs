@@ -95,7 +95,9 @@ namespace UnityEngine
         /// <summary>Destroys every object, scene and timer: a fresh player.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in Live().Where(g => g.transform.parent == null)) DestroyNow(go);
+            // Objects that the teardown itself creates (a singleton asked for in OnDisable) go too.
+            for (int pass = 0; pass < 10 && Live().Any(); pass++)
+                foreach (GameObject go in Live().Where(g => g.transform.parent == null)) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear();
             Errors.Clear();
             pendingSceneLoad = null;
