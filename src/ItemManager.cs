@@ -285,7 +285,7 @@ public class ItemManager : Singleton<ItemManager>
     }
 
 
-    public void UpdateNumShield(bool get = true)
+    public void UpdateNumShield(bool get = false)
     {
         if (get)
         {
@@ -297,7 +297,7 @@ public class ItemManager : Singleton<ItemManager>
         }
     }
 
-    public void UpdateNumBoom(bool get = true)
+    public void UpdateNumBoom(bool get = false)
     {
         if (get)
         {
@@ -309,7 +309,7 @@ public class ItemManager : Singleton<ItemManager>
         }
     }
 
-    public void UpdateNumLife(bool get = true)
+    public void UpdateNumLife(bool get = false)
     {
         if (get)
         {
@@ -321,7 +321,7 @@ public class ItemManager : Singleton<ItemManager>
         }
     }
 
-    public void UpdateNumSuper(bool get = true)
+    public void UpdateNumSuper(bool get = false)
     {
         if (get)
         {
@@ -333,7 +333,7 @@ public class ItemManager : Singleton<ItemManager>
         }
     }
 
-    public void UpdateNumPower(bool get = true)
+    public void UpdateNumPower(bool get = false)
     {
         if (get)
         {

@@ -23,6 +23,19 @@ public class WaitScene : Singleton<WaitScene> {
         // afterward.
         DontDestroyOnLoad(gameObject);
         waitHideProgress = new WaitForSeconds(30);
+        // Made here when no prefab gave them: the loading cover and the purchase progress overlay.
+        if (contentLoading == null)
+        {
+            contentLoading = new GameObject("Loading");
+            contentLoading.transform.SetParent(transform);
+            contentLoading.SetActive(false);
+        }
+        if (objLoadInapp == null)
+        {
+            objLoadInapp = new GameObject("LoadInapp");
+            objLoadInapp.transform.SetParent(transform);
+            objLoadInapp.SetActive(false);
+        }
     }
 
     public void ShowLoading()

@@ -95,7 +95,10 @@ namespace UnityEngine
         /// <summary>Destroys every object, scene and timer: a fresh player.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in Live().Where(g => g.transform.parent == null)) DestroyNow(go);
+            // An OnDestroy may make a new object (a singleton asked for after its own was destroyed):
+            // those go too, so that no live object outlives the reset.
+            for (int pass = 0; pass < 4 && Live().Any(); pass++)
+                foreach (GameObject go in Live().Where(g => g.transform.parent == null)) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear();
             Errors.Clear();
             pendingSceneLoad = null;

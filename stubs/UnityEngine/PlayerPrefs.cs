@@ -44,7 +44,8 @@ namespace UnityEngine
             }
         }
 
-        static void OnExit(object sender, EventArgs e) { Save(); }
+        /// <summary>Saves at exit, unless the store's folder is gone (a finished test's own folder).</summary>
+        static void OnExit(object sender, EventArgs e) { if (Directory.Exists(Path.GetDirectoryName(loadedFrom))) Save(); }
 
         public static void SetInt(string key, int value) { Store[key] = value; }
         public static void SetFloat(string key, float value) { Store[key] = value; }
