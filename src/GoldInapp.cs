@@ -85,7 +85,7 @@ public class GoldInapp : Singleton<GoldInapp>
     }
 
     /// <summary>
-    /// Shows the gold just earned over the counter.
+    /// Adds the gold just won in PvP (its callers' only payout of it) and shows it over the counter.
     /// </summary>
     public void ShowGoldUp(int gold)
     {
@@ -94,7 +94,7 @@ public class GoldInapp : Singleton<GoldInapp>
             txtGoldUp.text = "+" + gold.ToString("n0");
             txtGoldUp.gameObject.SetActive(true);
         }
-        ShowWallet();
+        UpdateGold(gold, CollectGold.PvP);
     }
 
     /// <summary>

@@ -24,7 +24,10 @@ public class LoadStart : MonoBehaviour
         Keep<SoundManager>();
         Keep<TimeFromToGoogle>();
         Keep<AchivermentManager>();
-        Keep<WaitScene>();
+        WaitScene waitScene = Keep<WaitScene>();
+        // The loading overlays that the WaitScene prefab holds, hidden until a load shows them.
+        waitScene.contentLoading = Overlay(waitScene, "Loading");
+        waitScene.objLoadInapp = Overlay(waitScene, "LoadInapp");
         Keep<LoadDataJson>();
         Keep<LoadLevelDesign>();
         Keep<WeekyQuestManager>();
@@ -35,10 +38,18 @@ public class LoadStart : MonoBehaviour
         SceneManager.LoadScene("Home");
     }
 
-    static void Keep<T>() where T : MonoBehaviour
+    static T Keep<T>() where T : MonoBehaviour
     {
         GameObject go = new GameObject(typeof(T).Name);
         DontDestroyOnLoad(go);
-        go.AddComponent<T>();
+        return go.AddComponent<T>();
+    }
+
+    static GameObject Overlay(MonoBehaviour owner, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(owner.transform, false);
+        go.SetActive(false);
+        return go;
     }
 }

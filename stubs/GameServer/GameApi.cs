@@ -6,8 +6,8 @@
 // what the write calls send (clans, members, join requests, donations, sign-ins, boss damage, event
 // coins, histories, every call in the log) as records in tables, and answers the read calls from
 // them; a call it has nothing for answers an empty success. What the real servers are set up with
-// (the world boss, a clan's boss, the event, players' profiles, reward histories, clan battles) a
-// test puts in with Put. No server rules beyond that; nothing reaches the network.
+// (the world boss, a clan's boss, the event, players' profiles, reward histories, clan battles,
+// PvP seasons) a test puts in with Put. No server rules beyond that; nothing reaches the network.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -102,6 +102,9 @@ namespace GameServer
             try { call = Normalize(MessagePackSerializer.Deserialize<object>(request.Body, byName)) as Map; }
             catch (MessagePackSerializationException) { call = null; }
             if (call == null) return new Response(400, new byte[0]);
+            ApiType api = (ApiType)Int(call, "type");
+            if (!analytics && (api == ApiType.LINK_DEVICE_TO_SOCIAL || api == ApiType.LOAD_GAME_VERSIONED || api == ApiType.SAVE_GAME_VERSIONED))
+                return null; // the save server (SaveGames) answers these on the same URLs
 
             Map answer;
             lock (tables)
@@ -134,6 +137,8 @@ namespace GameServer
                 case ApiType.CHECK_VERSION: return Get("version", Str(call, "platform"));
                 case ApiType.TRANSFER_ACCOUNT: return TransferAccount(Str(call, "oldId"), Str(call, "newId"));
                 case ApiType.PUSH_USER_PVP_HISTORY: Add("pvpHistory", null, MapOf(call, "history")); return null;
+                case ApiType.READ_PVP_USER_SCORE: return Get("pvpScore", Str(call, "id"));
+                case ApiType.CLAIM_PVP_REWARD: return ClaimPvPReward(Str(call, "id"));
                 default: return AnswerClan(type, call);
             }
         }
@@ -163,6 +168,18 @@ namespace GameServer
                 Put(table, newId, record);
             }
             return null;
+        }
+
+        // --- PvP seasons: "pvpScore" records by player id (mine: the player's score, claimed,
+        // enable, ontime, tillEndMs, tillNextMs) put by a test; a claim takes the next season
+        // reward while the reward window is on (ontime).
+
+        static Map ClaimPvPReward(string id)
+        {
+            Map score = Get("pvpScore", id);
+            if (!Bool(score, "ontime")) return Ok("accept", false, "claimed", Int(score, "claimed"));
+            score["claimed"] = Int(score, "claimed") + 1;
+            return Ok("accept", true, "claimed", score["claimed"]);
         }
 
         // --- world boss: "worldBoss" records (id, bossType, startHp, dead) put by a test, the one

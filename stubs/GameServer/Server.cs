@@ -26,17 +26,18 @@ namespace GameServer
 
     public static class Server
     {
-        static readonly Dictionary<string, Func<Request, Response>> handlers = new Dictionary<string, Func<Request, Response>>();
+        static readonly List<KeyValuePair<string, Func<Request, Response>>> handlers = new List<KeyValuePair<string, Func<Request, Response>>>();
 
-        /// <summary>Answers requests whose URL starts with the prefix; a handler that returns null passes the request on.</summary>
+        /// <summary>Answers requests whose URL starts with the prefix; a handler that returns null passes the request on
+        /// (to the next one registered for the same prefix, or for a shorter one).</summary>
         public static void Register(string urlPrefix, Func<Request, Response> handler)
         {
-            lock (handlers) handlers[urlPrefix] = handler;
+            lock (handlers) handlers.Add(new KeyValuePair<string, Func<Request, Response>>(urlPrefix, handler));
         }
 
         public static void Unregister(string urlPrefix)
         {
-            lock (handlers) handlers.Remove(urlPrefix);
+            lock (handlers) handlers.RemoveAll(h => h.Key == urlPrefix);
         }
 
         /// <summary>The answer of the longest matching prefix's handler, or null (no server reached).</summary>

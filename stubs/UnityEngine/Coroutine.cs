@@ -43,7 +43,7 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.time >= resumeTime;
                 case Coroutine c: return c.done;
                 case CustomYieldInstruction y: return !y.keepWaiting;
-                case AsyncOperation op: return op.isDone;
+                case AsyncOperation op: return op.isDone && Time.frameCount >= resumeFrame; // never within the same frame, as in Unity
                 case IEnumerator _: return true;
                 default: return Time.frameCount >= resumeFrame;
             }
