@@ -28,7 +28,8 @@ namespace GameServer
     {
         static readonly List<KeyValuePair<string, Func<Request, Response>>> handlers = new List<KeyValuePair<string, Func<Request, Response>>>();
 
-        /// <summary>Answers requests whose URL starts with the prefix; a handler that returns null passes the request on.</summary>
+        /// <summary>Answers requests whose URL starts with the prefix; a handler that returns null passes the request on
+        /// (to the next one registered for the same prefix, or for a shorter one).</summary>
         public static void Register(string urlPrefix, Func<Request, Response> handler)
         {
             lock (handlers) handlers.Add(new KeyValuePair<string, Func<Request, Response>>(urlPrefix, handler));
