@@ -102,15 +102,9 @@ namespace GameServer
             try { call = Normalize(MessagePackSerializer.Deserialize<object>(request.Body, byName)) as Map; }
             catch (MessagePackSerializationException) { call = null; }
             if (call == null) return new Response(400, new byte[0]);
-<<<<<<< ours
             // The save-game calls are answered by the save-game stand-in (SaveGames) on the same URLs.
             ApiType api = (ApiType)Int(call, "type");
             if (!analytics && (api == ApiType.LINK_DEVICE_TO_SOCIAL || api == ApiType.LOAD_GAME_VERSIONED || api == ApiType.SAVE_GAME_VERSIONED)) return null;
-=======
-            ApiType api = (ApiType)Int(call, "type");
-            if (!analytics && (api == ApiType.LINK_DEVICE_TO_SOCIAL || api == ApiType.LOAD_GAME_VERSIONED || api == ApiType.SAVE_GAME_VERSIONED))
-                return null; // the save server (SaveGames) answers these on the same URLs
->>>>>>> theirs
 
             Map answer;
             lock (tables)

@@ -33,8 +33,8 @@ namespace Game.Tests
             home.btnMainSearch.onClick.Invoke();
             home.nameSearch.text = "fal";
             home.btnSearch.onClick.Invoke();
-            Assert.True(Engine.RunUntil(() => home.ListClanSearch.rows[0].root.activeSelf, 2f));
-            Assert.Equal("Falcons", home.ListClanSearch.rows[0].txtName.text);
+            Assert.True(Engine.RunUntil(() => home.ListClanSearch.rows[0].txtName.text == "Falcons", 2f));
+            Assert.True(home.ListClanSearch.rows[0].root.activeSelf);
             home.ListClanSearch.rows[0].btnShow.onClick.Invoke();
             ShowClanDetailInfor page = home.popupTopMemberOtherClan;
             Assert.True(Engine.RunUntil(() => page.gameObject.activeSelf, 2f));
