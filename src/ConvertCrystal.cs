@@ -39,19 +39,17 @@ public class ConvertCrystal : MonoBehaviour {
 				if (sound != null)
 						sound.PlaySound ();
 				mTransform.localScale = Vector3.one;
-				// The check reads the crystal count through DecodeData while the deduction writes
-				// the "TotalCrystal" PlayerPrefs key.
 				if (DecodeData.Get (GAMESTATE.CRYSTAl, 0) >= index) {
 						// The ship stored under slot 8 decides whether to exchange directly or ask
 						// for confirmation first.
 						if(DecodeData.Get (UpgradeWP.GetSpaceShipPrefsNew (8), 0) == 1) {
-								PlayerPrefs.SetInt ("TotalCrystal", PlayerPrefs.GetInt ("TotalCrystal", 0) - index);
-						txtCoutCrystal.text = "x" + PlayerPrefs.GetInt ("TotalCrystal", 0);
+								DecodeData.Set (GAMESTATE.CRYSTAl, DecodeData.Get (GAMESTATE.CRYSTAl, 0) - index);
+						txtCoutCrystal.text = "x" + DecodeData.Get (GAMESTATE.CRYSTAl, 0);
 						}else
 						{
 								SingletonPopup<DialogConfirm>.Instance.Show ("Warning: Pirate King is not unlocked! Exchange?", delegate {
-									PlayerPrefs.SetInt ("TotalCrystal", PlayerPrefs.GetInt ("TotalCrystal", 0) - index);
-								txtCoutCrystal.text = "x" + PlayerPrefs.GetInt ("TotalCrystal", 0);
+									DecodeData.Set (GAMESTATE.CRYSTAl, DecodeData.Get (GAMESTATE.CRYSTAl, 0) - index);
+								txtCoutCrystal.text = "x" + DecodeData.Get (GAMESTATE.CRYSTAl, 0);
 								}, null,string.Empty);
 						}
 				} else {

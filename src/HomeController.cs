@@ -969,9 +969,8 @@ public class HomeController : Singleton<HomeController> {
         if (targetPack == 1) {
             countCheck++;
             timeBestSale = Singleton<ItemManager>.Instance.ReadTimestamp("TimeBestSale" + targetPack.ToString(), TimeFromToGoogle.Instance.UtcNow().AddDays(0));
-            // The day difference uses day-of-year only, so it is wrong across a year boundary.
             // Negative values are clamped to 0, which counts as expired.
-            int day = timeBestSale.DayOfYear - TimeFromToGoogle.Instance.UtcNow().DayOfYear;
+            int day = (timeBestSale.Date - TimeFromToGoogle.Instance.UtcNow().Date).Days;
             Debug.Log(day + " " + TimeFromToGoogle.Instance.UtcNow().DayOfYear);
             if (day < 0) {
                 day = 0;
@@ -1014,7 +1013,7 @@ public class HomeController : Singleton<HomeController> {
         if (targetPack == 3) {
             countCheck++;
             timeBestSale = Singleton<ItemManager>.Instance.ReadTimestamp("TimeBestSale" + targetPack.ToString(), TimeFromToGoogle.Instance.UtcNow().AddDays(0));
-            int day = timeBestSale.DayOfYear - TimeFromToGoogle.Instance.UtcNow().DayOfYear;
+            int day = (timeBestSale.Date - TimeFromToGoogle.Instance.UtcNow().Date).Days;
             Debug.Log(day + " " + TimeFromToGoogle.Instance.UtcNow().DayOfYear);
             if (day < 0) {
                 day = 0;
@@ -1032,7 +1031,7 @@ public class HomeController : Singleton<HomeController> {
         if (targetPack == 4) {
             countCheck++;
             timeBestSale = Singleton<ItemManager>.Instance.ReadTimestamp("TimeBestSale" + targetPack.ToString(), TimeFromToGoogle.Instance.UtcNow().AddDays(0));
-            int day = timeBestSale.DayOfYear - TimeFromToGoogle.Instance.UtcNow().DayOfYear;
+            int day = (timeBestSale.Date - TimeFromToGoogle.Instance.UtcNow().Date).Days;
             Debug.Log(day + " " + TimeFromToGoogle.Instance.UtcNow().DayOfYear);
             if (day < 0) {
                 day = 0;
@@ -1050,7 +1049,7 @@ public class HomeController : Singleton<HomeController> {
         if (targetPack == 5) {
             countCheck++;
             timeBestSale = Singleton<ItemManager>.Instance.ReadTimestamp("TimeBestSale" + targetPack.ToString(), TimeFromToGoogle.Instance.UtcNow().AddDays(0));
-            int day = timeBestSale.DayOfYear - TimeFromToGoogle.Instance.UtcNow().DayOfYear;
+            int day = (timeBestSale.Date - TimeFromToGoogle.Instance.UtcNow().Date).Days;
             Debug.Log(day + " " + TimeFromToGoogle.Instance.UtcNow().DayOfYear);
             if (day < 0) {
                 day = 0;

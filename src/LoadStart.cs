@@ -21,10 +21,15 @@ public class LoadStart : MonoBehaviour
         TSingleton<FBRemoteConfigManager>.Instance.Init(firebaseUrl, remoteConfigReloadCycleInDay, null);
         FiBAnalytic.Instance.Init(true);
 
+        // The texts of the saved language are loaded before Home shows its labels.
+        Keep<Localization.LocalizationManager>();
         Keep<SoundManager>();
         Keep<TimeFromToGoogle>();
         Keep<AchivermentManager>();
-        Keep<WaitScene>();
+        // The loading prefab: its loading cover and its purchase progress cover start hidden.
+        WaitScene waitScene = Keep<WaitScene>();
+        waitScene.contentLoading = Cover(waitScene, "ContentLoading");
+        waitScene.objLoadInapp = Cover(waitScene, "LoadInapp");
         Keep<LoadDataJson>();
         Keep<LoadLevelDesign>();
         Keep<WeekyQuestManager>();
@@ -35,10 +40,18 @@ public class LoadStart : MonoBehaviour
         SceneManager.LoadScene("Home");
     }
 
-    static void Keep<T>() where T : MonoBehaviour
+    static T Keep<T>() where T : MonoBehaviour
     {
         GameObject go = new GameObject(typeof(T).Name);
         DontDestroyOnLoad(go);
-        go.AddComponent<T>();
+        return go.AddComponent<T>();
+    }
+
+    static GameObject Cover(Component owner, string name)
+    {
+        GameObject cover = new GameObject(name);
+        cover.transform.SetParent(owner.transform, false);
+        cover.SetActive(false);
+        return cover;
     }
 }

@@ -43,7 +43,8 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.time >= resumeTime;
                 case Coroutine c: return c.done;
                 case CustomYieldInstruction y: return !y.keepWaiting;
-                case AsyncOperation op: return op.isDone;
+                // As in Unity, a yielded operation resumes on a later frame even when it is done.
+                case AsyncOperation op: return op.isDone && Time.frameCount >= resumeFrame;
                 case IEnumerator _: return true;
                 default: return Time.frameCount >= resumeFrame;
             }
