@@ -550,7 +550,7 @@ public class PvPGameManager : GameManager
             userHistory.opNames.Add(disconnectedPlayer.name);
             userHistory.opCountryCode.Add(disconnectedPlayer.countryCode);
             userHistory.opCp.Add(disconnectedPlayer.cp);
-            if (disconnectedPlayer.unlockedShips != null) userHistory.opBestSpaceShip.Add(disconnectedPlayer.unlockedShips[disconnectedPlayer.unlockedShips.Length-1]);
+            userHistory.opBestSpaceShip.Add(disconnectedPlayer.unlockedShips[disconnectedPlayer.unlockedShips.Length-1]);
         }
 
         PvPPlayerData[] playerDatas = flowHandler.PVPController.CachedPlayerDatas;
