@@ -1,8 +1,8 @@
 // Stand-in for the game's own servers (the game server, the clan server and the analytics server)
 // that RequestBehaviour, ClanRequestBehaviour and ARRequestBehaviour post MessagePack to. It
 // registers itself in the server registry for the client's URLs when the stand-ins load. A request
-// is a contractless MessagePack map keyed by member name whose "type" picks the call (ApiType,
-// ArType); the answer is a map of the response's members, "status" 0 for success. The server keeps
+// is a contractless MessagePack map keyed by member name whose "type" picks the call (the code of
+// the game's own AbiRequestType or ARRequestType, read by name); the answer is a map of the response's members, "status" 0 for success. The server keeps
 // what the write calls send (clans, members, join requests, donations, sign-ins, boss damage, event
 // coins, histories, every call in the log) as records in tables, and answers the read calls from
 // them; a call it has nothing for answers an empty success. What the real servers are set up with
@@ -11,6 +11,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using MessagePack;
 using MessagePack.Resolvers;
@@ -103,42 +104,53 @@ namespace GameServer
             catch (MessagePackSerializationException) { call = null; }
             if (call == null) return new Response(400, new byte[0]);
             // The save-game calls are answered by the save-game stand-in (SaveGames) on the same URLs.
-            ApiType api = (ApiType)Int(call, "type");
-            if (!analytics && (api == ApiType.LINK_DEVICE_TO_SOCIAL || api == ApiType.LOAD_GAME_VERSIONED || api == ApiType.SAVE_GAME_VERSIONED)) return null;
+            string api = CallName(analytics ? "ARRequestType" : "BraroTo.Message.AbiRequestType", Int(call, "type"));
+            if (!analytics && (api == "LINK_DEVICE_TO_SOCIAL" || api == "LOAD_GAME_VERSIONED" || api == "SAVE_GAME_VERSIONED")) return null;
 
             Map answer;
             lock (tables)
             {
-                string type = analytics ? ((ArType)Int(call, "type")).ToString() : ((ApiType)Int(call, "type")).ToString();
+                string type = api;
                 Add("log", type, call);
-                answer = analytics ? null : Answer((ApiType)Int(call, "type"), call);
+                answer = analytics ? null : Answer(api, call);
             }
             answer = answer == null ? new Map() : new Map(answer);
             if (!answer.ContainsKey("status")) answer["status"] = 0;
             return new Response(200, MessagePackSerializer.Serialize<object>(answer, byName));
         }
 
-        static Map Answer(ApiType type, Map call)
+        /// <summary>The name of a call's code in the game's own enum of codes (read by name, as the client sends them).</summary>
+        static string CallName(string codes, int code)
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type type = assembly.GetType(codes);
+                if (type != null && type.IsEnum) return Enum.GetName(type, code) ?? code.ToString();
+            }
+            return code.ToString();
+        }
+
+        static Map Answer(string type, Map call)
         {
             TouchMember(Str(call, "userId"));
             switch (type)
             {
-                case ApiType.GET_USER_SCORE: return UserScore(Str(call, "id"));
-                case ApiType.READ_WORLD_BOSS_CONFIG: return Ok("boss", WorldBoss());
-                case ApiType.JOIN_WORLD_BOSS: return JoinWorldBoss(call);
-                case ApiType.READ_TOP_WORLD_BOSS: return TopWorldBoss(Str(call, "bossId"), Str(call, "id"), Int(call, "size"));
-                case ApiType.DAMAGE_WORLD_BOSS: return DamageWorldBoss(call);
-                case ApiType.PLAY_TOURNAMENT: return PlayTournament(call);
-                case ApiType.UPDATE_TOP_TOURNAMENT: return UpdateTournament(call);
-                case ApiType.READ_EVENT_INFO: return CurrentEvent();
-                case ApiType.READ_AWARD_EVENT: return Get("eventAward", Str(call, "eventName") + "/" + Str(call, "userId"));
-                case ApiType.PUSH_EVENT: return PushEvent(call);
-                case ApiType.READ_TOP_EVENT: return TopEvent(call);
-                case ApiType.CHECK_VERSION: return Get("version", Str(call, "platform"));
-                case ApiType.TRANSFER_ACCOUNT: return TransferAccount(Str(call, "oldId"), Str(call, "newId"));
-                case ApiType.PUSH_USER_PVP_HISTORY: Add("pvpHistory", null, MapOf(call, "history")); return null;
-                case ApiType.READ_PVP_USER_SCORE: return Get("pvpScore", Str(call, "id"));
-                case ApiType.CLAIM_PVP_REWARD: return ClaimPvPReward(Str(call, "id"));
+                case "GET_USER_SCORE": return UserScore(Str(call, "id"));
+                case "READ_WORLD_BOSS_CONFIG": return Ok("boss", WorldBoss());
+                case "JOIN_WORLD_BOSS": return JoinWorldBoss(call);
+                case "READ_TOP_WORLD_BOSS": return TopWorldBoss(Str(call, "bossId"), Str(call, "id"), Int(call, "size"));
+                case "DAMAGE_WORLD_BOSS": return DamageWorldBoss(call);
+                case "PLAY_TOURNAMENT": return PlayTournament(call);
+                case "UPDATE_TOP_TOURNAMENT": return UpdateTournament(call);
+                case "READ_EVENT_INFO": return CurrentEvent();
+                case "READ_AWARD_EVENT": return Get("eventAward", Str(call, "eventName") + "/" + Str(call, "userId"));
+                case "PUSH_EVENT": return PushEvent(call);
+                case "READ_TOP_EVENT": return TopEvent(call);
+                case "CHECK_VERSION": return Get("version", Str(call, "platform"));
+                case "TRANSFER_ACCOUNT": return TransferAccount(Str(call, "oldId"), Str(call, "newId"));
+                case "PUSH_USER_PVP_HISTORY": Add("pvpHistory", null, MapOf(call, "history")); return null;
+                case "READ_PVP_USER_SCORE": return Get("pvpScore", Str(call, "id"));
+                case "CLAIM_PVP_REWARD": return ClaimPvPReward(Str(call, "id"));
                 default: return AnswerClan(type, call);
             }
         }

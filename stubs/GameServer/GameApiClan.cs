@@ -22,63 +22,63 @@ namespace GameServer
         const int APPROVED = 1;
         const int REJECTED = 2;
 
-        static Map AnswerClan(ApiType type, Map call)
+        static Map AnswerClan(string type, Map call)
         {
             string userId = Str(call, "userId");
             Map member = Get("member", userId);
             Map clan = member == null ? null : Get("clan", Str(member, "clanId"));
             switch (type)
             {
-                case ApiType.READ_MEMBER_INFO:
+                case "READ_MEMBER_INFO":
                     return member == null ? null : Ok("member", member, "clan", clan, "rank", ClanRank(clan), "pvpMatch", clan == null ? null : Get("clanPvPMatch", Str(clan, "clanId")));
-                case ApiType.CREATE_CLAN: return CreateClan(userId, Str(call, "name"), MapOf(call, "clan"));
-                case ApiType.EDIT_CLAN: return EditClan(clan, MapOf(call, "clan"));
-                case ApiType.SEARCH_CLAN:
+                case "CREATE_CLAN": return CreateClan(userId, Str(call, "name"), MapOf(call, "clan"));
+                case "EDIT_CLAN": return EditClan(clan, MapOf(call, "clan"));
+                case "SEARCH_CLAN":
                     string text = (Str(call, "name") ?? "").ToLowerInvariant();
                     return Clans(All("clan").Where(c => (Str(c, "name") ?? "").ToLowerInvariant().Contains(text)));
-                case ApiType.READ_TOP_CLAN: return Clans(ByPoint(All("clan"), "clanPoint").Take(Int(call, "size")));
-                case ApiType.FETCH_RANDOM_CLAN: return Clans(All("clan"));
-                case ApiType.ASK_JOIN_CLAN: return AskJoinClan(call);
-                case ApiType.FETCH_JOIN_CLAN:
+                case "READ_TOP_CLAN": return Clans(ByPoint(All("clan"), "clanPoint").Take(Int(call, "size")));
+                case "FETCH_RANDOM_CLAN": return Clans(All("clan"));
+                case "ASK_JOIN_CLAN": return AskJoinClan(call);
+                case "FETCH_JOIN_CLAN":
                     return Reqs(All("joinReq").Where(r => clan != null && Str(r, "clanId") == Str(clan, "clanId") && Int(r, "status") == PENDING));
-                case ApiType.FETCH_SENT_JOIN_CLAN: return Reqs(All("joinReq").Where(r => Str(r, "userId") == userId));
-                case ApiType.APPROVE_JOIN_CLAN: return ApproveJoinClan(Str(call, "reqId"), Bool(call, "approve"));
-                case ApiType.DONATE_CLAN: return DonateClan(member, clan, Long(call, "gold"));
-                case ApiType.CHECK_DONATE_CLAN: return Ok("canDonate", !Done("donate", userId));
-                case ApiType.LEAVE_CLAN: return LeaveClan(member, clan);
-                case ApiType.DELETE_CLAN: return DeleteClan(clan);
-                case ApiType.KICK_MEMBER: return LeaveClan(Get("member", Str(call, "memberId")), clan);
-                case ApiType.RELINQUISH_LEADER: return RelinquishLeader(clan, Get("member", Str(call, "memberId")));
-                case ApiType.READ_TOP_MEMBER:
+                case "FETCH_SENT_JOIN_CLAN": return Reqs(All("joinReq").Where(r => Str(r, "userId") == userId));
+                case "APPROVE_JOIN_CLAN": return ApproveJoinClan(Str(call, "reqId"), Bool(call, "approve"));
+                case "DONATE_CLAN": return DonateClan(member, clan, Long(call, "gold"));
+                case "CHECK_DONATE_CLAN": return Ok("canDonate", !Done("donate", userId));
+                case "LEAVE_CLAN": return LeaveClan(member, clan);
+                case "DELETE_CLAN": return DeleteClan(clan);
+                case "KICK_MEMBER": return LeaveClan(Get("member", Str(call, "memberId")), clan);
+                case "RELINQUISH_LEADER": return RelinquishLeader(clan, Get("member", Str(call, "memberId")));
+                case "READ_TOP_MEMBER":
                     Map shown = Int(call, "clanId") == 0 ? clan : Get("clan", Str(call, "clanId"));
                     if (shown == null) return Fail(NOT_FOUND);
                     List<Map> members = ByPoint(All("member").Where(m => Str(m, "clanId") == Str(shown, "clanId")), "point").ToList();
                     return Ok("members", members.Cast<object>().ToList(), "rank", ClanRank(shown));
-                case ApiType.READ_HISTORY_TOP_MEMBER:
+                case "READ_HISTORY_TOP_MEMBER":
                     return Ok("histories", All("clanHistory").Where(h => Str(h, "userId") == userId).OrderByDescending(h => Long(h, "time")).Cast<object>().ToList());
-                case ApiType.CHECK_ATTEND: return Ok("attend", Done("attend", userId) ? 0 : 1);
-                case ApiType.ATTEND_CLAN: return AttendClan(member, clan);
-                case ApiType.CHECK_CLAIM_ACCUM: return Get("clanAccum", userId);
-                case ApiType.READ_CLAN_MARKET: return Get("clanMarket", userId);
-                case ApiType.CONSUME_CLAN_GOLD: return ConsumeClanGold(member, Long(call, "gold"));
-                case ApiType.CONTRIBUTE_CLAN_POINT: return ContributeClanPoint(member, clan, Int(call, "supply"), Long(call, "point"));
-                case ApiType.VIP_BENEFIT_CLAN:
+                case "CHECK_ATTEND": return Ok("attend", Done("attend", userId) ? 0 : 1);
+                case "ATTEND_CLAN": return AttendClan(member, clan);
+                case "CHECK_CLAIM_ACCUM": return Get("clanAccum", userId);
+                case "READ_CLAN_MARKET": return Get("clanMarket", userId);
+                case "CONSUME_CLAN_GOLD": return ConsumeClanGold(member, Long(call, "gold"));
+                case "CONTRIBUTE_CLAN_POINT": return ContributeClanPoint(member, clan, Int(call, "supply"), Long(call, "point"));
+                case "VIP_BENEFIT_CLAN":
                     if (member != null) member["vip"] = Int(call, "vip");
                     return null;
-                case ApiType.FETCH_SENT_CLAN_PVP: return ClanPvPReqs(clan, "fromClanId", "toClanId");
-                case ApiType.FETCH_RECEIVED_CLAN_PVP: return ClanPvPReqs(clan, "toClanId", "fromClanId");
-                case ApiType.CANCEL_SENT_CLAN_PVP:
+                case "FETCH_SENT_CLAN_PVP": return ClanPvPReqs(clan, "fromClanId", "toClanId");
+                case "FETCH_RECEIVED_CLAN_PVP": return ClanPvPReqs(clan, "toClanId", "fromClanId");
+                case "CANCEL_SENT_CLAN_PVP":
                     return Table("clanPvPReq").Remove(Str(call, "reqId") ?? "") ? null : Fail(NOT_FOUND);
-                case ApiType.STORE_CLAN_PVP_HISTORY: Add("clanPvPHistory", userId, MapOf(call, "history")); return null;
-                case ApiType.READ_CLAN_TOUR:
+                case "STORE_CLAN_PVP_HISTORY": Add("clanPvPHistory", userId, MapOf(call, "history")); return null;
+                case "READ_CLAN_TOUR":
                     return Ok("mine", TourRecord("user/" + userId, userId), "myClan", clan == null ? null : TourRecord("clan/" + Str(clan, "clanId"), Str(clan, "clanId")));
-                case ApiType.BEGIN_CLAN_TOUR: return CountTour(userId, clan, "playCount");
-                case ApiType.PUSH_CLAN_TOUR_RESULT: return Bool(call, "win") ? CountTour(userId, clan, "winCount") : null;
-                case ApiType.READ_CLAN_BOSS_CONFIG: return ClanBossConfig(userId, member, clan);
-                case ApiType.MODIFY_CLAN_BOSS: return ModifyClanBoss(clan, Int(call, "hour"));
-                case ApiType.JOIN_CLAN_BOSS: Add("clanBossJoin", userId, new Map(call) { { "day", Today() } }); return null;
-                case ApiType.DAMAGE_CLAN_BOSS: Add("clanBossDamage", userId, call); return null;
-                case ApiType.READ_TOP_CLAN_BOSS: return Ok("records", TopClanBoss(Str(call, "clanId")).Cast<object>().ToList());
+                case "BEGIN_CLAN_TOUR": return CountTour(userId, clan, "playCount");
+                case "PUSH_CLAN_TOUR_RESULT": return Bool(call, "win") ? CountTour(userId, clan, "winCount") : null;
+                case "READ_CLAN_BOSS_CONFIG": return ClanBossConfig(userId, member, clan);
+                case "MODIFY_CLAN_BOSS": return ModifyClanBoss(clan, Int(call, "hour"));
+                case "JOIN_CLAN_BOSS": Add("clanBossJoin", userId, new Map(call) { { "day", Today() } }); return null;
+                case "DAMAGE_CLAN_BOSS": Add("clanBossDamage", userId, call); return null;
+                case "READ_TOP_CLAN_BOSS": return Ok("records", TopClanBoss(Str(call, "clanId")).Cast<object>().ToList());
                 default: return null;
             }
         }

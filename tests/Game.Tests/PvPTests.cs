@@ -441,7 +441,7 @@ namespace Game.Tests
             Assert.Equal(Loc("txt_power_tour"), room.champions.text);
             Assert.Equal(PVPType.PVP1vs1ClanTour, PvPGameFlowHandler.Instance.Config.pvpType);
             Play("LoadingMultiClanTour", 2, b);
-            Assert.Contains(GameApi.All("log"), call => Convert.ToInt32(call["type"]) == (int)ApiType.BEGIN_CLAN_TOUR);
+            Assert.Contains(GameApi.All("log"), call => Convert.ToInt32(call["type"]) == (int)BraroTo.Message.AbiRequestType.BEGIN_CLAN_TOUR);
             AssertNoErrors();
         }
 
