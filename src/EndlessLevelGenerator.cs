@@ -171,11 +171,18 @@ public class EndlessLevelGenerator : Singleton<EndlessLevelGenerator>
     }
 
     /// <summary>
-    /// The stage is won once the waves reached make its target.
+    /// The stage is won once the waves reached make its target; its last wave (a boss) is then
+    /// beaten too.
     /// </summary>
     public bool IsReachMileStone(int stage)
     {
-        return SingletonGame<LevelManager>.Instance.GetWave() >= GetTargetMileStone(stage + 1);
+        int wave = SingletonGame<LevelManager>.Instance.GetWave();
+        if (wave < GetTargetMileStone(stage + 1))
+        {
+            return false;
+        }
+        GetNextWave(wave);
+        return true;
     }
 
     public bool IsReachAllMileStone()

@@ -425,7 +425,7 @@ public class LevelManager : SingletonGame<LevelManager>
     void StartSpawnNextWave()
     {
         //inscrease war reward power & super      
-        ItemManager.spawBonusIndex = LevelDifficultController.Instance.GetEnemyNumberToAddPowerOrSuper(level, GetWave(), 17);       
+        ItemManager.spawBonusIndex = LevelDifficultController.Instance.GetEnemyNumberToAddPowerOrSuper(level, waveIndex, 17);       
 
         if (EnemyAttackDesign.instance != null)
         {

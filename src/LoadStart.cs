@@ -21,24 +21,38 @@ public class LoadStart : MonoBehaviour
         TSingleton<FBRemoteConfigManager>.Instance.Init(firebaseUrl, remoteConfigReloadCycleInDay, null);
         FiBAnalytic.Instance.Init(true);
 
+        Keep<Localization.LocalizationManager>();
         Keep<SoundManager>();
         Keep<TimeFromToGoogle>();
         Keep<AchivermentManager>();
-        Keep<WaitScene>();
+        // The loading screen keeps its overlays (scene loads, purchases) as children, hidden.
+        WaitScene waitScene = Keep<WaitScene>();
+        waitScene.contentLoading = Overlay(waitScene, "Loading");
+        waitScene.objLoadInapp = Overlay(waitScene, "LoadInapp");
         Keep<LoadDataJson>();
         Keep<LoadLevelDesign>();
         Keep<WeekyQuestManager>();
         Keep<DailyQuestManager>();
         Keep<Rentmanager>();
         Keep<ItemManager>();
+        // Reads the losses saved in earlier sessions before a level asks for its easing.
+        Keep<LevelDifficultController>();
 
         SceneManager.LoadScene("Home");
     }
 
-    static void Keep<T>() where T : MonoBehaviour
+    static T Keep<T>() where T : MonoBehaviour
     {
         GameObject go = new GameObject(typeof(T).Name);
         DontDestroyOnLoad(go);
-        go.AddComponent<T>();
+        return go.AddComponent<T>();
+    }
+
+    static GameObject Overlay(Component owner, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(owner.transform, false);
+        go.SetActive(false);
+        return go;
     }
 }

@@ -92,6 +92,22 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>
+        /// Test hook: a GameObject that a test built inactive (so no lifecycle call ran on it) becomes a
+        /// prefab asset, as a scene or Resources refers to it: out of the scene (not found, updated or
+        /// destroyed with it) and active as saved, so that its copies wake up when they are made.
+        /// </summary>
+        public static GameObject MakePrefab(GameObject go)
+        {
+            foreach (GameObject g in Subtree(go).ToList())
+            {
+                objects.Remove(g);
+                foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>()) behaviours.Remove(b);
+            }
+            go.activeSelfField = true;
+            return go;
+        }
+
         /// <summary>Destroys every object, scene and timer: a fresh player.</summary>
         public static void Reset()
         {
@@ -99,6 +115,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear();
             Errors.Clear();
             pendingSceneLoad = null;
+            Resources.Clear();
             Time.Reset();
             SceneManager.Reset();
         }

@@ -32,6 +32,9 @@ namespace UnityEngine
             else registered[path] = asset;
         }
 
+        /// <summary>A fresh player has none of the tests' prefabs (Engine.Reset).</summary>
+        internal static void Clear() { registered.Clear(); }
+
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
