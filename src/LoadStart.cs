@@ -35,6 +35,8 @@ public class LoadStart : MonoBehaviour
         Keep<DailyQuestManager>();
         Keep<Rentmanager>();
         Keep<ItemManager>();
+        // Reads the losses saved in earlier sessions before a level asks for its easing.
+        Keep<LevelDifficultController>();
 
         SceneManager.LoadScene("Home");
     }
