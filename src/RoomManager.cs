@@ -462,16 +462,16 @@ public class RoomManager : PvPRoomMonoBehaviour
 				}
 				else
 				{
-					// Free-for-all takes the first Length-1 entries as the opponents; the last
-					// entry is left out. With 4 players, entries 0..2 are used.
+					// Free-for-all takes the entries after the local player's seat 0 as the
+					// opponents. With 4 players, entries 1..3 are used.
 					orderedPvPPoints = new int[listPlayerDatas.Length - 1];
 					orderedWinpoint = new int[listPlayerDatas.Length - 1];
 					orderedId = new string[listPlayerDatas.Length - 1];
 					for (int i = 0; i < orderedPvPPoints.Length; i++)
 					{
-						orderedPvPPoints[i] = listPlayerDatas[i].pvpPoint;
-						orderedWinpoint[i] = listPlayerDatas[i].winPoint;
-						orderedId[i] = listPlayerDatas[i].id;
+						orderedPvPPoints[i] = listPlayerDatas[i + 1].pvpPoint;
+						orderedWinpoint[i] = listPlayerDatas[i + 1].winPoint;
+						orderedId[i] = listPlayerDatas[i + 1].id;
 					}
 					//Caculator Win Multi Plier
 					impactHPOnWinPercentage = TSingleton<PVPDifficultController>.Instance.GetBonusHPPercentage(orderedWinpoint);

@@ -203,6 +203,58 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OneVsThreeFillsFourSeatsAndPaysTheLastOneStanding()
+        {
+            Boot();
+            DecodeData.Set(GAMESTATE.LEVEL, 9);
+            DecodeData.Set(GAMESTATE.GOLD, 8000);
+            DecodeData.Set(GAMESTATE.PVP_POINT, 500);
+            CP(95000);
+            Peer[] others = { NewPeer(), NewPeer(), NewPeer() };
+
+            Make<PvPModeManager>();
+            UIMultiplayer menu = Make<UIMultiplayer>();
+            UIQuickPlay1vs3 popup = Make<UIQuickPlay1vs3>(p =>
+            {
+                p.btnGoldBets = new[] { new GameObject("bet").AddComponent<Button>(), new GameObject("bet").AddComponent<Button>() };
+                p.btnCrystalBets = new Button[0];
+            }, false);
+            Engine.Tick();
+            menu.btnQuickMatch1vs3.onClick.Invoke();
+            popup.btnGoldBets[0].onClick.Invoke();
+            RoomManager room = EnterRoom("RoomPvP", 4);
+            for (int i = 0; i < others.Length; i++)
+            {
+                others[i].handler.QuickPlay(QuickConfig(4, 5000, PVPType.PvP1vs3, 95000));
+                others[i].handler.FireGameEvent(PvPSyncDataCode.LoadRoomCompleted, Opponent("P" + (i + 1)));
+            }
+            Engine.Tick();
+
+            // League 2 stakes 20 points, less one for every 25 A is ahead (200): a win takes half of 12
+            // from each of the three; a loss costs 20 + 8 against their average.
+            Assert.Equal(new[] { "Ace", "P1", "P2", "P3" }, room.playerProfiles.Select(p => p.nickname.text));
+            Assert.Equal("20000", room.winAmount.text);
+            Assert.Equal((18, 28), (RoomManager.winPointEnd, RoomManager.losePointEnd));
+            PvPGameManager game = Play("Loading4PlayerGame", 4, others);
+            game.leaderPlayerLayoutPositions = game.playerInGames.Select(p => p.transform).ToArray();
+            Assert.Equal(3000, GoldInapp.Instance.Gold);
+
+            // A reaches wave 3; the three others are shot down on wave 1.
+            Wave(3, 1);
+            for (int i = 0; i < others.Length; i++)
+            {
+                others[i].handler.FireGameEvent(PvPSyncDataCode.GameDataChange, Opponent("P" + (i + 1), wave: 1, life: 0));
+            }
+            Engine.RunFor(3f);
+
+            Assert.Equal(GameManager.State.Win4Pvp, GameManager.state);
+            Assert.All(others, p => Assert.Contains(PvPGameFlowEvent.LoseGame, p.events));
+            Assert.Equal(23000, GoldInapp.Instance.Gold);
+            Assert.Equal(518, DecodeData.Get(GAMESTATE.PVP_POINT, 0));
+            AssertNoErrors();
+        }
+
+        [Fact]
         public void TheMenuGatesModesByCampaignLevelAndPower()
         {
             Boot();
