@@ -1,142 +1,16 @@
-using GameDevWare.Serialization;
-using System.Collections;
-using System.IO;
-using UnityEngine;
-using UnityEngine.Networking;
-
 /// <summary>
-/// Posts a clan request to the clan server as MessagePack and hands the decoded answer to Process;
-/// the same shape as RequestBehaviour with the clan server's addresses.
+/// Posts a clan request to the clan server as MessagePack and hands the decoded answer to Process:
+/// RequestBehaviour with the clan server's addresses.
 /// </summary>
-public class ClanRequestBehaviour<Req, Res> : MonoBehaviour where Req : BraroTo.Message.BaseRequest where Res : BraroTo.Message.BaseResponse
+public class ClanRequestBehaviour<Req, Res> : RequestBehaviour<Req, Res> where Req : BraroTo.Message.BaseRequest where Res : BraroTo.Message.BaseResponse
 {
-	int urlIdx = 0;
-	private string url;
-
-	bool loading;
-
-	Req request;
-	int timeout;
-
-	private string testUrl = "http://test.game-server.example/api1/clan/pack";
-
-	private string[] prodUrls =
-	{
-        "http://clan1.game-server.example/api1/clan/pack",
-        "http://clan2.game-server.example/api1/clan/pack"
-    };
-
-	int tryRequest = 1;
-	int tryRequestMax = 1;
-
-	private void InitUrl()
-	{
-        if (PlayerPrefs.HasKey("ServerTest") && PlayerPrefs.GetInt("ServerTest", 1) == 1)
+    public ClanRequestBehaviour()
+    {
+        testUrl = "http://test.game-server.example/api1/clan/pack";
+        prodUrls = new string[]
         {
-            url = testUrl;
-        }
-        else
-        {
-            url = prodUrls[urlIdx];
-        }
-	}
-
-	private void SwitchUrl()
-	{
-        if (PlayerPrefs.HasKey("ServerTest") && PlayerPrefs.GetInt("ServerTest", 1) == 1)
-        {
-            url = testUrl;
-        }
-        else
-        {
-            urlIdx = (urlIdx + 1) % prodUrls.Length;
-            url = prodUrls[urlIdx];
-        }
-	}
-
-	public virtual void OnError(string error)
-	{
-		Debug.LogError("OnError " + error);
-	}
-
-	public virtual void Process(Res data)
-	{ }
-
-	public void PostRequest(Req request, int timeout = 3, int tryRequestMax = 1)
-	{
-		if (loading)
-			return;
-
-		InitUrl();
-
-		this.tryRequestMax = tryRequestMax;
-		this.request = request;
-		this.timeout = timeout;
-
-		StartCoroutine(IPostRequest(request, timeout));
-	}
-
-	private IEnumerator IPostRequest(Req request, int timeout)
-	{
-		// Access a website and upload bytes
-		using (UnityWebRequest uwr = new UnityWebRequest(url, "POST"))
-		{
-			uwr.timeout = timeout;
-
-			MemoryStream stream = new MemoryStream();
-			MsgPack.Serialize(request, stream, SerializationOptions.SuppressTypeInformation);
-            byte[] datas = stream.ToArray();
-
-			uwr.uploadHandler = new UploadHandlerRaw(datas);
-			uwr.downloadHandler = new DownloadHandlerBuffer();
-			uwr.SetRequestHeader("Content-Type", "application/json");
-
-			// Send the request and wait for a response
-			yield return uwr.SendWebRequest();
-
-			if (uwr.isNetworkError || uwr.isHttpError)
-			{
-				Debug.LogError("Error While Sending: " + uwr.error);
-				loading = false;
-
-                if (tryRequest < tryRequestMax)
-                {
-                    SwitchUrl();
-
-                    Debug.LogError("Try request again: " + request.type + ". Using url: " + url);
-					StartCoroutine(IPostRequest(request, timeout));
-                    ++tryRequest;
-                }
-                else
-                {
-                    OnError(uwr.error);
-                }
-			}
-			else
-			{
-				Singleton<AnalysticManager>.Instance.PercentDropHttpReq("HttpReqSuccess", url);
-
-				// Response.
-				byte[] bytes = uwr.downloadHandler.data;
-                
-                if (bytes.Length == 0)
-				{
-					loading = false;
-
-					Process(null);
-				}
-				else
-				{
-					Debug.Log(bytes.Length);
-					MemoryStream response = new MemoryStream(bytes);
-					Res obj = MsgPack.Deserialize<Res>(response);
-					Debug.Log("Request sucess: " + obj.status);
-					loading = false;
-
-					Process(obj);
-				}
-			}
-
-		}
-	}
+            "http://clan1.game-server.example/api1/clan/pack",
+            "http://clan2.game-server.example/api1/clan/pack"
+        };
+    }
 }

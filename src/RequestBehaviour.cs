@@ -15,9 +15,9 @@ public class RequestBehaviour<Req, Res> : MonoBehaviour where Req : BraroTo.Mess
 	Req request;
 	int timeout;
 
-	private string testUrl = "http://test.game-server.example/api1/as/pack";
+	protected string testUrl = "http://test.game-server.example/api1/as/pack";
 
-	private string[] prodUrls =
+	protected string[] prodUrls =
 	{
         "http://as1.game-server.example/api1/as/pack",
         "http://as2.game-server.example/api1/as/pack"
