@@ -343,9 +343,26 @@ public class Enemy : MonoBehaviour
 
     private void Die()
     {
-        isDead = true;
         health = 0f;
         StopAllCoroutines();
+        CountDeath();
+        if (enemyOld)
+        {
+            Destroy(gameObject);
+        }
+        else
+        {
+            PoolUtils.Despawn(mTransform, true);
+        }
+    }
+
+    /// <summary>
+    /// What a death counts, for an enemy and for a boss built of modules: the wave's count, the
+    /// score, the explosion, the items and a boss's crystal.
+    /// </summary>
+    protected void CountDeath()
+    {
+        isDead = true;
         GameManager.aliveEnemies.Remove(this);
         SpawnEnemy.count--;
         ItemManager.enemyDeathCount++;
@@ -364,14 +381,6 @@ public class Enemy : MonoBehaviour
             // The tutorial's second wave uses its own bonus table.
             TSingleton<GameContext>.Instance.firstWave = false;
             TSingleton<GameContext>.Instance.nextBonusIndex = 0;
-        }
-        if (enemyOld)
-        {
-            Destroy(gameObject);
-        }
-        else
-        {
-            PoolUtils.Despawn(mTransform, true);
         }
     }
 

@@ -1082,6 +1082,7 @@ public class GameManager : PvPGameMonoBehaviour
                     if (levelScene == DecodeData.Get(GAMESTATE.LEVEL, 1) && levelScene < SyncDataUtil.MAX_LEVEL)
                     {
                         DecodeData.Set(GAMESTATE.PASS_CAMPAIGN + levelScene, 1);
+                        DecodeData.Set(GAMESTATE.LEVEL, levelScene + 1);
                         Singleton<AnalysticManager>.Instance.SetLevelProperties();
                         ItemManager.statusFirstGame = true;
                         RewardGold();

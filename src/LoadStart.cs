@@ -3,7 +3,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The first scene's start. It converts a save from the old keys once, creates the game's
-/// persistent objects (each keeps itself across scenes), starts remote config and loads Home.
+/// persistent objects (each keeps itself across scenes), starts remote config and loads Home, or the
+/// tutorial for a new player.
 /// </summary>
 public class LoadStart : MonoBehaviour
 {
@@ -38,6 +39,15 @@ public class LoadStart : MonoBehaviour
         // Reads the losses saved in earlier sessions before a level asks for its easing.
         Keep<LevelDifficultController>();
 
+        // A player who has not passed the first tutorial plays it first, as a campaign level
+        // before level 1.
+        if (PlayerPrefs.GetInt("firstTutorialPass", 0) == 0)
+        {
+            TSingleton<GameContext>.Instance.isTutorial = true;
+            GameManager.levelScene = 0;
+            waitScene.LoadScene("Loading");
+            return;
+        }
         SceneManager.LoadScene("Home");
     }
 

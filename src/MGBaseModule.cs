@@ -386,6 +386,14 @@ public class MGBaseModule : Enemy
             parentModule.OnChildDie(this);
         }
 
+        if (parentModule == null)
+        {
+            // The boss's death counts as a boss enemy's does, and its wave is gone once the
+            // explosion has played (the boss's 4 s clean-up), so the level goes on.
+            CountDeath();
+            Destroy(mTransform.root.gameObject, 4f);
+        }
+
         if (removeOnDes || parentModule == null)
         {
             ObjBossDes();

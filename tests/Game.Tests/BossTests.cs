@@ -49,6 +49,14 @@ namespace Game.Tests
             Assert.True(boss.isDead);
             Engine.RunFor(0.5f);
             Assert.False(boss.gameObject.activeSelf);
+
+            // The boss's death counts as a boss enemy's, and its wave is gone once the explosion
+            // has played, which ends the level.
+            Assert.Equal(1, ItemManager.enemyDeathCount);
+            Engine.RunFor(3f);
+            Assert.True(wave != null);
+            Engine.RunFor(1f);
+            Assert.True(wave == null);
             Assert.Empty(Engine.Errors);
         }
 

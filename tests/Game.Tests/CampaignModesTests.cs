@@ -137,10 +137,12 @@ namespace Game.Tests
         [Fact]
         public void TheTutorialDropsItsPlannedItemsAndStopsTheGameUntilTheShipTakesThem()
         {
-            Boot();
-            GameManager.levelScene = 0;
-            DecodeData.Set(GAMESTATE.LEVEL, 0);
-            TSingleton<GameContext>.Instance.isTutorial = true;
+            // A new device starts in the tutorial, a campaign level before level 1.
+            PlayerPrefs.DeleteKey("firstTutorialPass");
+            Boot("Loading");
+            Assert.True(TSingleton<GameContext>.Instance.isTutorial);
+            Assert.Equal(0, GameManager.levelScene);
+            Assert.Equal(GamePlayMode.Campaign, ItemManager.PlayMode);
             Wave("LevelTutorial-1", "LevelTutorial-1");
             Boss("DataBossCampaign/TutorialBoss1/LevelBossTutorial");
             TutorialManager tutorial = null;

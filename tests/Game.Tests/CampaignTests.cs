@@ -56,6 +56,14 @@ namespace Game.Tests
             Assert.Equal(GameManager.State.Win, GameManager.state);
             Assert.Equal(1000, DecodeData.Get(GAMESTATE.GOLD, 0));
             Assert.Equal(1, DecodeData.Get(GAMESTATE.PASS_CAMPAIGN + 1, 0));
+
+            // The next level is open on the map; the level won keeps its star.
+            ui.btnNext.onClick.Invoke();
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "ChoseLevel", 5f));
+            MapScene(3);
+            Assert.Equal(new[] { "1", "2", "" }, Object.FindObjectsOfType<LevelItem>().OrderBy(item => item.level).Select(item => item.mesh.text));
+            Assert.Equal(1, DecodeData.Get(GAMESTATE.PASS_CAMPAIGN + 1, 0));
+            Assert.Equal(2, GameManager.levelScene);
         }
 
         [Fact]
@@ -231,19 +239,25 @@ namespace Game.Tests
 
         // ---------- the scene ----------
 
-        /// <summary>The first scene starts the game as the program does; the play scene is loaded next.</summary>
-        void Boot()
+        /// <summary>
+        /// The first scene starts the game as the program does and opens its first scene (Home, or
+        /// the tutorial's); the play scene is loaded next.
+        /// </summary>
+        void Boot(string firstScene = "Home")
         {
             UnityEngine.Random.InitState(4);
             new GameObject("LoadStart").AddComponent<LoadStart>();
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Home", 5f));
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == firstScene, 5f));
             GameManager.state = GameManager.State.Playing;
-            GameManager.levelScene = 1;
             GameManager.difficultLevelCampaign = 0;
             GameManager.relifeInlevel = false;
             SpawnEnemy.count = 0;
             ItemManager.enemyDeathCount = ItemManager.spawBonusIndex = 0;
-            DecodeData.Set(GAMESTATE.LEVEL, 1);
+            if (firstScene == "Home")
+            {
+                GameManager.levelScene = 1;
+                DecodeData.Set(GAMESTATE.LEVEL, 1);
+            }
         }
 
         static GameObject Child(string name, Transform parent, bool active = true)

@@ -27,6 +27,8 @@ namespace Game.Tests
             Engine.Reset();
             RestoreGameStatics();
             PlayerPrefs.DeleteAll();
+            // Past the first tutorial, so the start opens Home; the tutorial's test clears it.
+            PlayerPrefs.SetInt("firstTutorialPass", 1);
             Firebase.Analytics.FirebaseAnalytics.Reset();
             Firebase.RemoteConfig.FirebaseRemoteConfig.Reset();
             Firebase.Database.FirebaseDatabase.Reset();
