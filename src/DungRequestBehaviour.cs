@@ -85,8 +85,10 @@ public class DungRequestBehaviour : Singleton<DungRequestBehaviour>
 
     private void Start()
     {
-        // The event button of the home screen runs on the event times, so they are read at start.
+        // The event button of the home screen runs on the event times, and its recommendations on
+        // the world boss, so both are read at start.
         mGetInforEvent.RequestEventInfoRequest(delegate (bool ok) { });
+        mReadDataBossWorld.RequestDataBoss(delegate (bool ok) { }, delegate (string error) { });
     }
 
     /// <summary>
@@ -159,7 +161,7 @@ public class DungRequestBehaviour : Singleton<DungRequestBehaviour>
         switch (status)
         {
             case ClanStt.NOT_ENOUGH_GOLD:
-                return LocalizationManager.Instance.GetLocalizedValue("clan_txt60");
+                return LocalizationManager.Instance.GetLocalizedValue("msg_not_enough_gold");
             default:
                 return LocalizationManager.Instance.GetLocalizedValue("res_stt02");
         }

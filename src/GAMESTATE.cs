@@ -107,7 +107,7 @@ public class GAMESTATE : Singleton<GAMESTATE>
     public static bool inFirst27Day;
     public static bool isPauseAds;
     public static bool isPushNotification;
-    public static bool isClan;
+    public static bool isClan = true;
     public static bool isCheckUpdate;
     public static int IsMessage;
     public static int hasLiveOps;

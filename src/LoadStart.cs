@@ -36,6 +36,7 @@ public class LoadStart : MonoBehaviour
         Keep<DailyQuestManager>();
         Keep<Rentmanager>();
         Keep<ItemManager>();
+        Keep<DungRequestBehaviour>();
         // Reads the losses saved in earlier sessions before a level asks for its easing.
         Keep<LevelDifficultController>();
 

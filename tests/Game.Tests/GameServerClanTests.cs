@@ -66,6 +66,7 @@ namespace Game.Tests
             home.popupDonate.inputGold.text = "200";
             home.popupDonate.btnDonate.onClick.Invoke();
             Assert.True(Engine.RunUntil(() => home.clanGoldInfor.text == "200", 2f));
+            Assert.Equal("Success", DialogConfirm.Instance.txtMessage.text);
             Assert.Equal(100, DecodeData.Get(GAMESTATE.GOLD, 0));
             home.btnRewardClan.onClick.Invoke();
             Assert.True(Engine.RunUntil(() => home.clanPointInfor.text == "100", 2f));
@@ -81,7 +82,7 @@ namespace Game.Tests
             Assert.Equal(600, DecodeData.Get(GAMESTATE.GOLD, 0));
             Buy(item);
             Engine.RunFrames(3);
-            Assert.Equal(Text("clan_txt60"), DialogConfirm.Instance.txtMessage.text);
+            Assert.Equal("Not enough gold", DialogConfirm.Instance.txtMessage.text);
             Assert.Equal(50, Number("member", "p2", "gold"));
             Assert.Equal(600, DecodeData.Get(GAMESTATE.GOLD, 0));
 
@@ -127,7 +128,7 @@ namespace Game.Tests
             PutClan();
             ClanHomeManager home = OpenClanHome();
             home.btnLeaveClan.onClick.Invoke();
-            Assert.Equal(Text("clan_txt63"), DialogConfirm.Instance.txtMessage.text);
+            Assert.Equal("Hand over leadership before leaving the clan", DialogConfirm.Instance.txtMessage.text);
             Assert.False(DialogConfirm.Instance.btnOk.gameObject.activeSelf);
 
             // The leader sees the kick button on the other member's row only, and kicks Bo.
@@ -207,11 +208,17 @@ namespace Game.Tests
             GameApi.Put("member", "p2", new Map { { "userId", "p2" }, { "name", "Bo" }, { "clanId", 1 }, { "point", 0L }, { "gold", 0L } });
         }
 
-        /// <summary>Opens the clan home as the clan button does: the member is read, then the scene loads.</summary>
+        /// <summary>
+        /// Opens the clan home with Home's clan button, as a named player of level 25: the member is
+        /// read, then the scene loads.
+        /// </summary>
         ClanHomeManager OpenClanHome()
         {
             var marker = new GameObject("scene before");
-            DungRequestBehaviour.Instance.InitClan();
+            DecodeData.Set(GAMESTATE.LEVEL, 25);
+            PlayerPrefs.SetString("currentID", GAMESTATE.user_id);
+            PlayerPrefs.SetString("NameUser", GAMESTATE.name);
+            Place<HomeController>(null, false).ClickClan();
             return ClanHomeAfterLoad(marker);
         }
 

@@ -43,6 +43,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("TotalTurnPlayBossMode", 3);
 
             ReadBoss();
+            Assert.True(GAMESTATE.isBossWorldGoing);
             Assert.Equal(80000, GAMESTATE.bossWorld.currHp);
             Assert.Equal(1, GAMESTATE.bossWorld.userCount);
             GameManagerBossWord screen = BossScreen();
@@ -159,7 +160,8 @@ namespace Game.Tests
         {
             long now = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds, hour = 3600000;
             GameApi.Put("event", "Halloween", new Map { { "name", "Halloween" }, { "start", now + hour }, { "end", now + 48 * hour }, { "close", now + 72 * hour } });
-            Assert.NotNull(DungRequestBehaviour.Instance);
+            new GameObject("LoadStart").AddComponent<LoadStart>();
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Home", 2f));
             EventController home = Place<EventController>();
             PopupLoginFB login = Place<PopupLoginFB>(null, false);
             Engine.RunFrames(3);
@@ -295,13 +297,12 @@ namespace Game.Tests
         /// <summary>The game's client posting an IAP press log, as its store buttons would.</summary>
         class PressLog : RequestBehaviour<UserPressIAPGoogleRequest, UserPressIAPGoogleResponse> { }
 
+        /// <summary>The game starts (LoadStart); its server client reads the world boss.</summary>
         void ReadBoss()
         {
-            bool? read = null;
-            DungRequestBehaviour.mReadDataBossWorld.RequestDataBoss(ok => read = ok, error => { });
-            Assert.True(Engine.RunUntil(() => read != null, 2f));
-            Assert.True(read);
-            Engine.RunFrames(3);
+            new GameObject("LoadStart").AddComponent<LoadStart>();
+            Assert.True(Engine.RunUntil(() => GAMESTATE.bossWorld != null, 2f));
+            Engine.RunFrames(5);
         }
 
         GameManagerBossWord BossScreen()
