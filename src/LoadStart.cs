@@ -28,8 +28,11 @@ public class LoadStart : MonoBehaviour
         Keep<AchivermentManager>();
         // WaitScene's prefab holds its loading screen and its purchase overlay, both hidden.
         WaitScene waitScene = Keep<WaitScene>();
-        waitScene.contentLoading = HiddenChild(waitScene, "ContentLoading");
-        waitScene.objLoadInapp = HiddenChild(waitScene, "LoadInapp");
+        if (waitScene.contentLoading == null)
+        {
+            waitScene.contentLoading = HiddenChild(waitScene, "ContentLoading");
+            waitScene.objLoadInapp = HiddenChild(waitScene, "LoadInapp");
+        }
         Keep<LoadDataJson>();
         Keep<LoadLevelDesign>();
         Keep<WeekyQuestManager>();
@@ -52,8 +55,17 @@ public class LoadStart : MonoBehaviour
         SceneManager.LoadScene("Home");
     }
 
+    /// <summary>
+    /// The persistent object of type T: the one already alive (after a second start, as the
+    /// tester's return to "LoadStart"), else a new one.
+    /// </summary>
     static T Keep<T>() where T : MonoBehaviour
     {
+        T kept = FindObjectOfType<T>();
+        if (kept != null)
+        {
+            return kept;
+        }
         GameObject go = new GameObject(typeof(T).Name);
         DontDestroyOnLoad(go);
         return go.AddComponent<T>();

@@ -86,6 +86,7 @@ public class PvPGameFlowHandler : TSingleton<PvPGameFlowHandler>
     bool resultApplied;
     bool localLostFired;
     bool timeOver;
+    bool joinFailed;
     int leaderSeat = -1;
     int countdown;
     float tickTimer;
@@ -106,6 +107,10 @@ public class PvPGameFlowHandler : TSingleton<PvPGameFlowHandler>
         }
         room.flowHandler = this;
         listener = room;
+        if (joinFailed)
+        {
+            Notify(PvPGameFlowEvent.JoinRoomFailed);
+        }
     }
 
     public void Unregister(PvPRoomMonoBehaviour room)
@@ -261,8 +266,8 @@ public class PvPGameFlowHandler : TSingleton<PvPGameFlowHandler>
     }
 
     /// <summary>
-    /// Joins the private room named by config.password; JoinRoomFailed when there is none, it is
-    /// full or already playing, or its stake is more than the player holds.
+    /// Joins the private room named by config.password; JoinRoomFailed (see JoinFailed) when there
+    /// is none, it is full or already playing, or its stake is more than the player holds.
     /// </summary>
     public void JoinRoomWithCode(PvPGameConfig config)
     {
@@ -275,7 +280,7 @@ public class PvPGameFlowHandler : TSingleton<PvPGameFlowHandler>
         LeaveCurrentRoom();
         if (!client.JoinRoom(config.password))
         {
-            Notify(PvPGameFlowEvent.JoinRoomFailed);
+            JoinFailed();
             return;
         }
         Dictionary<string, object> properties = client.Room.Properties;
@@ -289,10 +294,21 @@ public class PvPGameFlowHandler : TSingleton<PvPGameFlowHandler>
         {
             // The stake of the room is more than the player holds.
             client.LeaveRoom();
-            Notify(PvPGameFlowEvent.JoinRoomFailed);
+            JoinFailed();
             return;
         }
         OnEnteredRoom();
+    }
+
+    /// <summary>
+    /// A failed join by code goes through the waiting room as a join does: the screen hears the
+    /// failure, and the waiting room's screen too if the menu loads it, until the room is left.
+    /// </summary>
+    void JoinFailed()
+    {
+        joinFailed = true;
+        Notify(PvPGameFlowEvent.LoadingWaitingRoom);
+        Notify(PvPGameFlowEvent.JoinRoomFailed);
     }
 
     /// <summary>
@@ -300,6 +316,7 @@ public class PvPGameFlowHandler : TSingleton<PvPGameFlowHandler>
     /// </summary>
     public void LeaveRoom(Action callback = null)
     {
+        joinFailed = false;
         LeaveCurrentRoom();
         if (callback != null)
         {

@@ -1,8 +1,9 @@
 // Stand-in for the Facebook SDK (Facebook.Unity.FB): sign-in is not rebuilt. Nobody is logged in
 // until a login is called; a login then logs in the fixed test user (FB.TestUsers.Me) with the
 // permissions asked for. Graph calls and app requests answer from the test store (FB.TestUsers).
-// As on a device, the answers come later: at the end of the next engine frame. App events and
-// invites are only logged. Nothing reaches the network.
+// As on a device, the answers come later: at the end of the next engine frame (a call made during
+// a frame is answered at the end of the frame after it). App events and invites are only logged.
+// Nothing reaches the network.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +14,8 @@ namespace Facebook.Unity
 {
     public static partial class FB
     {
-        static readonly List<Action> pending = new List<Action>();
+        /// <summary>The answers to come, each with the frame in which it was asked for.</summary>
+        static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
         static bool hooked;
 
         public static bool IsInitialized { get; private set; }
@@ -110,16 +112,16 @@ namespace Facebook.Unity
                 hooked = true;
                 Engine.FrameEnd += RunPending;
             }
-            pending.Add(action);
+            pending.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
         }
 
         static void RunPending()
         {
-            List<Action> due = pending.ToList();
-            pending.Clear();
-            foreach (Action action in due)
+            List<KeyValuePair<int, Action>> due = pending.Where(call => call.Key < Time.frameCount).ToList();
+            pending.RemoveAll(due.Contains);
+            foreach (KeyValuePair<int, Action> call in due)
             {
-                try { action(); }
+                try { call.Value(); }
                 catch (Exception e) { Engine.Fail(e); }
             }
         }

@@ -7,7 +7,8 @@
 // coins, histories, every call in the log) as records in tables, and answers the read calls from
 // them; a call it has nothing for answers an empty success. What the real servers are set up with
 // (the world boss, a clan's boss, the event, players' profiles, reward histories, clan battles,
-// PvP seasons) a test puts in with Put. No server rules beyond that; nothing reaches the network.
+// PvP seasons) a test puts in with Put. No server rules beyond that and a tournament round's top
+// list, which keeps each player's best game; nothing reaches the network.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -236,7 +237,7 @@ namespace GameServer
             return Ok("records", users.Take(size).Cast<object>().ToList(), "rank", Rank(users, u => Str(u, "id") == userId));
         }
 
-        // --- tournaments: who entered each round ("tourPlay") and each player's last score ("tourUser").
+        // --- tournaments: who entered each round ("tourPlay") and each player's best score ("tourUser").
 
         static Map PlayTournament(Map call)
         {
@@ -245,16 +246,32 @@ namespace GameServer
             return null;
         }
 
-        /// <summary>The round's ranking by wave; rewards is what a test put in "tournament" for the round.</summary>
+        /// <summary>
+        /// Keeps the player's best game of the round (the higher wave, on an equal wave the longer
+        /// time) and answers the round's ranking by wave; rewards is what a test put in "tournament"
+        /// for the round.
+        /// </summary>
         static Map UpdateTournament(Map call)
         {
             string round = Str(call, "date") + "/" + Str(call, "start");
             Map user = MapOf(call, "user");
-            if (user != null) Put("tourUser", round + "/" + Str(user, "id"), new Map(user) { { "round", round } });
+            Map best = user == null ? null : Get("tourUser", round + "/" + Str(user, "id"));
+            if (user != null && (best == null || Long(user, "wave") > Long(best, "wave")
+                || Long(user, "wave") == Long(best, "wave") && Seconds(Str(user, "maTime")) > Seconds(Str(best, "maTime"))))
+            {
+                Put("tourUser", round + "/" + Str(user, "id"), new Map(user) { { "round", round } });
+            }
             List<Map> records = All("tourUser").Where(u => Str(u, "round") == round).OrderByDescending(u => Long(u, "wave")).ToList();
             int players = Math.Max(records.Count, All("tourPlay").Count(p => Str(p, "date") + "/" + Str(p, "start") == round));
             Map detail = Ok("players", players, "rewards", Int(Get("tournament", round), "rewards"), "records", records.Cast<object>().ToList());
             return Ok("detail", detail);
+        }
+
+        /// <summary>A game's time, "mm:ss", in seconds.</summary>
+        static int Seconds(string time)
+        {
+            string[] parts = time.Split(':');
+            return int.Parse(parts[0]) * 60 + int.Parse(parts[1]);
         }
 
         // --- events: "event" records (name, start, end, close in ms) put by a test, the one that

@@ -205,9 +205,12 @@ namespace Game.Tests
             Assert.True(doubleGold.btnDouble.gameObject.activeSelf);
             Assert.Equal("+1,400", doubleGold.txtDoubleGold.text);
 
+            // The video plays through the ad network; the next one is asked for once it has closed.
             doubleGold.btnDouble.onClick.Invoke();
+            Assert.False(TSingleton<AdmobManager>.Instance.IsRewardVideoAvailable);
             Engine.RunFor(0.5f);
             Assert.Equal(2800, DecodeData.Get(GAMESTATE.GOLD, 0));
+            Assert.True(TSingleton<AdmobManager>.Instance.IsRewardVideoAvailable);
             Assert.False(doubleGold.btnDouble.gameObject.activeSelf);
             Assert.True(Singleton<ItemManager>.Instance.ReadTimestamp("CountDownDoubleGold", DateTime.Now) > DateTime.Now.AddSeconds(500));
         }

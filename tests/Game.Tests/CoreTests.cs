@@ -244,6 +244,25 @@ namespace Game.Tests
             Assert.Equal(9000, DecodeData.Get(GAMESTATE.GOLD));
             Assert.Equal(8, DecodeData.Get(GAMESTATE.LEVEL));
             Assert.Equal(1, DecodeData.Get(UpgradeWP.GetSpaceShipPrefsNew(4)));
+
+            // Back to the start after the game has started: one of each persistent object, one session.
+            SceneManager.sceneContent += OnScene;
+            try
+            {
+                SceneManager.LoadScene("LoadStart");
+                Engine.RunFor(1f);
+                shown = MakeSetup();
+                shown.LoadNextScene(true);
+                Engine.RunFor(1f);
+            }
+            finally
+            {
+                SceneManager.sceneContent -= OnScene;
+            }
+            Assert.Equal("Home", SceneManager.GetActiveScene().name);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<ItemManager>());
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<WaitScene>());
+            Assert.Equal(1, ItemManager.Instance.GetSessionOnDay());
         }
 
         MGDebugSetup MakeSetup()

@@ -185,6 +185,14 @@ namespace Game.Tests
             entry.SendMessage("OnMouseUpAsButton");
             Engine.Tick();
             Assert.Equal("NewLeaderBoard", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+            // Its login check opens the board and asks for the global scores; the rows keep them.
+            new GameObject("FBManager").AddComponent<FBManager>().InitFacebook = true;
+            Loginfacebook login = new GameObject("Login").AddComponent<Loginfacebook>();
+            login.parent = new GameObject("LoginButton");
+            login.manager = LeaderBoard(2, false).gameObject;
+            Engine.RunFrames(3);
+            Assert.Equal(new[] { "Ann" }, Rows(login.manager.GetComponent<LeaderBoardManager>()).Select(row => row.name.text));
             Assert.Empty(Engine.Errors);
         }
 
@@ -200,7 +208,7 @@ namespace Game.Tests
         }
 
         /// <summary>The leaderboard scene: tab buttons and sprites, the scroll view and its rows.</summary>
-        static LeaderBoardManager LeaderBoard(int rows)
+        static LeaderBoardManager LeaderBoard(int rows, bool active = true)
         {
             GameObject go = new GameObject("LeaderBoardManager");
             go.SetActive(false);
@@ -227,7 +235,7 @@ namespace Game.Tests
                 row.avatar.sprite = row.ava;
                 return row;
             }).ToArray();
-            go.SetActive(true);
+            go.SetActive(active);
             return board;
         }
 

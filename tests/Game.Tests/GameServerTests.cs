@@ -145,7 +145,9 @@ namespace Game.Tests
             Assert.Equal(0.2f, screen.frameReward.fillAmount, 3);
 
             GameApi.Put("worldBoss", "7", new Map { { "id", 7 }, { "bossType", 0 }, { "startHp", 100000L }, { "dead", true } });
-            ReadBoss();
+            bool read = false;
+            DungRequestBehaviour.mReadDataBossWorld.RequestDataBoss(ok => read = ok, error => { });
+            Assert.True(Engine.RunUntil(() => read, 2f));
             Assert.False(GAMESTATE.isBossWorldGoing);
             screen = BossScreen();
             Assert.True(screen.comingSoon.activeSelf);

@@ -126,19 +126,25 @@ namespace Game.Tests
             Assert.Empty(Rooms.Rooms);
             Assert.Equal(Loc(LocalizationKey.msg_not_enough_gold), dialog.txtMessage.text);
 
-            // Nor does A get into B's room of 5000 by its code, nor into a room no one opened.
+            // Nor does A get into B's room of 5000 by its code, nor into a room no one opened: the
+            // waiting room says so and goes back to the PvP home.
             b.handler.CreateRoomWithCode(PvPGameConfig.CreateGameConfig(2, 5000, BetType.Gold, "246810", PVPType.PvP1vs1, 3));
-            UIDialogJoin join = Make<UIDialogJoin>(active: false);
             foreach (string code in new[] { "246810", "135790" })
             {
+                OpenMenu(2);
+                UIDialogJoin join = Make<UIDialogJoin>(active: false);
                 join.Show();
                 Engine.Tick();
                 join.inputCode.text = code;
                 join.btnJoin.onClick.Invoke();
-                Engine.RunFor(1f);
+                Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "RoomPVP2", 5f));
+                dialog = Dialog();
+                EnterRoom("RoomPVP2", 2);
+                Assert.Equal(Loc(LocalizationKey.msg_join_room_failed), dialog.txtMessage.text);
+                dialog.btnClose.onClick.Invoke();
+                Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "EndLessChose", 5f));
                 Assert.Equal(1, Rooms.Rooms.Single().PlayerCount);
             }
-            Assert.Equal("Home", SceneManager.GetActiveScene().name);
             Assert.Equal(3000, GoldInapp.Instance.Gold);
             AssertNoErrors();
         }

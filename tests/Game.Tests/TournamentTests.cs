@@ -54,6 +54,13 @@ namespace Game.Tests
             Send(handler, 8, "05:00");
             Assert.Equal(12, PlayerPrefs.GetInt("wave"));
             Assert.Equal("03:10", PlayerPrefs.GetString("matchTime"));
+            Assert.Equal(12, Convert.ToInt32(GameServer.GameApi.Get("tourUser", round + "/me")["wave"]));
+            Assert.Equal(2, handler.MyTopPosition);
+            // On an equal wave the longer game is the better one.
+            Send(handler, 12, "03:40");
+            Send(handler, 12, "03:20");
+            Assert.Equal("03:40", GameServer.GameApi.Get("tourUser", round + "/me")["maTime"]);
+            Assert.Equal("03:40", PlayerPrefs.GetString("matchTime"));
 
             RunUntil(EventState.OnRewarding);
             RunUntil(EventState.Ended);
