@@ -302,7 +302,8 @@ public class PvPGameFlowHandler : TSingleton<PvPGameFlowHandler>
 
     /// <summary>
     /// A failed join by code goes through the waiting room as a join does: the screen hears the
-    /// failure, and the waiting room's screen too if the menu loads it, until the room is left.
+    /// failure, and the waiting room's screen too if the menu loads it, until a room is left or
+    /// asked for again.
     /// </summary>
     void JoinFailed()
     {
@@ -316,7 +317,6 @@ public class PvPGameFlowHandler : TSingleton<PvPGameFlowHandler>
     /// </summary>
     public void LeaveRoom(Action callback = null)
     {
-        joinFailed = false;
         LeaveCurrentRoom();
         if (callback != null)
         {
@@ -499,6 +499,7 @@ public class PvPGameFlowHandler : TSingleton<PvPGameFlowHandler>
         }
         phase = Phase.Idle;
         publishTime = -1f;
+        joinFailed = false;
         if (PVPController != null)
         {
             PVPController.IsReplayWating = false;
