@@ -4,7 +4,7 @@ using Localization;
 
 public class ClanRoomManager : PvPRoomMonoBehaviour
 {
-    private int maxPlayer;
+    private int maxPlayer = 2;
 
     /// <summary>
     /// Stake depends on remaining clan turns: 3 or more costs 10000 gold, exactly 2 costs 2
@@ -44,10 +44,15 @@ public class ClanRoomManager : PvPRoomMonoBehaviour
         // The callback mode is set before connecting, so events raised during connect and room
         // setup go to the single-player handlers.
         TSingleton<PvPGameFlowHandler>.Instance.SetPhotoEventCallback(PVPMode.PVPSingle);
-        // The callback does not read success, so creating the room and firing LoadRoomCompleted
-        // happen even when the connect result is false.
+        // Creating the room and firing LoadRoomCompleted happen only when the connect result is
+        // true.
         TSingleton<PvPGameFlowHandler>.Instance.Connect(success =>
         {
+            if (!success)
+            {
+                OnGameFlowEvent(PvPGameFlowEvent.Disconnected);
+                return;
+            }
             TSingleton<PvPGameFlowHandler>.Instance.CreateRoomWithCode(config);
             TSingleton<PvPGameFlowHandler>.Instance.FireGameEvent(PvPSyncDataCode.LoadRoomCompleted, null);
         }, 3f);
@@ -83,6 +88,11 @@ public class ClanRoomManager : PvPRoomMonoBehaviour
         TSingleton<PvPGameFlowHandler>.Instance.SetPhotoEventCallback(PVPMode.PVPSingle);
         TSingleton<PvPGameFlowHandler>.Instance.Connect(success =>
         {
+            if (!success)
+            {
+                OnGameFlowEvent(PvPGameFlowEvent.Disconnected);
+                return;
+            }
             TSingleton<PvPGameFlowHandler>.Instance.JoinRoomWithCode(config);
             TSingleton<PvPGameFlowHandler>.Instance.FireGameEvent(PvPSyncDataCode.LoadRoomCompleted, null);
             // The accept message goes to the inviter in chat only after the join request has been
@@ -217,13 +227,13 @@ public class ClanRoomManager : PvPRoomMonoBehaviour
         playerData.name = PlayerPrefs.GetString("NameUser", "NoName");
         playerData.pvpPoint = DecodeData.Get(GAMESTATE.PVP_POINT, 0);
         playerData.cp = ItemManager.combatPower;
-        // maxPlayer is never assigned in this class, so it keeps its default of 0 here.
+        // maxPlayer is 2, matching the one-on-one room.
         playerData.winPercent = Singleton<ItemManager>.Instance.GetWLPercent(maxPlayer);
         playerData.countryCode = TSingleton<FlagManager>.Instance.GetMyContryCode();
         playerData.wave = 0;
         playerData.waveTime = 0;
         playerData.vip = DecodeData.Get(GAMESTATE.VIP, 0);
-        // With maxPlayer at 0, life ends up as 1. It would be 3 only when maxPlayer is 2.
+        // With maxPlayer at 2, life is 3. It would be 1 for any other value.
         playerData.life = maxPlayer != 2 ? 1 : 3;
 
         // Ship 3 is the default. The loop keeps the highest owned ship from 4 to 10, so owning
