@@ -55,6 +55,11 @@ public class CountDownClock : MonoBehaviour
         toTime = ToTime;
         this.onTickCallback = onTickCallback;
         this.onTimeOutCallback = onTimeOutCallback;
+        if (mITimeTick != null)
+        {
+            StopCoroutine(mITimeTick);
+            mITimeTick = null;
+        }
         enabled = true;
     }
     public void StartCountdown(int hour, int minute, int second, TimeTickEvent onTickCallback, TimeOutEvent onTimeOutCallback)
