@@ -221,6 +221,10 @@ public class DailyQuestManager : MonoBehaviour
         // no clan or the day is 28 or later.
         if (!GAMESTATE.isBossWorld)
         {
+            if (rate == 13 && (PlayerPrefs.GetString("ClanName") == string.Empty || DateTime.Today.Day >= 28))
+            {
+                rate = 10;
+            }
             while (rate == 12)
             {
                 rate = UnityEngine.Random.Range(8, 15);
