@@ -490,6 +490,8 @@ public class DialogInapp : SingletonPopup<DialogInapp>
         // Clearing the flag lets Update run the countdown again.
         isSetFreeGold = false;
         UpdateTime();
+        btnFreeGold.interactable = false;
+        animFreeGold.enabled = false;
         fxReceiveGold.SetActive(true);
         txtGoldReceive.text = LocalizationManager.Instance.GetLocalizedValue(LocalizationKey.msg_get_gold_in_game, (object)gold);
         Dictionary<string, object> objFb = new Dictionary<string, object>();
