@@ -20,6 +20,7 @@ public class ExchangeIteClan : MonoBehaviour
     void OnEnable()
     {
         txtPrice.text = price.ToString("N0");
+        btnBuy.onClick.RemoveListener(ConfirmBuy);
         btnBuy.onClick.AddListener(ConfirmBuy);
 
         // Check runs on every enable, so ownership gained elsewhere shows when the shop reopens.
