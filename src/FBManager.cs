@@ -395,7 +395,7 @@ public class FBManager : SingletonGame<FBManager>
 
         // A different stored id means another account played on this device, so progress is
         // requested to move from the old id to the new one.
-        if (!string.IsNullOrEmpty(PlayerPrefs.GetString("currentID", string.Empty)))
+        if (!string.IsNullOrEmpty(PlayerPrefs.GetString("currentID", string.Empty)) && !string.IsNullOrEmpty(GAMESTATE.user_id))
         {
             if(!string.Equals(PlayerPrefs.GetString("currentID", string.Empty),GAMESTATE.user_id))
             {
