@@ -5,17 +5,11 @@ using UnityEngine;
 public class FacebookSinginTask : SignInTask
 {
     /// <summary>
-    /// Both the constructor and Awake start FB.Init. A saved login with no live session on the
+    /// Awake starts FB.Init. A saved login with no live session on the
     /// platform is logged out on each start.
     /// </summary>
     public FacebookSinginTask() {
-        FB.Init(OnInitComplete);
         accountType = AccountType.Facebook;
-        if (IsLoggedIn())
-        {
-            if (!FB.IsLoggedIn)
-                base.Logout(true);
-        }
     }
 
     void Awake()
@@ -84,8 +78,12 @@ public class FacebookSinginTask : SignInTask
     }
 
     public void GetInfoCallback(IGraphResult result){
-        // RawResult is parsed without checking for an error, so on failure id and name may be
-        // null.
+        // A failed response is reported as a failed login.
+        if (!string.IsNullOrEmpty(result.Error))
+        {
+            OnLoginFaild();
+            return;
+        }
         var dict = SimpleJSON.JSON.Parse(result.RawResult);
 
         string id = dict["id"];
