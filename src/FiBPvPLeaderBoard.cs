@@ -213,6 +213,8 @@ public class FiBPvPLeaderBoard : TSingleton<FiBPvPLeaderBoard>
 
 		DatabaseReference preferences = GetPreference(pvpRankUser.badge, globalTable);
 
+		GetOrRandomUserId(ref pvpRankUser.id);
+
 		preferences.GetValueAsync().ContinueWith(task =>
 		{
 			if (task.IsFaulted)
@@ -380,7 +382,8 @@ public class FiBPvPLeaderBoard : TSingleton<FiBPvPLeaderBoard>
 		int minTopPvpPoint = 0;
 		int tempMinBestPvPPoint = int.MaxValue;
 
-		GetOrRandomUserId(ref mPvPBadgeRankUser.id);
+		if (string.IsNullOrEmpty(mPvPBadgeRankUser.id))
+			GetOrRandomUserId(ref mPvPBadgeRankUser.id);
 
 		DatabaseReference preference = GetPreference(mPvPBadgeRankUser.badge, globalTable);
 
