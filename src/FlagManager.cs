@@ -38,6 +38,8 @@ public class FlagManager : TSingleton<FlagManager>
     Dictionary<string, DataFlag> cachedData = new Dictionary<string, DataFlag>();
 
     bool isReady;
+
+    bool isLoading;
    
     string url = "https://ipinfo.io/json";
 
@@ -54,10 +56,11 @@ public class FlagManager : TSingleton<FlagManager>
     //Start Data
     public void LoadData(string url = "")
     {
-        // Loading runs once after success; calls made before the coroutine finishes load the
-        // resources again.
-        if (isReady)
+        // Loading runs once after success; calls made before the coroutine finishes are
+        // ignored.
+        if (isReady || isLoading)
             return;
+        isLoading = true;
         if (!string.IsNullOrEmpty(url))
             this.url = url;
         LoadResourceData();
