@@ -1283,8 +1283,6 @@ public class GameManager : PvPGameMonoBehaviour
                 EndlessLevelGenerator.SaveHighestWave(LevelManager.Instance.GetWave() - 1);
                 AchivermentManager.timesPlayEndless++;
                 Singleton<AchivermentManager>.Instance.UpdateData();
-                DailyTaskManager.UpdateData(0, goldMake, 0, 0);
-                Singleton<AnalysticManager>.Instance.EndLess(LevelManager.Instance.GetWave());
                 uiGameplayController.dialogEndless.SetActive(true);
             }
         }
@@ -1822,7 +1820,7 @@ public class GameManager : PvPGameMonoBehaviour
             uiGameplayController.dialogWin.SetActive(true);
             int num = 0;
             PvPGameConfig config = TSingleton<PvPGameFlowHandler>.Instance.Config;
-            if (config.pvpType != PVPType.PvP1vs1Clan || config.pvpType != PVPType.PVP1vs1ClanTour)
+            if (config.pvpType != PVPType.PvP1vs1Clan && config.pvpType != PVPType.PVP1vs1ClanTour)
             {
                 int num2 = CalculateWinAmount(config, pvpTeam);
                 if (config.betType == BetType.Crystal)
