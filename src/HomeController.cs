@@ -942,6 +942,8 @@ public class HomeController : Singleton<HomeController> {
     private void OnResultGlobal(bool resuft) {
         if (resuft) {
             dataLeaderBoardCountry.RequestLeaderBoardCountry(OnResultCountry, OnError);
+        } else {
+            UIWating.Instance.Hide();
         }
     }
     private void OnError(string error) {
@@ -952,6 +954,8 @@ public class HomeController : Singleton<HomeController> {
         if (resuft) {
             UIWating.Instance.Hide();
             WaitScene.Instance.LoadScene("NewLeaderBoard");
+        } else {
+            UIWating.Instance.Hide();
         }
     }
 
