@@ -30,7 +30,8 @@ public class ItemInGamePlay : Singleton<ItemInGamePlay> {
 		AchivermentManager.coutBoosterUse++;
 		AchivermentManager.Instance.UpdateData();
 
-		// The player stays invulnerable during the two-second blast; EndBoom clears the flag.
+		// The player stays invulnerable during the two-second blast; EndBoom clears the flag unless
+		// the shield is still up.
 		ItemManager.isInvi = true;
 		SoundManager.Instance.PlaySoundFx(GAMESTATE.SOUND_BOMB);
 
@@ -86,7 +87,8 @@ public class ItemInGamePlay : Singleton<ItemInGamePlay> {
 		if(checkShow) {
 			Time.timeScale = ItemManager.rate_Slow_Motion;
 		}
-		ItemManager.isInvi = false;
+		if (!objShied.activeSelf)
+			ItemManager.isInvi = false;
 		ShowItem();
 	}
 
