@@ -105,8 +105,9 @@ public class ItemLuckyController : MonoBehaviour
             posJump.Set(Random.Range(-0.2f, 0.2f), 0.7f, 1f);
         }
 
-        // Reset here because pooled items are reused; the impulse adds to whatever velocity the
-        // body kept.
+        // Reset here because pooled items are reused; the body's kept velocity is cleared so the
+        // impulse starts from rest.
+        rBody.velocity = Vector2.zero;
         isDone = false;
         isMoveToPlayer = false;
         // Impulse (-0.2..0.2, 0.7)*5 pops the item upward before it falls.
@@ -222,6 +223,7 @@ public class ItemLuckyController : MonoBehaviour
         }
 
         UIShipTalk.instance.ShowTalk(typeLucky, valueLucky);
+        mTrans.DOKill();
         PoolUtils.Despawn(mTrans, 0f);
     }
 }
