@@ -1818,7 +1818,7 @@ public class ItemManager : Singleton<ItemManager>
         {
             if (DecodeData.Get(GAMESTATE.POWER_UP_SHIP + i, 0) < 10)
             {
-                check = true;
+                return false;
             }
             else
             {
@@ -1826,7 +1826,7 @@ public class ItemManager : Singleton<ItemManager>
             }
             if (DecodeData.Get(GAMESTATE.LIMIT_POWER + i, 0) < 4)
             {
-                check = true;
+                return false;
             }
             else
             {
@@ -1834,7 +1834,7 @@ public class ItemManager : Singleton<ItemManager>
             }
 
         }
-        return check;
+        return true;
     }
 
     public bool CheckMaxUpgradeDrone()
@@ -1843,14 +1843,14 @@ public class ItemManager : Singleton<ItemManager>
         {
             if (DecodeData.Get(GAMESTATE.POWER_MINI_SHIP + i, 0) < 10)
             {
-                return true;
+                return false;
             }
             else
             {
-                return false;
+                continue;
             }
         }
-        return false;
+        return true;
     }
 
     /// <summary>
