@@ -19,8 +19,8 @@ public class ItemQuestController : MonoBehaviour
     private WaitForSeconds waitCollect;
 
     /// <summary>
-    /// Setup runs in Start, so the sprite and jump impulse happen only on first spawn, not when
-    /// reused from the pool.
+    /// Setup runs in Start on first spawn and again from OnEnable when reused from the pool, so
+    /// the sprite and jump impulse are applied each time.
     /// </summary>
     void Start ()
     {
@@ -28,7 +28,11 @@ public class ItemQuestController : MonoBehaviour
         rBody = GetComponent<Rigidbody2D>();
         mTrans = gameObject.transform;
         playerObj = GameManager.Instance.player;
+        SetupItem();
+    }
 
+    private void SetupItem()
+    {
         if (ItemManager.isCurrentEvent)
         {
             sprQuest.sprite = sprHalloween;
@@ -52,6 +56,7 @@ public class ItemQuestController : MonoBehaviour
             posJump.Set(Random.Range(-0.2f, 0.2f), 0.7f, 1f);
         }
 
+        rBody.velocity = Vector2.zero;
         rBody.AddForce(posJump * speed, ForceMode2D.Impulse);
     }
 
@@ -60,6 +65,10 @@ public class ItemQuestController : MonoBehaviour
         // Flags reset per enable so a pooled item can be collected again.
         isDone = false;
         isMoveToPlayer = false;
+        if (rBody != null)
+        {
+            SetupItem();
+        }
     }
 
     private void OnTriggerStay2D(Collider2D col)
@@ -107,6 +116,7 @@ public class ItemQuestController : MonoBehaviour
         Singleton<AchivermentManager>.Instance.UpdateData();
         Singleton<ItemManager>.Instance.SetItemWeekyQuest(1);
         UIGameplay.instance.uiQuest.UpdateText();
+        mTrans.DOKill();
         PoolUtils.Despawn(mTrans, 0f);
     }
 }
