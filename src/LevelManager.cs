@@ -657,8 +657,7 @@ public class LevelManager : SingletonGame<LevelManager>
 
     /// <summary>
     /// Tries Resources first and falls back to an asset bundle. The fallback reads the level number
-    /// from the characters after the first five up to the first "-", so the path must have that
-    /// shape.
+    /// from the run of digits just before the first "-", so the path must have that shape.
     /// </summary>
     void HandleLoadLevel(string levelPaths, bool isBossLevel)
     {
@@ -666,7 +665,10 @@ public class LevelManager : SingletonGame<LevelManager>
         if(wave == null)
         {
             Debug.Log("TRY LOAD IN BUNDLE: " + levelPaths);
-            int level = int.Parse(levelPaths.Substring(5, levelPaths.IndexOf("-") - 5));
+            int dashIndex = levelPaths.IndexOf("-");
+            int numberStart = dashIndex;
+            while (numberStart > 0 && char.IsDigit(levelPaths[numberStart - 1])) numberStart--;
+            int level = int.Parse(levelPaths.Substring(numberStart, dashIndex - numberStart));
             // The callback may run later, and wave slots are appended in the order the loads
             // complete, so slot order relies on those completions keeping request order.
             MGLoadBundle.instance.GetPrefab(level > 80 ? "levelboss84plus" : "levelboss1plus", levelPaths, (prefab) => { _HandleLoadLevel(levelPaths, isBossLevel, prefab); }, level <= 80);
