@@ -1366,10 +1366,10 @@ public class MGBossController : MGBaseModule
 
 			for (int i = 0; i < phaseAngry.Length; i++) {
 				if (phaseObjects.Count > i && phaseAngry [i]) {
-					// This divides by totalHP, which is 0 when only currentHP was passed. Each
-					// module then gets roughly this fraction of its own max, jittered by ±10% and
-					// clamped to 0..1.
-					float hpPercent = currentHP / totalHP;
+					// This divides by totalHP, or by the current maxHp when only currentHP was
+					// passed. Each module then gets roughly this fraction of its own max, jittered
+					// by ±10% and clamped to 0..1.
+					float hpPercent = currentHP / (totalHP > 0 ? totalHP : maxHp);
 
 					foreach (MGBaseModule child in phaseObjects[i]) {
 						child.hp = child.maxHp * Mathf.Clamp (hpPercent * UnityEngine.Random.Range (0.9f, 1.1f), 0f, 1f);
