@@ -269,8 +269,8 @@ public class MGDataTool : MonoBehaviour
 
 		if (!string.IsNullOrEmpty (ifSkin.text)) {
 			string[] spls = ifSkin.text.Replace(" ",string.Empty).Split (',');
-			// Every empty skin slot is filled with each valid requested skin in turn, so a slot
-			// ends up holding the last valid skin in the list.
+			// Each valid requested skin goes into its own slot, (ship - 1) * 3 + tier - 1, the
+			// order SyncDataUtil reads and writes, and only when that slot is empty.
 			for (int j = 0; j < data.skinDC.Length; j++) {
 				if (string.IsNullOrEmpty (data.skinDC [j])) {
 					for (int i = 0; i < spls.Length; i++) {
@@ -278,7 +278,7 @@ public class MGDataTool : MonoBehaviour
 						for (int spa = 1; spa <= 10; spa++) {
 							for (int tier = 1; tier <= 3; tier++) {
 								string skin = GAMESTATE.SKIN + spa + tier;
-								if (currentSkin.Equals (skin)) {
+								if (currentSkin.Equals (skin) && j == (spa - 1) * 3 + tier - 1) {
 									DecodeData.Set (currentSkin, 1);
 									data.skinDC [j] = PlayerPrefs.GetString (currentSkin);
 									break;
@@ -411,7 +411,14 @@ public class MGDataTool : MonoBehaviour
 				Debug.Log ("User không có data gắn với tài khoản có id " + accountId + ". Nên tạo mới hoàn toàn data cho user");
                   UpdateStutus("User không có data gắn với tài khoản có id " + accountId + ". Nên tạo mới hoàn toàn data cho user");
 			}
-			UpdateNewData (ref syncData);
+			try {
+				UpdateNewData (ref syncData);
+			} catch (Exception e) {
+				isProgressing = false;
+				Debug.LogError ("Change new data faild... " + e.Message);
+				UpdateStutus ("Change new data faild... " + e.Message);
+				return;
+			}
 			string newDataJson = JsonWriter.Serialize (syncData);
 
 			//[Step 3]
