@@ -45,7 +45,7 @@ public class MGEBull : MonoBehaviour
     {
         // Without reuse, a new explosion is spawned every time. With reuse, one is spawned only
         // the first time and kept afterwards.
-        if (!reuseExp || explosion == null && prefabExplosion != null)
+        if ((!reuseExp || explosion == null) && prefabExplosion != null)
         {
             explosion = PoolUtils.Spawn(prefabExplosion.transform, transform.position, Quaternion.identity).GetComponent<MGEBullExplosion>();
             explosion.transform.SetParent(UbhObjectPool.Instance.transform);
