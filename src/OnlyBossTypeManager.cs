@@ -136,7 +136,10 @@ public class OnlyBossTypeManager : MonoBehaviour
             bossListView[indexBossView].gameObject.SetActive(true);
             bossListView[indexBossView].transform.DOLocalMoveX(0, 0.5f);
             // A zero-length tween is used only to fire the callback that hides the previous page.
-            bossListView[indexBossView - 1].transform.DOLocalMoveX(0, 0).OnComplete(EndMoveBoss);
+            if (indexBossView > 0)
+                bossListView[indexBossView - 1].transform.DOLocalMoveX(0, 0).OnComplete(EndMoveBoss);
+            else
+                checkClick = false;
         }
         else
         {
