@@ -22,6 +22,7 @@ public class PopupChooseAvatar : PopupClan
     public List<GameObject> isChoosePremium = new List<GameObject>();
     int idAvatar;
     int typeAvatar;
+    int typeChosen;
 
 
     /// <summary>
@@ -54,6 +55,7 @@ public class PopupChooseAvatar : PopupClan
     {
         idAvatar = currentAvatar;
         typeAvatar = currentType;
+        typeChosen = currentType;
         int num = isChoose.Count;
         int num2 = isChoosePremium.Count;
         if (currentType == 0)
@@ -140,6 +142,7 @@ public class PopupChooseAvatar : PopupClan
     {
         Singleton<SoundManager>.Instance.PlaySoundUI(GAMESTATE.SOUND_CLICK);
         idAvatar = avatar;
+        typeChosen = typeAvatar;
         Debug.Log(avatar);
         int num = isChoose.Count;
         if (typeAvatar == 0)
@@ -182,12 +185,12 @@ public class PopupChooseAvatar : PopupClan
         Singleton<SoundManager>.Instance.PlaySoundUI(GAMESTATE.SOUND_CLICK);
         if (this.creatClan.gameObject.activeInHierarchy)
         {
-            this.creatClan.ChangeAvatar(this.idAvatar,typeAvatar);
+            this.creatClan.ChangeAvatar(this.idAvatar,typeChosen);
             Singleton<ClanHomeManager>.Instance.BackAction();
         }
         if (this.editClan.gameObject.activeInHierarchy)
         {
-            this.editClan.ChangeAvatar(this.idAvatar, typeAvatar);
+            this.editClan.ChangeAvatar(this.idAvatar, typeChosen);
             Singleton<ClanHomeManager>.Instance.BackAction();
         }
     }
