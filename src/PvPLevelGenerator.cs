@@ -84,9 +84,8 @@ public class PvPLevelGenerator : TSingleton<PvPLevelGenerator>
 
 	public void CreateLevelData(CPRange cpRange)
 	{
-		// The shuffled table is returned but discarded, so GetPvPBossId reads the unshuffled
-		// pvpBossIds.
-		ShufflePVPBossConfig();
+		// The shuffled table replaces pvpBossIds, so GetPvPBossId reads the shuffled order.
+		pvpBossIds = ShufflePVPBossConfig();
 
 		// Range_6 is clamped to Range_5, so the sixth config entries are not reached here.
 		ValideCPRange(ref cpRange);
