@@ -29,12 +29,13 @@ public class RandomBonusManager
 
     /// <summary>
     /// The steps run in order because each fills a list or total that the next reads. mTotalPercent
-    /// and mOwnedShipList are never cleared, so each call on the same instance adds to the previous
+    /// and mOwnedShipList are reset on each call, so calls on the same instance start from empty
     /// totals.
     /// </summary>
     public ShipType GetRandomShip(int currentShip)
     {
         mSortedShipList = GetSortedOwnedShipList();
+        mOwnedShipList = new List<BonusShipInfo>();
 
         var totalNotOwnedShipPercent =  GetTotalNotOwnedShipPercent(ref mOwnedShipList);
 
@@ -191,6 +192,7 @@ public class RandomBonusManager
 
     private void RemoveCurrentShipPercent(ref List<BonusShipInfo> ownedShipList, int currentShip)
     {
+        mTotalPercent = 0;
         for (int i = 0; i < ownedShipList.Count; i++)
         {
             mTotalPercent += ownedShipList[i].percentBonus;
