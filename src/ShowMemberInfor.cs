@@ -159,18 +159,18 @@ public class ShowMemberInfor : MonoBehaviour
                 if (memberInfor.userId != GAMESTATE.user_id)
                 {
                     tranfer.gameObject.SetActive(true);
-                    kich.gameObject.SetActive(true);
+                    if (kich != null) kich.gameObject.SetActive(true);
                 }
                 else
                 {
                     tranfer.gameObject.SetActive(false);
-                    kich.gameObject.SetActive(false);
+                    if (kich != null) kich.gameObject.SetActive(false);
                 }
             }
             else
             {
                 tranfer.gameObject.SetActive(false);
-                kich.gameObject.SetActive(false);
+                if (kich != null) kich.gameObject.SetActive(false);
             }
         }      
     }
