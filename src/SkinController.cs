@@ -372,6 +372,7 @@ public class SkinController : MonoBehaviour
                         // A skin that is neither owned nor on sale, and is not skin 0, hides the
                         // buy button.
                         txtBuy.text = string.Empty;
+                        typeClick = 0;
                         btnBuy.gameObject.SetActive(false);
                     }
                     else
