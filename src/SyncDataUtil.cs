@@ -700,11 +700,8 @@ public class SyncDataUtil
         PlayerPrefs.SetString(GAMESTATE.EPIC_CHEST, data.epicChest);
         PlayerPrefs.SetString(GAMESTATE.NORMAL_CHEST, data.normalChest);
         PlayerPrefs.SetString(GAMESTATE.PIECE, data.piece);
-        // Every "SuperWing" key receives the same single value.
-        for (int i = 1; i <= MAX_WING; i++)
-        {
-            PlayerPrefs.SetString("SuperWing" + i.ToString(), data.wingSuper);
-        }
+        // The single synced value goes back only to "SuperWing" + MAX_WING, the key it was read from.
+        PlayerPrefs.SetString("SuperWing" + MAX_WING.ToString(), data.wingSuper);
         PlayerPrefs.SetString("SuperWingUsing", data.wingSuperUsing);
         PlayerPrefs.SetString("TicketMiniship", data.ticketMiniship);
         PlayerPrefs.SetInt("BestTimeEndless", data.bestTimeEndless);
