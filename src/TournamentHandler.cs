@@ -133,6 +133,7 @@ public class TournamentHandler : TSingleton<TournamentHandler>
         {
             mFirebaseTour.ReadTopAllTournamentInfo(mAsynPlayerInfo, delegate (List<TopPlayerInfo> topPlayer, string rank)
             {
+                myRank = rank;
                 if (topPlayer != null)
                 {
                     mTopPlayerInfo = topPlayer;
@@ -315,7 +316,7 @@ public class TournamentHandler : TSingleton<TournamentHandler>
     {
         PlayerPrefs.SetInt("HighWaveCurrentTournament", 0);
         PlayerPrefs.SetInt("claim" + (int)this.myLeague, 0);
-        mLocalPlayerRewardInfo = null;
+        mLocalPlayerRewardInfo = new RewardInfo();
         SavePlayerGetOnTop(false);
         rewardInfos.Clear();
         ResetMyWave();
