@@ -166,6 +166,7 @@ public class TournamentLevelGenerator : MonoBehaviour
     {
         string levelBossName = string.Empty;
 
+        invalideBossWaveCount = 0;
         while (IsLevelPlayed(levelBossName, true) || string.IsNullOrEmpty(levelBossName))
         {
             invalideBossWaveCount++;
@@ -232,7 +233,7 @@ public class TournamentLevelGenerator : MonoBehaviour
 
         // The draw repeats until the level's boss status matches the request. Levels divisible by
         // CAMPAIGN_BOSS_DURATION are boss levels, so normal waves never use them.
-        while (bossLevel ? !IsBossLevel(level) : IsBossLevel(level))
+        while (bossLevel ? (!IsBossLevel(level) || IsBossIgnoreLevel(level)) : IsBossLevel(level))
         {
             if (IsFirtEasyLevels())
             {
