@@ -1363,7 +1363,7 @@ public class UIGameplay : MonoBehaviour
 		case 4:
 			ItemManager.showedPack = Singleton<ItemManager>.Instance.GetSalePackRandom();
 			// After 3 showings of the same random pack, nothing is shown and the follow-up screen
-			// is never called.
+			// is called directly.
 			if (Singleton<ItemManager>.Instance.GetCountNotSaleShow((int)ItemManager.showedPack) < 3)
 			{
 				SingletonPopup<DialogSaleItem>.Instance.ShowRandom(delegate
@@ -1373,6 +1373,7 @@ public class UIGameplay : MonoBehaviour
 				Singleton<ItemManager>.Instance.SetCountNotSaleShow((int)ItemManager.showedPack, false);
 				return;
 			}
+			this.CheckShowPopupAfterSale(uiClick);
 			break;
 		}
 	}
