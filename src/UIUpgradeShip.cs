@@ -110,6 +110,7 @@ public class UIUpgradeShip : MonoBehaviour
 
     private int _currentIndexMini;
     private Tween twnShipMenuMini;
+    private bool isTabMiniShifted;
     public ScrollRect srShipMenuMini;
 
     [Header("Main Skin")]
@@ -374,9 +375,10 @@ public class UIUpgradeShip : MonoBehaviour
             ClickSelectMini(num - 1);
         }
         // Drones beyond the fifth would be off-screen, so the tab strip shifts left by one
-        // 440-unit cell. This is relative, so repeated calls keep shifting it.
-        if (num > 5)
+        // 440-unit cell. This is relative, so it is applied only once.
+        if (num > 5 && !isTabMiniShifted)
         {
+            isTabMiniShifted = true;
             rectTabMini.localPosition = new Vector3(rectTabMini.localPosition.x - 440f, rectTabMini.localPosition.y, rectTabMini.localPosition.z);
         }
     }
