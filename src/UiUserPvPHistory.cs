@@ -23,6 +23,8 @@ public class UiUserPvPHistory : ABIPlugins.SingletonPopup<UiUserPvPHistory>
         // A clan avatar id of 0 means no clan, so the clan name and icon are hidden.
         if (thisUser.clanAvatar != 0)
         {
+            nameClan.gameObject.SetActive(true);
+            clanAvatar.gameObject.SetActive(true);
             nameClan.text = thisUser.clanName;
             clanAvatar.sprite = GAMESTATE.Instance.GetAvatarClan(thisUser.clanAvatar, thisUser.clanAvatarVip);
         }
