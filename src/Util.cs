@@ -129,12 +129,8 @@ public class Util {
     /// <returns>random float in lock range</returns>
     public static float RandomSyncLockFloat(float min, float max) {
         lock (syncLock) {
-            // Both bounds are rounded up, then a hundredths fraction is added; (1.2, 2.5) gives
-            // whole parts 2 to 3 plus 0.00 to 0.99, so the result may exceed max.
-            int minInt = Mathf.CeilToInt(min);
-            int maxInt = Mathf.CeilToInt(max + 1);
-
-            return rand.Next(minInt, maxInt) + rand.Next(0, 100) * 0.01f;
+            // A uniform fraction of the span is added to min, so the result stays within min to max.
+            return min + (float)rand.NextDouble() * (max - min);
         }
     }
     #endregion
