@@ -48,11 +48,11 @@ public class gamstate
     }
 
     /// <summary>
-    /// Returns this object as JSON through Unity's JsonUtility.
+    /// Returns this object as JSON, one key per property in declaration order.
     /// </summary>
     public string GetJson()
     {
-        return UnityEngine.JsonUtility.ToJson(this);
+        return Newtonsoft.Json.JsonConvert.SerializeObject(this);
     }
 
     public string NameUser { get; set; }
