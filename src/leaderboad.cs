@@ -74,7 +74,7 @@ public class leaderboad : MonoBehaviour
                 Debug.Log("LoadFriendImg: No Texture returned");
                 return;
             }
-            if (r.Texture != null && this.ava != null)
+            if (r.Texture != null && this.avatar != null)
             {
                 this.ava = Sprite.Create(r.Texture, new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f));
                 this.avatar.sprite = this.ava;
