@@ -86,6 +86,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DecliningAPackOnTheWayBackToTheFirstPageLeavesTheArrowsWorking()
+        {
+            MetBosses(4);
+            StartGame();
+            BuildPage();
+            MGLoadBundle.bundleStartBoss = new[] { 2 };
+            page.bossListView[2] = null;
+            Engine.Tick();
+            page.next.onClick.Invoke();
+            Engine.RunFor(1f);
+            Assert.Equal("2", page.txtLevelBoss.text);
+
+            // The next pack cannot be had, so the page falls back to the first boss.
+            page.next.onClick.Invoke();
+            Engine.RunFor(1f);
+            Assert.Equal("1", page.txtLevelBoss.text);
+            Assert.Empty(Engine.Errors);
+            page.next.onClick.Invoke();
+            Engine.RunFor(1f);
+            Assert.Equal("2", page.txtLevelBoss.text);
+        }
+
+        [Fact]
         public void DebugLogColoursEachDeveloperAndHonoursTheSavedSettings()
         {
             System.Collections.Generic.List<string> logs = new System.Collections.Generic.List<string>();

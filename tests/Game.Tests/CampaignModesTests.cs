@@ -43,6 +43,7 @@ namespace Game.Tests
             Assert.True(ui.dialogEndless.activeSelf);
             Assert.Equal(2, EndlessLevelGenerator.GetHighestWave());
             Assert.Equal(100, DecodeData.Get(GAMESTATE.GOLD, 0));
+            Assert.Equal(100, DailyTaskManager.goldEndless);
 
             SceneManager.LoadScene("EndLessChose");
             Engine.Tick();

@@ -67,6 +67,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALossWhoseSalePackWasShownThreeTimesGoesStraightToTheLoseScreen()
+        {
+            Boot();
+            GameManager.difficultLevelCampaign = 1;
+            Campaign(11, 11);
+            Assert.True(Engine.RunUntil(() => Enemies().Length == 5, 10f));
+            ItemManager.typeInappShow = 4;
+            ItemManager.rateInappPopupEndgame = 100;
+            for (int pack = 0; pack < 60; pack++) PlayerPrefs.SetInt("CountNotSaleShow" + pack, 3);
+            TSingleton<AdmobManager>.Instance.handler.GetNextAdShowAction();
+
+            Die();
+            saveMe.btnSkip.onClick.Invoke();
+            Engine.Tick();
+            Assert.True(ui.dialogLose.activeSelf);
+        }
+
+        [Fact]
         public void TheDeadShipIsOfferedARevivePricedByLevelAndRefusedWithoutTheGold()
         {
             Boot();

@@ -96,6 +96,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAvatarPickedBeforeThePickerIsTurnedIsTheOneTheClanGets()
+        {
+            ClanHomeManager home = OpenClanHome();
+            home.ShowCreatClan();
+            Engine.Tick();
+            home.popupCreatClan.inputName.text = "Falcons";
+            PopupChooseAvatar chooser = home.PopupChooseAvatar;
+            chooser.creatClan = home.popupCreatClan;
+            home.popupCreatClan.btnAvatar.onClick.Invoke();
+            chooser.ActionChooseAvatar(2, 0);
+            chooser.Next();
+            chooser.Select();
+            home.popupCreatClan.btnCreate.onClick.Invoke();
+            ClanHomeAfterLoad(home.gameObject);
+            Map clan = GameApi.Get("clan", "1");
+            Assert.Equal((2, 0), (System.Convert.ToInt32(clan["avatar"]), System.Convert.ToInt32(clan["avatarVip"])));
+        }
+
+        [Fact]
         public void ClanRefusesADonationBeyondTheGoldHeldAndASecondOneADay()
         {
             PutClan();

@@ -584,6 +584,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FreeGoldLocksItsButtonOnceTheVideoEnds()
+        {
+            Boot();
+            ItemManager.cooldown_FreeGold_Video = 600;
+            DialogInapp shop = Make<DialogInapp>(true);
+            Engine.RunFrames(3);
+            Assert.True(shop.btnFreeGold.interactable);
+            shop.ClickFreeGold();
+            Engine.RunFor(0.5f);
+            Assert.False(shop.btnFreeGold.interactable);
+        }
+
+        [Fact]
         public void FlagManagerFallsBackWithoutNetworkAndKeepsTheSavedCountry()
         {
             RegisterFlags();

@@ -466,6 +466,7 @@ namespace Game.Tests
                 Assert.Equal((bet, type, PVPType.PvP1vs1Clan), (a.Config.bet, a.Config.betType, a.Config.pvpType));
             }
             Assert.Single(Rooms.Rooms);
+            Assert.Equal(3, PvPGameManager.playerData.life);
 
             // The other clan's player joins by the code and takes its stake.
             PvPGameConfig join = PvPGameConfig.CreateGameConfig(2, 4, BetType.Crystal, "clan-3", PVPType.PvP1vs1Clan, 3);

@@ -22,13 +22,25 @@ namespace Game.Tests
 
             PlayerPrefs.SetInt("DayTotalPlay", 5);
             PlayerPrefs.SetInt("LikeFacebookFanpage", 1);
+            HashSet<int> others = new HashSet<int>();
             for (int day = 0; day < 40; day++)
             {
                 PlayerPrefs.SetInt("IsNewDailyQuest1", 0);
                 DailyQuestManager.instance.ActiveDailyQuest();
-                Assert.NotEqual(12, DailyQuestManager.boss_Quest);
+                Assert.DoesNotContain(DailyQuestManager.boss_Quest, new[] { 12, 13 });
                 Assert.DoesNotContain(DailyQuestManager.social_Quest, new[] { 34, 38, 39 });
+                others.Add(DailyQuestManager.other_Quest);
             }
+            // Ships and drones that can still be upgraded keep their upgrade quests.
+            Assert.Contains(29, others);
+            Assert.Contains(33, others);
+            for (int i = 1; i <= 10; i++)
+            {
+                DecodeData.Set(GAMESTATE.POWER_UP_SHIP + i, 10);
+                DecodeData.Set(GAMESTATE.LIMIT_POWER + i, 4);
+                DecodeData.Set(GAMESTATE.POWER_MINI_SHIP + i, 10);
+            }
+            Assert.True(ItemManager.Instance.CheckMaxUpgradeShip() && ItemManager.Instance.CheckMaxUpgradeDrone());
 
             GAMESTATE.isBossWorld = true;
             GAMESTATE.bossWorld.currHp = 1000;

@@ -72,6 +72,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALastPlaceBeyondTheRewardsOfANewRoundPaysNothing()
+        {
+            PlayerPrefs.SetString("currentTourId", "00:00:00");
+            TournamentHandler handler = JoinRound();
+            GameServer.GameApi.Put("tourUser", round + "/c", Score("c", "Cy", 3, round));
+            Assert.True(Engine.RunUntil(() => states.Count > 0, 5f));
+            Send(handler, 1, "01:00");
+            Assert.Equal(0, handler.MyTopPosition);
+            Assert.Equal(0, handler.MyClaimReward);
+        }
+
+        [Fact]
         public void AClaimEntersAFullAllTimeTopInPlaceOfTheLowestScore()
         {
             for (int i = 0; i < FirebaseTournament.MAX_TOP_ALL_USER; i++)
@@ -108,6 +120,8 @@ namespace Game.Tests
             // The first three stages are easy: waves 1, 2 and 3 of levels up to 30.
             Assert.Equal(new[] { "-1", "-2", "-3" }, levels.Take(3).Select(l => l.levelName.Substring(l.levelName.IndexOf('-'))));
             Assert.All(levels.Take(3), l => Assert.InRange(int.Parse(l.levelName.Substring(5, l.levelName.IndexOf('-') - 5)), 10, 30));
+            // Bosses come every fifth stage and do not repeat while unplayed ones are left.
+            Assert.Equal(25, levels.Where((l, i) => i % 5 == 0 && i > 0).Take(25).Select(l => l.levelName).Distinct().Count());
             List<TourLevelInfo> bosses = levels.Where((l, i) => i % 5 == 0 && i > 0).ToList();
             List<TourLevelInfo> waves = levels.Where((l, i) => i % 5 != 0 || i == 0).ToList();
             Assert.All(bosses, b => Assert.True(b.levelName.StartsWith("DataBossCampaign/LevelBoss") && b.bossHP > 0 && b.enemyHP == 0));
