@@ -68,7 +68,7 @@ public class CombatPowerManager
 				float[] miniShip = CalculateAllMiniShipCP ();
 				// Ship 0 is counted on its own, then the strongest ship, then the mean of all ten,
 				// then cards, mini ships and wings.
-				result = shipCPs [0] + GetMaxShipCP (shipCPs) + SumAverageAllCP (shipCPs) + TotalAllCardCP () + SumAverageAllMiniCP (miniShip) + this.GetWingCP ();
+				result = shipCPs [0] + GetMaxShipCP (shipCPs) + SumAverageAllCP (shipCPs) + TotalAllCardCP () + SumAllMiniCP (miniShip) + this.GetWingCP ();
 				// Rounded down to a multiple of 100, e.g. 123456.7 becomes 123400.
 				result = (int)(result / 100) * 100;
 				// A stored CheatCP value replaces the computed total.
@@ -87,7 +87,7 @@ public class CombatPowerManager
 				float result = 0f;
 				float[] shipCPs = CalculateAllShipCP ();
 				float[] miniShip = CalculateAllMiniShipCP ();
-				result = shipCPs [shipIndex] + TotalAllCardCP () + SumAverageAllMiniCP (miniShip) + this.GetWingCP ();
+				result = shipCPs [shipIndex] + TotalAllCardCP () + SumAllMiniCP (miniShip) + this.GetWingCP ();
 				result = (int)(result / 100) * 100;
 				return (int)result;
 		}
@@ -226,18 +226,18 @@ public class CombatPowerManager
 		{
 				// Locked ships still count 10000 each, so the mean and maximum are never below
 				// that.
-				float[] listShipCP = new float[10];
+				float[] listShipCP = new float[MAX_SHIP];
 				int[] skin1 = GetOwnedSkins (1);
 				int[] skin2 = GetOwnedSkins (2);
 				int[] skin3 = GetOwnedSkins (3);
 				int tempIndex = 0;
-				for (int i = 1; i <= 10; i++) {
+				for (int i = 1; i <= MAX_SHIP; i++) {
 						tempIndex = i - 1;
 						int o2 = DecodeData.Get (UpgradeWP.GetSpaceShipPrefsNew (i), 0);
 						if (o2 == 1) {
 								listShipCP [tempIndex] = CalculateShipCP (tempIndex, skin1 [tempIndex], skin2 [tempIndex], skin3 [tempIndex]);
 						} else {
-								listShipCP [tempIndex] = 10000;
+								listShipCP [tempIndex] = DEFAULL_CP;
 						}
 				}
 				return listShipCP;
@@ -277,9 +277,9 @@ public class CombatPowerManager
 		/// <returns>The all mini ship CP.</returns>
 		private float[] CalculateAllMiniShipCP ()
 		{
-				float[] listShipCPs = new float[8];
+				float[] listShipCPs = new float[MAX_MINISHIP];
 				int tempIndex = 0;
-				for (int i = 1; i <= 8; i++) {
+				for (int i = 1; i <= MAX_MINISHIP; i++) {
 						tempIndex = i - 1;
 						int unlock = DecodeData.Get (GAMESTATE.MINI_SHIP + i.ToString (), 0);
 						if (unlock == 1)
@@ -332,8 +332,8 @@ public class CombatPowerManager
 
 		private int[] GetOwnedSkins (int skin)
 		{
-				int[] listSkins = new int[10];
-				for (int i = 1; i <= 10; i++) {
+				int[] listSkins = new int[MAX_SHIP];
+				for (int i = 1; i <= MAX_SHIP; i++) {
 						// The key is built by concatenating the ship number and skin tier onto
 						// GAMESTATE.SKIN.
 						listSkins [i - 1] = DecodeData.Get ((GAMESTATE.SKIN + i + skin).ToString (), 0);
@@ -364,13 +364,10 @@ public class CombatPowerManager
 						result += listShipCP [i];
 				}
 				// Always divides by ten, the fixed ship count.
-				return result / 10;
+				return result / MAX_SHIP;
 		}
 
-		/// <summary>
-		/// Despite the name this returns the plain sum, not a mean.
-		/// </summary>
-		private float SumAverageAllMiniCP (float[] listShipCP)
+		private float SumAllMiniCP (float[] listShipCP)
 		{
 				float result = 0;
 				for (int i = 0; i < listShipCP.Length; i++) {
@@ -385,7 +382,7 @@ public class CombatPowerManager
 		/// <returns>The all card CP.</returns>
 		private float[] CalculateAllCardCP ()
 		{
-				float[] cardCPs = new float[10];
+				float[] cardCPs = new float[MAX_CARD];
 				for (int i = 0; i < cardCPs.Length; i++) {
 						int level = DecodeData.Get (cardListPref [i], 0);
 						// Card level indexes a five-entry table, so stored levels must lie in 0 to
