@@ -396,8 +396,8 @@ public class PvPLevelGenerator : TSingleton<PvPLevelGenerator>
 			return 0;
 		}
 
-		// Boss slot is pvpWave / 6 - 1. Slots past the table width yield 0.
-		int bossIndex = (pvpWave / 6) - 1;
+		// Boss slot is pvpWave / TARGET_BOSS_WAVE_DELTA - 1. Slots past the table width yield 0.
+		int bossIndex = (pvpWave / TARGET_BOSS_WAVE_DELTA) - 1;
 		int pvpBossId = 0;
 		if (bossIndex < pvpBossIds.GetLength(1)) 
 		{
