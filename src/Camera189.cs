@@ -5,7 +5,7 @@ public class Camera189 : MonoBehaviour
     public Camera cameraGameplay;
     private void Awake()
     {
-        float ratio = (float)Screen.height / (float)Screen.width;
+        float ratio = (float)Screen.height / Screen.width;
         if (ratio > 1.8f)
         {
             // Keeps the 720-unit width visible on tall screens: 1440x3200 gives 6.4*3200/1280/2 =

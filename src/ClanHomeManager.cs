@@ -186,7 +186,7 @@ public class ClanHomeManager : Singleton<ClanHomeManager>
         }
         // Height over width. For example, 2340x1080 gives about 2.17, which falls in the second
         // band. Screens at or under 1.8 keep the default bottom inset.
-        float ratio = (float)Screen.height / (float)Screen.width;
+        float ratio = (float)Screen.height / Screen.width;
         if (ratio > 1.8f && ratio < 2.16f)
         {
             for (int i = 0; i < rectScrollClan.Length; i++)

@@ -233,7 +233,7 @@ public class DialogInapp : SingletonPopup<DialogInapp>
             packTicketSale.SetActive(true);
             packTicketNormal.SetActive(false);
         }
-        var screenRatio = (float)Screen.height / (float)Screen.width;
+        var screenRatio = (float)Screen.height / Screen.width;
         // Only for aspect ratios between 1.8 and 2.16, the scroll lists are extended 160 units
         // lower.
         if (screenRatio > 1.8f && screenRatio < 2.16f)

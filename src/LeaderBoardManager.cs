@@ -44,10 +44,10 @@ public class LeaderBoardManager : Singleton<LeaderBoardManager>
     {
         this.cu = this.scrollrect.content.anchoredPosition;
         // On the friends tab, content that moves up to clampy is held there.
-        if (this.frend && (float)this.clampy <= this.cu.y)
+        if (this.frend && this.clampy <= this.cu.y)
         {
             this.scrollrect.StopMovement();
-            this.scrollrect.content.anchoredPosition = new Vector2(0f, (float)this.clampy);
+            this.scrollrect.content.anchoredPosition = new Vector2(0f, this.clampy);
         }
     }
 

@@ -629,11 +629,11 @@ public class LevelManager : SingletonGame<LevelManager>
                 // O, when not zero, takes the place of L as the level number for the boss name.
                 if (data.O != 0)
                 {
-                    NameBossView.Instance.Show((int)(data.O/4), (int)data.W);
+                    NameBossView.Instance.Show(data.O/4, data.W);
                 }
                 else
                 {
-                    NameBossView.Instance.Show((int)(data.L / 4), (int)data.W);
+                    NameBossView.Instance.Show(data.L / 4, data.W);
                 }
             }
             assignedWaveObj = levelWaveObjs[waveIndex];

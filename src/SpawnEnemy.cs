@@ -324,12 +324,12 @@ public class SpawnEnemy : BaseSpawner
         {
             // lvl / 3 is integer division before the float cast, so CeilToInt rounds nothing.
             // Example: lvl 8 with leagueIndex 1 gives 2 * 2 = 4.
-            hpBonus = (int)Mathf.CeilToInt((float)(lvl / 3)) * (leagueIndex + 1);
+            hpBonus = Mathf.CeilToInt(lvl / 3) * (leagueIndex + 1);
         }
         else
         {
             // Example: lvl 25 with leagueIndex 2 gives 2 * 2 + 3 * 3 = 13.
-            hpBonus = ((int)(lvl / 10)) * leagueIndex + (leagueIndex + 1) * 3;
+            hpBonus = (lvl / 10) * leagueIndex + (leagueIndex + 1) * 3;
         }
     }
 
@@ -338,12 +338,12 @@ public class SpawnEnemy : BaseSpawner
         levelEndless = lvl;
         if (lvl < 7)
         {
-            hpBonus = (int)Mathf.CeilToInt((float)(lvl / 3)) * (leagueIndex + 1);
+            hpBonus = Mathf.CeilToInt(lvl / 3) * (leagueIndex + 1);
         }
         else
         {
             // Example: lvl 9 with leagueIndex 0 gives 2 * 3 * 1 = 6.
-            hpBonus = 2 * ((int)(lvl / 3)) * (leagueIndex + 1);
+            hpBonus = 2 * (lvl / 3) * (leagueIndex + 1);
         }
     }
 

@@ -79,12 +79,12 @@ public class SpawnRock : BaseSpawner
         if (lvl < 10)
         {
             // Example: lvl 7 with leagueIndex 1 gives 3 * 2 = 6.
-            hpBonus = (int)(lvl / 2) * (leagueIndex + 1);
+            hpBonus = lvl / 2 * (leagueIndex + 1);
         }
         else
         {
             // Example: lvl 20 with leagueIndex 0 gives 2 * 3 + 1 * 4 = 10.
-            hpBonus = ((int)(lvl / 10)) * (leagueIndex + 3) + (leagueIndex + 1) * 4;
+            hpBonus = (lvl / 10) * (leagueIndex + 3) + (leagueIndex + 1) * 4;
         }
     }
 

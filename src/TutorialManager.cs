@@ -95,7 +95,7 @@ public class TutorialManager : MonoBehaviour
 				position.x -= 0.4f;
 				this.tutorialTextMesh.anchor = TextAnchor.MiddleCenter;
 			}
-			else if ((double)position.x > 1.0 && (double)position.x < 1.61f)
+			else if (position.x > 1f && position.x < 1.61f)
 			{
 				position.x += 0.5f;
 				this.tutorialTextMesh.anchor = TextAnchor.MiddleRight;

@@ -754,7 +754,7 @@ public class UIDailyQuest : MonoBehaviour
 		//Visualize the progress
 		float valueProgress = 1f / valueNumberVideo[2];
 		Debug.Log("valueProgress:" + valueProgress + " " + Singleton<ItemManager>.Instance.GetDailyVideoWatched());
-		imgProgressVideo.fillAmount = (float)valueProgress * Singleton<ItemManager>.Instance.GetDailyVideoWatched();
+		imgProgressVideo.fillAmount = valueProgress * Singleton<ItemManager>.Instance.GetDailyVideoWatched();
 	}
 
 	/// <summary>

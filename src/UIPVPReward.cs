@@ -50,7 +50,7 @@ public class UIPVPReward : ABIPlugins.SingletonPopup<UIPVPReward>
 
         // Tall screens move the scroll area's bottom down: 80 units for a height-to-width ratio
         // strictly between 1.8 and 2.1, for example 2340/1080 ≈ 2.17 falls into the 120 branch.
-        float ratio = (float)Screen.height / (float)Screen.width;
+        float ratio = (float)Screen.height / Screen.width;
         if (ratio > 1.8f && ratio < 2.1f)
         {
             rectScrollRight.SetBottom(rectScrollRight.GetBottom() - 80);

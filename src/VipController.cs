@@ -129,7 +129,7 @@ public class VipController : Singleton<VipController> {
                 progressVip.fillAmount = 1;
             } else {
                 // Example: 3 points at vip 2 (threshold 6) fills half the bar.
-                progressVip.fillAmount = (float)vipPoint * 1 / (float)_pointVipMax[ItemManager.vip];
+                progressVip.fillAmount = (float)vipPoint / _pointVipMax[ItemManager.vip];
             }
         } else {
             requied.text = string.Empty;
