@@ -15,9 +15,7 @@ public static class PoolUtils
     public static string POOL_KEY = "Pools";
     public static T Spawn<T>(Transform transform, Vector3 position, Quaternion rotation) where T : Component
     {
-        Transform spawn = PoolManager.Pools[POOL_KEY].Spawn(transform, position, rotation);
-        T component = spawn.GetComponent<T>();
-        return component;
+        return PoolManager.Pools[POOL_KEY].Spawn(transform, position, rotation).GetComponent<T>();
     }
 
     /// <summary>
@@ -28,26 +26,20 @@ public static class PoolUtils
     {
         if (poolkey != null)
         {
-            Transform spawn = PoolManager.Pools[poolkey].Spawn(prefapName, position, rotation);
-            T component = spawn.GetComponent<T>();
-            return component;
+            return PoolManager.Pools[poolkey].Spawn(prefapName, position, rotation).GetComponent<T>();
         }
         else
         {
-            Transform spawn = PoolManager.Pools[POOL_KEY].Spawn(prefapName, position, rotation);
-            T component = spawn.GetComponent<T>();
-            return component;
+            return PoolManager.Pools[POOL_KEY].Spawn(prefapName, position, rotation).GetComponent<T>();
         }
     }
     public static Transform Spawn(string prefapName, Vector3 position, Quaternion rotation)
     {
-        Transform spawn = PoolManager.Pools[POOL_KEY].Spawn(prefapName, position, rotation);
-        return spawn;
+        return PoolManager.Pools[POOL_KEY].Spawn(prefapName, position, rotation);
     }
     public static Transform Spawn(Transform transform, Vector3 position, Quaternion rotation)
     {
-        Transform spawn = PoolManager.Pools[POOL_KEY].Spawn(transform, position, rotation);
-        return spawn;
+        return PoolManager.Pools[POOL_KEY].Spawn(transform, position, rotation);
     }
     /// <summary>
     /// Only active instances are despawned, so a second call on an already despawned transform does

@@ -205,8 +205,7 @@ namespace Localization
 
         public int GetLanguage()
         {
-            int index = PlayerPrefs.GetInt("Language", -1);
-            return index;
+            return PlayerPrefs.GetInt("Language", -1);
         }
     }
 }
