@@ -291,8 +291,8 @@ public class UIDoubleGold : MonoBehaviour
 
     public void CheckTurnDontWatchVideo() 
     {
-        // State 1 means a bonus offer was shown this round. The skip counter is set, not
-        // incremented, and the state clears so it counts once.
+        // State 1 means a bonus offer was shown this round. The skip counter goes up by
+        // one, and the state clears so it counts once.
         if(ItemManager.checkWatchVideoBonus == 1 && GameManager.goldMake <= gold) {
             Singleton<ItemManager>.Instance.SetTurnDontWatchVideo(1);
             ItemManager.checkWatchVideoBonus = 0;
