@@ -16,19 +16,15 @@ public class PvPGameConfig
     /// <summary>Match filters in the order quick play tries them (CP bands, arena index, clan).</summary>
     public int[] roomFilters = new int[0];
 
-    /// <summary>
-    /// gameMode is the room size, hardLevel the stake, startTime the room code and numberOfPlayer
-    /// the match length in minutes.
-    /// </summary>
-    public static PvPGameConfig CreateGameConfig(int gameMode, int hardLevel, BetType betType, string startTime, PVPType pvpType, int numberOfPlayer)
+    public static PvPGameConfig CreateGameConfig(int maxPlayer, int bet, BetType betType, string password, PVPType pvpType, int matchMinutes)
     {
         PvPGameConfig config = new PvPGameConfig();
-        config.maxPlayer = gameMode;
-        config.bet = hardLevel;
+        config.maxPlayer = maxPlayer;
+        config.bet = bet;
         config.betType = betType;
-        config.password = startTime ?? string.Empty;
+        config.password = password ?? string.Empty;
         config.pvpType = pvpType;
-        config.matchMinutes = numberOfPlayer;
+        config.matchMinutes = matchMinutes;
         return config;
     }
 }

@@ -66,12 +66,12 @@ public class UIArenaProgress : MonoBehaviour
 			ItemManager.combatPower,
 			(returnIndex) =>
 			{
-				PvPGameConfig config = PvPGameConfig.CreateGameConfig(gameMode: 2,
-					hardLevel: 0,
+				PvPGameConfig config = PvPGameConfig.CreateGameConfig(maxPlayer: 2,
+					bet: 0,
 					betType: BetType.Crystal,
-					startTime: String.Empty,
+					password: String.Empty,
 					pvpType: PVPType.PVPArena,
-					numberOfPlayer: 3
+					matchMinutes: 3
 				);
 
 				config.roomFilters = new int[] { returnIndex };
