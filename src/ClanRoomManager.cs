@@ -238,18 +238,18 @@ public class ClanRoomManager : PvPRoomMonoBehaviour
 
         // Ship 3 is the default. The loop keeps the highest owned ship from 4 to 10, so owning
         // ships 5 and 7 gives 7.
-        int num = 3;
+        int ownedShip = 3;
         for (int i = 4; i <= 10; i++)
         {
             if (DecodeData.Get(UpgradeWP.GetSpaceShipPrefsNew(i), 0) == 1)
             {
-                num = i;
+                ownedShip = i;
             }
         }
 
-        playerData.ownedShip = num;
+        playerData.ownedShip = ownedShip;
         // The skill lookup is zero-based, so ship 7 uses index 6.
-        playerData.shipSkill = RoomManager.GetSkillSpaceShip(num - 1);
+        playerData.shipSkill = RoomManager.GetSkillSpaceShip(ownedShip - 1);
 
         string tenNV = PlayerPrefs.GetString("NameUser", "NoName");
         ChatUserData chatUserdata = ChatUserData.Create(tenNV);
