@@ -108,10 +108,10 @@ public class CollectVip : MonoBehaviour
 
                         // A count of 0 in the popup goes with a card entry, which shows the card
                         // without a quantity.
-                        int[] items1 = { 1, 29 };
-                        int[] num1 = { 1000, 0 };
+                        int[] items = { 1, 29 };
+                        int[] amounts = { 1000, 0 };
 
-                        UIRewardAll.instance.ShowItem(items1, num1, false, false);
+                        UIRewardAll.instance.ShowItem(items, amounts, false, false);
                         break;
                     }
                 case 2:
@@ -120,10 +120,10 @@ public class CollectVip : MonoBehaviour
                         ItemManager.numPower += 2;
                         ItemManager.Instance.UpdateNumPower(false);
 
-                        int[] items1 = { 2, 3 };
-                        int[] num1 = { 2, 2 };
+                        int[] items = { 2, 3 };
+                        int[] amounts = { 2, 2 };
 
-                        UIRewardAll.instance.ShowItem(items1, num1, false, false);
+                        UIRewardAll.instance.ShowItem(items, amounts, false, false);
                         break;
                     }
                 case 3:
@@ -132,10 +132,10 @@ public class CollectVip : MonoBehaviour
                         ItemManager.numSuper += 2;
                         ItemManager.Instance.UpdateNumSuper(false);
 
-                        int[] items1 = { 1, 4 };
-                        int[] num1 = { 4000, 2 };
+                        int[] items = { 1, 4 };
+                        int[] amounts = { 4000, 2 };
 
-                        UIRewardAll.instance.ShowItem(items1, num1, false, false);
+                        UIRewardAll.instance.ShowItem(items, amounts, false, false);
                         break;
                     }
                 case 4:
@@ -144,10 +144,10 @@ public class CollectVip : MonoBehaviour
                         ItemManager.numLife += 5;
                         ItemManager.Instance.UpdateNumLife(false);
 
-                        int[] items1 = { 2, 6 };
-                        int[] num1 = { 5, 5 };
+                        int[] items = { 2, 6 };
+                        int[] amounts = { 5, 5 };
 
-                        UIRewardAll.instance.ShowItem(items1, num1, false, false);
+                        UIRewardAll.instance.ShowItem(items, amounts, false, false);
                         break;
                     }
                 case 5:
@@ -155,10 +155,10 @@ public class CollectVip : MonoBehaviour
                         GoldInapp.Instance.UpdateGold(10000, CollectGold.VIPreward);
                         GoldInapp.Instance.UpdateCrystal(10, CollectCrystal.VIPreward);
 
-                        int[] items1 = { 1, 2 };
-                        int[] num1 = { 10000, 10 };
+                        int[] items = { 1, 2 };
+                        int[] amounts = { 10000, 10 };
 
-                        UIRewardAll.instance.ShowItem(items1, num1, false, false);
+                        UIRewardAll.instance.ShowItem(items, amounts, false, false);
                         break;
                     }
                 case 6:
@@ -169,10 +169,10 @@ public class CollectVip : MonoBehaviour
                         if (DecodeData.Get(GAMESTATE.CARD_SLOW_BULLET, 0) < 1)
                             DecodeData.Set(GAMESTATE.CARD_SLOW_BULLET, 1);
 
-                        int[] items1 = { 5, 30 };
-                        int[] num1 = { 5, 0 };
+                        int[] items = { 5, 30 };
+                        int[] amounts = { 5, 0 };
 
-                        UIRewardAll.instance.ShowItem(items1, num1, false, false);
+                        UIRewardAll.instance.ShowItem(items, amounts, false, false);
                         break;
                     }
                 case 7:
@@ -181,10 +181,10 @@ public class CollectVip : MonoBehaviour
                         ItemManager.numShield += 10;
                         ItemManager.Instance.UpdateNumShield(false);
 
-                        int[] items1 = { 2, 5 };
-                        int[] num1 = { 30, 10 };
+                        int[] items = { 2, 5 };
+                        int[] amounts = { 30, 10 };
 
-                        UIRewardAll.instance.ShowItem(items1, num1, false, false);
+                        UIRewardAll.instance.ShowItem(items, amounts, false, false);
                         break;
                     }
                 case 8:
@@ -192,10 +192,10 @@ public class CollectVip : MonoBehaviour
                         GoldInapp.Instance.UpdateGold(50000, CollectGold.VIPreward);
                         GoldInapp.Instance.UpdateCrystal(50, CollectCrystal.VIPreward);
 
-                        int[] items1 = { 1, 2 };
-                        int[] num1 = { 50000, 50 };
+                        int[] items = { 1, 2 };
+                        int[] amounts = { 50000, 50 };
 
-                        UIRewardAll.instance.ShowItem(items1, num1, false, false);
+                        UIRewardAll.instance.ShowItem(items, amounts, false, false);
                         break;
                     }
                 case 9:
@@ -204,10 +204,10 @@ public class CollectVip : MonoBehaviour
                         if (DecodeData.Get(GAMESTATE.CARD_SUPER_TIME, 0) < 4)
                             DecodeData.Set(GAMESTATE.CARD_SUPER_TIME, 4);
 
-                        int[] items1 = { 1, 31 };
-                        int[] num1 = { 100000, 0 };
+                        int[] items = { 1, 31 };
+                        int[] amounts = { 100000, 0 };
 
-                        UIRewardAll.instance.ShowItem(items1, num1, false, false);
+                        UIRewardAll.instance.ShowItem(items, amounts, false, false);
                         break;
                     }
                 case 10:
@@ -216,10 +216,10 @@ public class CollectVip : MonoBehaviour
                         if (DecodeData.Get(GAMESTATE.CARD_POWER, 0) < 4)
                             DecodeData.Set(GAMESTATE.CARD_POWER, 4);
 
-                        int[] items1 = { 2, 32 };
-                        int[] num1 = { 100, 0 };
+                        int[] items = { 2, 32 };
+                        int[] amounts = { 100, 0 };
 
-                        UIRewardAll.instance.ShowItem(items1, num1, false, false);
+                        UIRewardAll.instance.ShowItem(items, amounts, false, false);
                         break;
                     }
                 case 11:
@@ -228,10 +228,10 @@ public class CollectVip : MonoBehaviour
                         if (DecodeData.Get(GAMESTATE.CARD_QUEST_DROP, 0) < 4)
                             DecodeData.Set(GAMESTATE.CARD_QUEST_DROP, 4);
 
-                        int[] items1 = { 24, 35 };
-                        int[] num1 = { 30, 0 };
+                        int[] items = { 24, 35 };
+                        int[] amounts = { 30, 0 };
 
-                        UIRewardAll.instance.ShowItem(items1, num1, false, false);
+                        UIRewardAll.instance.ShowItem(items, amounts, false, false);
                         break;
                     }
                 case 12:
@@ -240,10 +240,10 @@ public class CollectVip : MonoBehaviour
                         if (DecodeData.Get(GAMESTATE.CARD_DRONE_TIME, 0) < 4)
                             DecodeData.Set(GAMESTATE.CARD_DRONE_TIME, 4);
 
-                        int[] items1 = { 25, 36 };
-                        int[] num1 = { 30, 0 };
+                        int[] items = { 25, 36 };
+                        int[] amounts = { 30, 0 };
 
-                        UIRewardAll.instance.ShowItem(items1, num1, false, false);
+                        UIRewardAll.instance.ShowItem(items, amounts, false, false);
                         break;
                     }
 
