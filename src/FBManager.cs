@@ -154,7 +154,7 @@ public class FBManager : SingletonGame<FBManager>
             // The stored actionOnClick is invoked from GetInfoCallback once the profile request
             // returns, not here.
             getinfo((callback) => { if (callback) { } });
-            int a = EndCode();
+            int encodedScore = EndCode();
             isLogin = true;
 
         }
@@ -198,8 +198,8 @@ public class FBManager : SingletonGame<FBManager>
         for (int i = 0; i <= x.Length - 1; i++)
         {
             char c = x[i];
-            int num = int.Parse(c.ToString());
-            if (num != 0)
+            int digit = int.Parse(c.ToString());
+            if (digit != 0)
             {
                 // Mathf.Pow works in float, so bit weights above 2^24 are rounded and a 32-bit
                 // string may not decode exactly.
@@ -210,12 +210,12 @@ public class FBManager : SingletonGame<FBManager>
     }
 
     /// <summary>
-    /// Writes x in binary, left-padded with '0' to dodai characters. Example: (5, 4) gives "0101".
+    /// Writes x in binary, left-padded with '0' to length characters. Example: (5, 4) gives "0101".
     /// Zero gives all zeros, because the do-while always emits at least one digit.
     /// </summary>
-    public string Convert10to2(int x, int dodai)
+    public string Convert10to2(int x, int length)
     {
-        char[] te = new char[dodai];
+        char[] digits = new char[length];
         int m;
         string t = string.Empty;
         // The loop runs while x > 0, so a negative x stops after one pass with a negative
@@ -230,21 +230,21 @@ public class FBManager : SingletonGame<FBManager>
         char[] arrayT = t.ToCharArray();
         int k = arrayT.Length;
         Array.Reverse(arrayT);
-        for (int i = 0; i < dodai; i++)
+        for (int i = 0; i < length; i++)
         {
-            // When the value needs more than dodai digits, dodai - k is negative and the low
-            // digits are dropped. Only the trailing dodai digits are kept.
-            if (i < dodai - k)
+            // When the value needs more than length digits, length - k is negative and the low
+            // digits are dropped. Only the trailing length digits are kept.
+            if (i < length - k)
             {
-                te[i] = '0';
+                digits[i] = '0';
             }
             else
             {
-                te[i] = arrayT[i - ((dodai - k))];
+                digits[i] = arrayT[i - ((length - k))];
             }
         }
         string result = string.Empty;
-        result = new string(te);
+        result = new string(digits);
         return result;
     }
 
@@ -269,7 +269,7 @@ public class FBManager : SingletonGame<FBManager>
             // Profile loading is asynchronous, so the login reward and isLogin are set before the
             // user id is known.
             getinfo((callback) => { if (callback) { } });
-            int a = EndCode();
+            int encodedScore = EndCode();
             if (GoldInapp.Instance != null)
             {
                 Debug.Log("++++++++==========++++++++++");
@@ -378,8 +378,8 @@ public class FBManager : SingletonGame<FBManager>
         }, (callback) => { });
 
         GAMESTATE.user_email = N["email"];
-        Texture2D a = Singleton<getimagebyurl>.Instance.getimageid(N["id"]);
-        GAMESTATE.avatar = a;
+        Texture2D avatar = Singleton<getimagebyurl>.Instance.getimageid(N["id"]);
+        GAMESTATE.avatar = avatar;
         var arr = DeserializeJSONFriends(result.RawResult);
         countFriend = arr.Count;
         foreach (var item in arr)
@@ -391,7 +391,7 @@ public class FBManager : SingletonGame<FBManager>
         }
         dataLeaderboardFriend.QueryLeaderBoardFriendFacebook();
 
-        string nameTrh = GAMESTATE.name;
+        string playerName = GAMESTATE.name;
 
         // A different stored id means another account played on this device, so progress is
         // requested to move from the old id to the new one.
@@ -399,7 +399,7 @@ public class FBManager : SingletonGame<FBManager>
         {
             if(!string.Equals(PlayerPrefs.GetString("currentID", string.Empty),GAMESTATE.user_id))
             {
-                DungRequestBehaviour.mTranferAcount.Request(PlayerPrefs.GetString("currentID", string.Empty), GAMESTATE.user_id, nameTrh);
+                DungRequestBehaviour.mTranferAcount.Request(PlayerPrefs.GetString("currentID", string.Empty), GAMESTATE.user_id, playerName);
             }
         }
 
@@ -407,10 +407,10 @@ public class FBManager : SingletonGame<FBManager>
         // account.
         if (!string.IsNullOrEmpty(GAMESTATE.user_id))
         {
-            PlayerPrefs.SetString("NameUser", nameTrh);
+            PlayerPrefs.SetString("NameUser", playerName);
             PlayerPrefs.SetString("currentID", GAMESTATE.user_id);
         }
-        TournamentHandler.Instance.UpdateMyInfo(nameTrh);
+        TournamentHandler.Instance.UpdateMyInfo(playerName);
         // Throws if getinfo was called with a null action.
         actionTest(true);
         if (ItemManager.isLoginFBInvite)
@@ -611,13 +611,13 @@ public class FBManager : SingletonGame<FBManager>
             if (score > 0)
             {
                 // Widens to 32 digits so the fixed offsets line up with EndCode's field order.
-                string abc = Convert10to2(score, 32);
-                newdata.bestSpaceship = Convert2to10(abc.Substring(0, 4));
-                newdata.power = Convert2to10(abc.Substring(4, 3));
-                newdata.limit = Convert2to10(abc.Substring(7, 2));
-                newdata.level = Convert2to10(abc.Substring(9, 7));
-                newdata.highWaveEndless = Convert2to10(abc.Substring(16, 8));
-                newdata.combatPower = Convert2to10(abc.Substring(24, 8));
+                string scoreBits = Convert10to2(score, 32);
+                newdata.bestSpaceship = Convert2to10(scoreBits.Substring(0, 4));
+                newdata.power = Convert2to10(scoreBits.Substring(4, 3));
+                newdata.limit = Convert2to10(scoreBits.Substring(7, 2));
+                newdata.level = Convert2to10(scoreBits.Substring(9, 7));
+                newdata.highWaveEndless = Convert2to10(scoreBits.Substring(16, 8));
+                newdata.combatPower = Convert2to10(scoreBits.Substring(24, 8));
             }
             else
             {
