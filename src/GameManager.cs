@@ -163,7 +163,7 @@ public class GameManager : PvPGameMonoBehaviour
 	public Enemy GetClosestEnemyInRange(Vector3 fromPoint, float searchRange = -1, List<Enemy> exclude = null)
 	{
 		Enemy result = null;
-		float num = float.MaxValue;
+		float closestDistance = float.MaxValue;
 		foreach (Enemy aliveEnemy in aliveEnemies)
 		{
 			if (exclude != null && exclude.Contains(aliveEnemy))
@@ -171,9 +171,9 @@ public class GameManager : PvPGameMonoBehaviour
 				continue;
 			}
 			float magnitude = (aliveEnemy.transform.position - fromPoint).magnitude;
-			if ((searchRange < 0f || searchRange >= magnitude) && magnitude < num)
+			if ((searchRange < 0f || searchRange >= magnitude) && magnitude < closestDistance)
 			{
-				num = magnitude;
+				closestDistance = magnitude;
 				result = aliveEnemy;
 			}
 		}
@@ -191,7 +191,7 @@ public class GameManager : PvPGameMonoBehaviour
 			return null;
 		}
 		Enemy result = null;
-		List<Enemy> list = new List<Enemy>();
+		List<Enemy> candidates = new List<Enemy>();
 		if (searchRange > 0f)
 		{
 			foreach (Enemy aliveEnemy in aliveEnemies)
@@ -203,12 +203,12 @@ public class GameManager : PvPGameMonoBehaviour
 				float magnitude = (aliveEnemy.transform.position - fromPoint).magnitude;
 				if (magnitude <= searchRange)
 				{
-					list.Add(aliveEnemy);
+					candidates.Add(aliveEnemy);
 				}
 			}
-			if (list.Count > 0)
+			if (candidates.Count > 0)
 			{
-				result = list[Random.Range(0, list.Count)];
+				result = candidates[Random.Range(0, candidates.Count)];
 			}
 		}
 		else
@@ -217,13 +217,13 @@ public class GameManager : PvPGameMonoBehaviour
 			{
 				if (exclude == null || !exclude.Contains(aliveEnemy2))
 				{
-					list.Add(aliveEnemy2);
+					candidates.Add(aliveEnemy2);
 				}
 			}
 		}
-		if (list.Count > 0)
+		if (candidates.Count > 0)
 		{
-			result = list[Random.Range(0, list.Count)];
+			result = candidates[Random.Range(0, candidates.Count)];
 		}
 		return result;
 	}
@@ -334,10 +334,10 @@ public class GameManager : PvPGameMonoBehaviour
 		// Each pooled type is spawned off-screen and despawned right away, to warm the pool before
 		// play. World and clan boss matches skip this.
 		Vector3 position = new Vector3(1000f, 0f, 0f);
-		string[] array = null;
+		string[] poolNames = null;
 		if (isEvent)
 		{
-			array = new string[18]
+			poolNames = new string[18]
 			{
 				"EnemyNew", "BullPlayer", "Rock", "Bonus", "BonusMini", "Explosion", "BullEnemy", "EffBossHit", "EffHitBull8", "EffHitBull8Skin1",
 				"EffDie", "EffHitBull7", "EffHitBull10", "EffHitShield", "BullPlayerNew2", "Rocket", "RocketMiniShip", "fireball"
@@ -345,17 +345,17 @@ public class GameManager : PvPGameMonoBehaviour
 		}
 		else
 		{
-			array = new string[19]
+			poolNames = new string[19]
 			{
 				"EnemyNew", "BullPlayer", "Rock", "Bonus", "BonusQuest", "BonusMini", "Explosion", "BullEnemy", "EffBossHit", "EffHitBull8",
 				"EffHitBull8Skin1", "EffDie", "EffHitBull7", "EffHitBull10", "EffHitShield", "BullPlayerNew2", "Rocket", "RocketMiniShip", "fireball"
 			};
 		}
 
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < poolNames.Length; i++)
 		{
-			Transform obj = PoolUtils.Spawn(array[i], position, Quaternion.identity);
-			PoolUtils.Despawn(obj, false);
+			Transform pooled = PoolUtils.Spawn(poolNames[i], position, Quaternion.identity);
+			PoolUtils.Despawn(pooled, false);
 		}
 	}
 
@@ -953,8 +953,8 @@ public class GameManager : PvPGameMonoBehaviour
     {
         EndGameGoldManager endGameGoldManager = new EndGameGoldManager();
         // A replay of an already cleared difficulty passes 10 instead of 1 to the reward formula.
-        int angle = ((!secondTime) ? 1 : 10);
-        goldMake = endGameGoldManager.TotalCampainGoldReward(levelScene, difficultLevelCampaign, angle, ItemManager.vip);
+        int rewardDivisor = ((!secondTime) ? 1 : 10);
+        goldMake = endGameGoldManager.TotalCampainGoldReward(levelScene, difficultLevelCampaign, rewardDivisor, ItemManager.vip);
         // Every 4th campaign level is a boss level. Clearing it records boss progress and pays the
         // separate boss gold.
         if (levelScene % 4 == 0)
@@ -962,7 +962,7 @@ public class GameManager : PvPGameMonoBehaviour
             PlayerPrefs.SetInt("LevelBoss", levelScene);
             DecodeData.Set(GAMESTATE.LEVEL_BOSS, levelScene);
             Singleton<ItemManager>.Instance.UpdateValueBoss();
-            goldBossMake = endGameGoldManager.CampainGoldBossReward(levelScene, difficultLevelCampaign, angle, ItemManager.vip);
+            goldBossMake = endGameGoldManager.CampainGoldBossReward(levelScene, difficultLevelCampaign, rewardDivisor, ItemManager.vip);
         }
         // x2Gold and the golden subscription do not stack. x2 takes precedence, and the
         // subscription gives 1.2x instead (1000 becomes 1200, truncated).
@@ -1123,12 +1123,12 @@ public class GameManager : PvPGameMonoBehaviour
                         // capped at 3. Other replays use the reduced replay reward.
                         if (DecodeData.Get(GAMESTATE.PASS_CAMPAIGN + levelScene, 1) == difficultLevelCampaign)
                         {
-                            int num = difficultLevelCampaign + 1;
-                            if (num > 3)
+                            int nextDifficulty = difficultLevelCampaign + 1;
+                            if (nextDifficulty > 3)
                             {
-                                num = 3;
+                                nextDifficulty = 3;
                             }
-                            DecodeData.Set(GAMESTATE.PASS_CAMPAIGN + levelScene, num);
+                            DecodeData.Set(GAMESTATE.PASS_CAMPAIGN + levelScene, nextDifficulty);
                             RewardGold();
                         }
                         else
@@ -1402,25 +1402,25 @@ public class GameManager : PvPGameMonoBehaviour
                     else
                     {
                         EndGameGoldManager endGameGoldManager = new EndGameGoldManager();
-                        int num = endGameGoldManager.LevelToGoldReward(levelScene, difficultLevelCampaign, 100);
+                        int goldPerWave = endGameGoldManager.LevelToGoldReward(levelScene, difficultLevelCampaign, 100);
                         // Loss gold is the per-wave rate times the waves cleared. It is doubled by
                         // x2Gold before the revive payout is subtracted.
-                        int num2 = (LevelManager.Instance.GetWave() - 1) * num;
+                        int loseGold = (LevelManager.Instance.GetWave() - 1) * goldPerWave;
                         if (PlayerPrefs.GetInt("x2Gold") == 1)
                         {
-                            num2 *= 2;
+                            loseGold *= 2;
                         }
                         if (!relifeInlevel)
                         {
-                            StartCoroutine(ShowGold(num2, CollectGold.Campaign));
+                            StartCoroutine(ShowGold(loseGold, CollectGold.Campaign));
                         }
                         else
                         {
                             // After a revive, only the difference from the previous payout is
                             // credited.
-                            StartCoroutine(ShowGold(num2 - goldMake, CollectGold.Campaign));
+                            StartCoroutine(ShowGold(loseGold - goldMake, CollectGold.Campaign));
                         }
-                        goldMake = num2;
+                        goldMake = loseGold;
                         if (PlayerPrefs.GetInt("Golden_Subscription") == 1)
                         {
                             // The subscription bonus only changes the recorded total used for
@@ -1430,8 +1430,8 @@ public class GameManager : PvPGameMonoBehaviour
                         DailyTaskManager.UpdateData(goldMake, 0, 0, 0);
                         int wave = LevelManager.Instance.GetWave();
                         Singleton<AnalysticManager>.Instance.LoseCamPaign((LevelCaimpaign)difficultLevelCampaign, levelScene, wave);
-                        int @int = PlayerPrefs.GetInt("LevelStuck", 1);
-                        if (@int == levelScene)
+                        int stuckLevel = PlayerPrefs.GetInt("LevelStuck", 1);
+                        if (stuckLevel == levelScene)
                         {
                             // Counts losses on the stuck level; the count is reported when that
                             // level is first beaten.
@@ -1452,36 +1452,36 @@ public class GameManager : PvPGameMonoBehaviour
         {
             Time.timeScale = 1f;
             UbhTimer.Instance.Pause();
-            int num = 0;
+            int maxRevives = 0;
             // countSave goes up before the comparison below. That way the Nth death is still
-            // offered Save Me while countSave <= num, and the death after that falls through to
+            // offered Save Me while countSave <= maxRevives, and the death after that falls through to
             // the purchase popups.
             countSave++;
             // Number of revives allowed this match: VIP 12 and up gets 4, VIP 5 to 11 gets 3,
             // everyone else gets 2.
             if (ItemManager.vip >= 12)
             {
-                num = 4;
+                maxRevives = 4;
             }
             else if (ItemManager.vip >= 5)
             {
-                num = 3;
+                maxRevives = 3;
             }
             else
             {
-                num = 2;
+                maxRevives = 2;
             }
             // A campaign death while a boss is active grants one extra revive.
             if (isCampaign && Singleton<NameBossView>.Instance.levelBossNow != 0)
             {
-                num++;
+                maxRevives++;
             }
             // Level 0 (the trial), world boss and clan boss never offer Save Me.
-            if (countSave <= num && levelScene != 0 && !isBossWorld && !isClanBoss)
+            if (countSave <= maxRevives && levelScene != 0 && !isBossWorld && !isClanBoss)
             {
                 // Only on the last allowed revive during a campaign boss fight, and only once per
                 // match, is the boss level recorded for the dedicated boss revive offer.
-                if (!uiGameplayController.isShowReviveBoss && isCampaign && Singleton<NameBossView>.Instance.levelBossNow != 0 && countSave == num)
+                if (!uiGameplayController.isShowReviveBoss && isCampaign && Singleton<NameBossView>.Instance.levelBossNow != 0 && countSave == maxRevives)
                 {
                     dieByBossCampaign = Singleton<NameBossView>.Instance.levelBossNow;
                     Debug.Log("dieByBossCampaign:" + dieByBossCampaign);
@@ -1617,9 +1617,9 @@ public class GameManager : PvPGameMonoBehaviour
             }
             // In 1v1 PvP the cap slot comes from the wave reached: every 5 waves is one boss, and
             // the stored key uses that boss count times 4 as its level.
-            int wave = LevelManager.Instance.GetWave() / 5 - 1;
+            int capIndex = LevelManager.Instance.GetWave() / 5 - 1;
             if (PlayerPrefs.GetInt("CrystalDrop" + Singleton<NameBossView>.Instance.typeBossNow + "" +
-                (LevelManager.Instance.GetWave() / 5) * 4, 0) >= SyncDataUtil.maxValueCr[wave])
+                (LevelManager.Instance.GetWave() / 5) * 4, 0) >= SyncDataUtil.maxValueCr[capIndex])
             {
                 return false;
             }
@@ -1631,26 +1631,26 @@ public class GameManager : PvPGameMonoBehaviour
         }
         if (endless)
         {
-            int num;
+            int capIndex;
             if (difficultLevelCampaign == 1 && percentDrop >= 30)
             {
                 return false;
             }
             // Maps the endless boss id onto the crystal cap table, one entry per 4 levels. For
             // example, id 76 gives 18, which is shifted down to 17.
-            num = LevelManager.idBossEndless / 4 - 1;
-            if (num > 17 && num < 30)
+            capIndex = LevelManager.idBossEndless / 4 - 1;
+            if (capIndex > 17 && capIndex < 30)
             {
-                num--;
+                capIndex--;
             }
-            else if (num == 17)
+            else if (capIndex == 17)
             {
-                num = 29;
+                capIndex = 29;
             }
             // An index outside the cap table means no drop at all, rather than an exception.
-            if (SyncDataUtil.maxValueCr.Length > num && num >= 0)
+            if (SyncDataUtil.maxValueCr.Length > capIndex && capIndex >= 0)
             {
-                if (PlayerPrefs.GetInt("CrystalDrop1" + LevelManager.idBossEndless, 0) >= SyncDataUtil.maxValueCr[num])
+                if (PlayerPrefs.GetInt("CrystalDrop1" + LevelManager.idBossEndless, 0) >= SyncDataUtil.maxValueCr[capIndex])
                 {
                     return false;
                 }
@@ -1681,8 +1681,8 @@ public class GameManager : PvPGameMonoBehaviour
             {
                 return false;
             }
-            int num = Singleton<NameBossView>.Instance.levelBossNow - 1;
-            if (PlayerPrefs.GetInt("CrystalDrop" + Singleton<NameBossView>.Instance.typeBossNow + "" + Singleton<NameBossView>.Instance.levelBossNow * 4, 0) >= SyncDataUtil.maxValueCr[num])
+            int capIndex = Singleton<NameBossView>.Instance.levelBossNow - 1;
+            if (PlayerPrefs.GetInt("CrystalDrop" + Singleton<NameBossView>.Instance.typeBossNow + "" + Singleton<NameBossView>.Instance.levelBossNow * 4, 0) >= SyncDataUtil.maxValueCr[capIndex])
             {
                 return false;
             }
@@ -1778,36 +1778,36 @@ public class GameManager : PvPGameMonoBehaviour
     /// </summary>
     public static int CalculateWinAmount(PvPGameConfig config, bool pvpTeam)
     {
-        int num = 0;
+        int winnings = 0;
         if (pvpTeam)
         {
-            num = config.bet;
+            winnings = config.bet;
         }
         else
         {
-            num = config.bet * (config.maxPlayer - 1);
+            winnings = config.bet * (config.maxPlayer - 1);
             if (config.maxPlayer == 2 && Singleton<ItemManager>.Instance.GetPVPMatchX2() > 0)
             {
-                num += config.bet;
+                winnings += config.bet;
             }
         }
-        int intValue = TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.pvp_play_fee);
-        int num2 = 0;
+        int feePercent = TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.pvp_play_fee);
+        int fee = 0;
         if (config.betType == BetType.Crystal)
         {
             // Crystal bets keep the plain integer percentage, so small pots pay no fee at all. For
             // example, a 10% fee on 5 crystals comes to 0.
-            num2 = intValue * num / 100;
+            fee = feePercent * winnings / 100;
         }
         else
         {
             // For gold bets the fee is rounded down to a whole multiple of 100. With a 10% fee,
             // winnings of 1500 pay 100 (150 rounded down) and winnings of 2000 pay 200.
-            num2 = intValue * num / 100 / 100 * 100;
+            fee = feePercent * winnings / 100 / 100 * 100;
         }
         // Worked example: gold bet 100, maxPlayer 4, fee 10%. Winnings are 300, the fee is 30
         // rounded down to 0, so 400 is paid out.
-        return num + config.bet - num2;
+        return winnings + config.bet - fee;
     }
 
     private IEnumerator ShowVictoryPVP2Player(float delay)
@@ -1818,25 +1818,25 @@ public class GameManager : PvPGameMonoBehaviour
         {
             uiGameplayController.fxWin.SetActive(true);
             uiGameplayController.dialogWin.SetActive(true);
-            int num = 0;
+            int gold = 0;
             PvPGameConfig config = TSingleton<PvPGameFlowHandler>.Instance.Config;
             if (config.pvpType != PVPType.PvP1vs1Clan && config.pvpType != PVPType.PVP1vs1ClanTour)
             {
-                int num2 = CalculateWinAmount(config, pvpTeam);
+                int winAmount = CalculateWinAmount(config, pvpTeam);
                 if (config.betType == BetType.Crystal)
                 {
-                    Singleton<GoldInapp>.Instance.UpdateCrystal(num2, CollectCrystal.PvP);
+                    Singleton<GoldInapp>.Instance.UpdateCrystal(winAmount, CollectCrystal.PvP);
                 }
                 else
                 {
-                    num += num2;
+                    gold += winAmount;
                 }
             }
-            int @int = DecodeData.Get(GAMESTATE.PVP_POINT, 0);
-            @int += RoomManager.winPointEnd;
-            DecodeData.Set(GAMESTATE.PVP_POINT, @int);
-            DailyTaskManager.UpdateData(0, 0, 0, num);
-            StartCoroutine(GoldUp(num));
+            int pvpPoint = DecodeData.Get(GAMESTATE.PVP_POINT, 0);
+            pvpPoint += RoomManager.winPointEnd;
+            DecodeData.Set(GAMESTATE.PVP_POINT, pvpPoint);
+            DailyTaskManager.UpdateData(0, 0, 0, gold);
+            StartCoroutine(GoldUp(gold));
             uiGameplayController.HideUiObj();
             if (player != null)
             {
@@ -1847,7 +1847,7 @@ public class GameManager : PvPGameMonoBehaviour
             PlayerPrefs.SetInt("WinMulti2", PlayerPrefs.GetInt("WinMulti2", 0) + 1);
             PvPGameManager.playerData.winPercent = Singleton<ItemManager>.Instance.GetWLPercent(2);
             TSingleton<PvPGameFlowHandler>.Instance.FireGameEvent(PvPSyncDataCode.GameDataChange, PvPGameManager.playerData);
-            DailyQuestManager.UpdateData(@int, TypeDailyQuest.PVP, 21);
+            DailyQuestManager.UpdateData(pvpPoint, TypeDailyQuest.PVP, 21);
             ItemManager.loadSuccess = false;
             ItemManager.peerLoadSuccess = false;
             Singleton<AnalysticManager>.Instance.WinPVP(TypePvP.PVP2, config.bet);
@@ -1867,14 +1867,14 @@ public class GameManager : PvPGameMonoBehaviour
             }
             uiGameplayController.fxLose.SetActive(true);
             uiGameplayController.dialogLose.SetActive(true);
-            int @int = DecodeData.Get(GAMESTATE.PVP_POINT, 0);
-            @int -= RoomManager.losePointEnd;
+            int pvpPoint = DecodeData.Get(GAMESTATE.PVP_POINT, 0);
+            pvpPoint -= RoomManager.losePointEnd;
             // PvP points never drop below 0.
-            if (@int < 0)
+            if (pvpPoint < 0)
             {
-                @int = 0;
+                pvpPoint = 0;
             }
-            DecodeData.Set(GAMESTATE.PVP_POINT, @int);
+            DecodeData.Set(GAMESTATE.PVP_POINT, pvpPoint);
             uiGameplayController.HideUiObj();
             ItemManager.loadSuccess = false;
             ItemManager.peerLoadSuccess = false;
@@ -1931,14 +1931,14 @@ public class GameManager : PvPGameMonoBehaviour
         uiGameplayController.dialogWin.SetActive(true);
         int gold = 0;
         PvPGameConfig config = TSingleton<PvPGameFlowHandler>.Instance.Config;
-        int num = CalculateWinAmount(config, pvpTeam);
+        int winAmount = CalculateWinAmount(config, pvpTeam);
 		if (config.betType == BetType.Crystal)
 		{
-            Singleton<GoldInapp>.Instance.UpdateCrystal(num, CollectCrystal.PvP);
+            Singleton<GoldInapp>.Instance.UpdateCrystal(winAmount, CollectCrystal.PvP);
         }
 		else
 		{
-            gold += num;
+            gold += winAmount;
             if (gold < 0)
             {
                 gold = 0;
