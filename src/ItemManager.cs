@@ -788,8 +788,8 @@ public class ItemManager : Singleton<ItemManager>
 
     public void AddNumSpaceShip(int typeSpaceShip, int value)
     {
-        int num = PlayerPrefs.GetInt("NumSpaceship" + typeSpaceShip, 0);
-        PlayerPrefs.SetInt("NumSpaceship" + typeSpaceShip, num + value);
+        int currentCount = PlayerPrefs.GetInt("NumSpaceship" + typeSpaceShip, 0);
+        PlayerPrefs.SetInt("NumSpaceship" + typeSpaceShip, currentCount + value);
     }
 
     public int GetPiece()
@@ -1013,8 +1013,8 @@ public class ItemManager : Singleton<ItemManager>
     }
     public void SetPowerMiniShip(int miniShip)
     {
-        int num = GetPowerMiniShip(miniShip) + 1;
-        DecodeData.Set(GAMESTATE.POWER_MINI_SHIP + miniShip, num);
+        int newPower = GetPowerMiniShip(miniShip) + 1;
+        DecodeData.Set(GAMESTATE.POWER_MINI_SHIP + miniShip, newPower);
     }
 
     /// <summary>
@@ -1208,8 +1208,8 @@ public class ItemManager : Singleton<ItemManager>
     }
     public int GetButtonHaveNotice(int typeShip)
     {
-        int ss = PlayerPrefs.GetInt("ButtonHaveNotice" + typeShip, 1);
-        return ss;
+        int noticeState = PlayerPrefs.GetInt("ButtonHaveNotice" + typeShip, 1);
+        return noticeState;
     }
     /// <summary>
     /// Notice state 2 after the action, 0 otherwise. An unset key reads as 1.
@@ -1232,8 +1232,8 @@ public class ItemManager : Singleton<ItemManager>
     }
     public int GetSeenNewShip(int typeShip)
     {
-        int ss = PlayerPrefs.GetInt("SeenNewShip" + typeShip, 0);
-        return ss;
+        int seenState = PlayerPrefs.GetInt("SeenNewShip" + typeShip, 0);
+        return seenState;
     }
 
     public void SetSeenNewMini(int typeMini)
@@ -1242,8 +1242,8 @@ public class ItemManager : Singleton<ItemManager>
     }
     public int GetSeenNewMini(int typeMini)
     {
-        int ss = PlayerPrefs.GetInt("SeenNewMini" + typeMini, 0);
-        return ss;
+        int seenState = PlayerPrefs.GetInt("SeenNewMini" + typeMini, 0);
+        return seenState;
     }
 
     //Sale
@@ -1678,10 +1678,10 @@ public class ItemManager : Singleton<ItemManager>
             float offTime = TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.cycle_check_spam_inter) * (TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.offset_time_spam_inter) / 100.0f);
             if (timeSpamInter.TotalSeconds > offTime)
             {
-                // Random.Range(int, int) excludes the max, so ss is 0..99. A rate of 100 always
+                // Random.Range(int, int) excludes the max, so roll is 0..99. A rate of 100 always
                 // passes and a rate of 0 never does.
-                int ss = UnityEngine.Random.Range(0, 100);
-                if (ss < TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.spam_inter_rate))
+                int roll = UnityEngine.Random.Range(0, 100);
+                if (roll < TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.spam_inter_rate))
                 {
                     Debug.Log("Chấp nhận show inter" + TSingleton<FBRemoteConfigManager>.Instance.GetIntValue(RemoteConfigKey.spam_inter_rate));
                     Debug.Log("Có inter để show hay không"+ TSingleton<AdmobManager>.Instance.IsInterAvailable);
@@ -1903,9 +1903,9 @@ public class ItemManager : Singleton<ItemManager>
             yield return new WaitForSeconds(0.2f);
         }
 
-        foreach (var obj in needDestroyOnReloadObjects)
+        foreach (var reloadObject in needDestroyOnReloadObjects)
         {
-            DestroyImmediate(obj);
+            DestroyImmediate(reloadObject);
         }
 
         DestroyImmediate(FindObjectOfType<GameContext>());
@@ -1925,18 +1925,18 @@ public class ItemManager : Singleton<ItemManager>
     public GroupGoldCrystal GetGroupNeedGoldCrystal()
     {
         GroupGoldCrystal groupGoldCrystal;
-        int curr = 0;
+        int highestShip = 0;
         for (int i = 1; i <= 10; i++)
         {
             if (DecodeData.Get(UpgradeWP.GetSpaceShipPrefsNew(i), 0) == 1)
             {
-                curr = i;
+                highestShip = i;
             }
         }
 
-        if (curr <= 7)
+        if (highestShip <= 7)
         {
-            if (DecodeData.Get(GAMESTATE.LIMIT_POWER + curr, 0) < 4 || DecodeData.Get(GAMESTATE.POWER_UP_SHIP + curr, 0) < 10)
+            if (DecodeData.Get(GAMESTATE.LIMIT_POWER + highestShip, 0) < 4 || DecodeData.Get(GAMESTATE.POWER_UP_SHIP + highestShip, 0) < 10)
             {
                 groupGoldCrystal = GroupGoldCrystal.GOLD_MIN;
             }
@@ -1945,9 +1945,9 @@ public class ItemManager : Singleton<ItemManager>
                 groupGoldCrystal = GroupGoldCrystal.CRYSTAL;
             }
         }
-        else if (curr == 8 || curr == 9)
+        else if (highestShip == 8 || highestShip == 9)
         {
-            if (DecodeData.Get(GAMESTATE.LIMIT_POWER + curr, 0) < 4 || DecodeData.Get(GAMESTATE.POWER_UP_SHIP + curr, 0) < 10)
+            if (DecodeData.Get(GAMESTATE.LIMIT_POWER + highestShip, 0) < 4 || DecodeData.Get(GAMESTATE.POWER_UP_SHIP + highestShip, 0) < 10)
             {
                 groupGoldCrystal = GroupGoldCrystal.GOLD_MAX;
 
