@@ -9,17 +9,17 @@ public class LeagueDectect : MonoBehaviour
     {
         // tournamentLeague is 1-based, so league 1 maps to index 0 of the names and icons; it must
         // be at least 1.
-        int num = ItemManager.tournamentLeague - 1;
-        this.UpdateChampions(num);
-        this.leagueIcon.ChangeImageUI(num, true);
+        int leagueIndex = ItemManager.tournamentLeague - 1;
+        this.UpdateChampions(leagueIndex);
+        this.leagueIcon.ChangeImageUI(leagueIndex, true);
     }
 
     private void UpdateChampions(int index)
     {
-        string[] array = RoomManager.LeagueName();
+        string[] leagueNames = RoomManager.LeagueName();
         if (this.champions != null)
         {
-            this.champions.text = array[index];
+            this.champions.text = leagueNames[index];
         }
     }
 
