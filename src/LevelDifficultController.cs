@@ -45,29 +45,29 @@ public class LevelDifficultController : TSingleton<LevelDifficultController>
         {
             return -1;
         }
-        bool flag = false;
-        int num = 0;
+        bool waveFound = false;
+        int waveSlot = 0;
         for (int i = 0; i < this.waves.Length; i++)
         {
             if (waveIndex + 1 == this.waves[i])
             {
-                flag = true;
-                num = i;
+                waveFound = true;
+                waveSlot = i;
                 break;
             }
         }
-        if (!flag)
+        if (!waveFound)
         {
             return -1;
         }
-        int loseCondition = this.GetLoseCondition(level, num);
-        int num2 = this.GetLevelIndexRange(level);
+        int loseCondition = this.GetLoseCondition(level, waveSlot);
+        int levelIndexRange = this.GetLevelIndexRange(level);
         if (this.loseCount >= loseCondition)
         {
             // The first wave of levels up to 5 returns 1 right away; otherwise the integer
             // Random.Range excludes its upper bound, so the result is 1 to min(15, maxEnemyOfWave)
             // - 1.
-            if (num2 == 0 && num == 0)
+            if (levelIndexRange == 0 && waveSlot == 0)
             {
                 return 1;
             }
@@ -88,7 +88,7 @@ public class LevelDifficultController : TSingleton<LevelDifficultController>
     /// </summary>
     private int GetLevelIndexRange(int level)
     {
-        int num = 0;
+        int rangeIndex = 0;
         int i = 0;
         while (i < this.levelRanges.Length)
         {
@@ -96,14 +96,14 @@ public class LevelDifficultController : TSingleton<LevelDifficultController>
             {
                 break;
             }
-            num++;
+            rangeIndex++;
             i++;
         }
-        if (num >= this.levelRanges.Length)
+        if (rangeIndex >= this.levelRanges.Length)
         {
-            num = this.levelRanges.Length - 1;
+            rangeIndex = this.levelRanges.Length - 1;
         }
-        return num;
+        return rangeIndex;
     }
 
     private int loseCount;
