@@ -73,11 +73,11 @@ public class LevelItem : MonoBehaviour
     private void Start()
     {
         this.ScrollItem();
-        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.star, this.mTransform.position, Quaternion.identity);
-        gameObject.transform.SetParent(this.mTransform, false);
-        gameObject.transform.localPosition = new Vector3(0f, -15f, 0f);
+        GameObject starObject = UnityEngine.Object.Instantiate<GameObject>(this.star, this.mTransform.position, Quaternion.identity);
+        starObject.transform.SetParent(this.mTransform, false);
+        starObject.transform.localPosition = new Vector3(0f, -15f, 0f);
         // Stars default to 1 when nothing is stored for this level.
-        gameObject.GetComponent<StarOfLevel>().Show(DecodeData.Get(GAMESTATE.PASS_CAMPAIGN + this.level, 1));
+        starObject.GetComponent<StarOfLevel>().Show(DecodeData.Get(GAMESTATE.PASS_CAMPAIGN + this.level, 1));
     }
 
     private void ShowFriend()
@@ -108,20 +108,20 @@ public class LevelItem : MonoBehaviour
             {
                 this.avataFriend = UnityEngine.Object.Instantiate<GameObject>(this.obMove, this.mTransform.position, Quaternion.identity);
                 this.Setimagewithid(this.friend[0].k);
-                Transform transform = this.avataFriend.transform;
-                transform.SetParent(this.mTransform, false);
-                transform.localPosition = new Vector3(0f, 200f, 0f);
+                Transform avatarTransform = this.avataFriend.transform;
+                avatarTransform.SetParent(this.mTransform, false);
+                avatarTransform.localPosition = new Vector3(0f, 200f, 0f);
                 // With several friends, a second avatar offset by 8 units is drawn on top with its
                 // collider off, and a tap opens the whole list.
                 if (this.friend.Count > 1)
                 {
                     this.avataFriend.GetComponent<EventClickButton>().OnClickButton += this.ShowListFriend;
-                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.obMove, this.mTransform.position, Quaternion.identity);
-                    gameObject.GetComponent<Collider2D>().enabled = false;
-                    Transform transform2 = gameObject.transform;
-                    transform2.SetParent(this.mTransform, false);
-                    transform2.localPosition = new Vector3(8f, 208f, 0f);
-                    gameObject.GetComponent<Canvas>().sortingOrder = 1;
+                    GameObject secondAvatar = UnityEngine.Object.Instantiate<GameObject>(this.obMove, this.mTransform.position, Quaternion.identity);
+                    secondAvatar.GetComponent<Collider2D>().enabled = false;
+                    Transform secondAvatarTransform = secondAvatar.transform;
+                    secondAvatarTransform.SetParent(this.mTransform, false);
+                    secondAvatarTransform.localPosition = new Vector3(8f, 208f, 0f);
+                    secondAvatar.GetComponent<Canvas>().sortingOrder = 1;
                 }
                 else
                 {
@@ -147,8 +147,8 @@ public class LevelItem : MonoBehaviour
             return;
         }
         // Difficulty follows the level's stars, capped at 2.
-        int num = DecodeData.Get(GAMESTATE.PASS_CAMPAIGN + this.level, 1);
-        GameManager.difficultLevelCampaign = num;
+        int stars = DecodeData.Get(GAMESTATE.PASS_CAMPAIGN + this.level, 1);
+        GameManager.difficultLevelCampaign = stars;
         if (GameManager.difficultLevelCampaign > 2)
         {
             GameManager.difficultLevelCampaign = 2;
@@ -197,19 +197,19 @@ public class LevelItem : MonoBehaviour
 
     public static string Getpicture(string facebookID, int? width = null, int? height = null, string type = null, bool onlyURL = false)
     {
-        string text = string.Format("/{0}/picture", facebookID);
-        string text2 = (width == null) ? string.Empty : ("&width=" + width.ToString());
-        text2 += ((height == null) ? string.Empty : ("&height=" + height.ToString()));
-        text2 += ((type == null) ? string.Empty : ("&type=" + type));
+        string path = string.Format("/{0}/picture", facebookID);
+        string query = (width == null) ? string.Empty : ("&width=" + width.ToString());
+        query += ((height == null) ? string.Empty : ("&height=" + height.ToString()));
+        query += ((type == null) ? string.Empty : ("&type=" + type));
         if (onlyURL)
         {
-            text2 += "&redirect=false";
+            query += "&redirect=false";
         }
-        if (text2 != string.Empty)
+        if (query != string.Empty)
         {
-            text = text + "?g" + text2;
+            path = path + "?g" + query;
         }
-        return text;
+        return path;
     }
 
     private bool active = true;
