@@ -144,10 +144,10 @@ public class MGDebugHotkey : MonoBehaviour
         }
         else
         {
-            Resolution r = Screen.currentResolution;
+            Resolution resolution = Screen.currentResolution;
             // Keeps the screen's aspect ratio when clamping height. For example, 1440x2960 has
             // aspect 0.486 and becomes 622x1280.
-            float aspect = (float) r.width / (float) Screen.currentResolution.height;
+            float aspect = (float) resolution.width / (float) Screen.currentResolution.height;
 
             if (Screen.currentResolution.height > maxHeight)
             {
@@ -205,16 +205,16 @@ public class MGDebugHotkey : MonoBehaviour
         }
     }
 
-    void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+    void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        if (arg0.name != "Buffer")
+        if (scene.name != "Buffer")
         {
             fps.SetActive(true);
         }
 
         // Only these scene names count as gameplay. A new gameplay scene must be added here or the
         // in-game panel stays hidden.
-        if (arg0.name.In("Level", "EndLess", "MultiPlayerGame", "GameTournament", "BossWorldPlay", 
+        if (scene.name.In("Level", "EndLess", "MultiPlayerGame", "GameTournament", "BossWorldPlay", 
             "4PlayerGame", "LevelEvent", "BossCampaign", "ClanBossPlay", "4PlayerTeamGame", "MultiClanTour"))
         {
             menuContainer.SetActive(false);
@@ -226,7 +226,7 @@ public class MGDebugHotkey : MonoBehaviour
         }
         else
         {
-            if (arg0.name.In("Home", "DebugHome")) {
+            if (scene.name.In("Home", "DebugHome")) {
                 menuContainer.SetActive(true);
             }
 
@@ -374,9 +374,9 @@ public class MGDebugHotkey : MonoBehaviour
         
         Singleton<SoundManager>.Instance.PlaySoundFx(GAMESTATE.SOUND_BOMB);
         UIGameplay.instance.mCamera.ShakeCamera();
-        Enemy[] array = FindObjectsOfType<Enemy>();
-        Stone[] array2 = FindObjectsOfType<Stone>();
-        foreach (Enemy enemy in array)
+        Enemy[] enemies = FindObjectsOfType<Enemy>();
+        Stone[] stones = FindObjectsOfType<Stone>();
+        foreach (Enemy enemy in enemies)
         {
             if (enemy.boss == false)
             {
@@ -404,7 +404,7 @@ public class MGDebugHotkey : MonoBehaviour
             }
         }
 
-        foreach (Stone stone in array2)
+        foreach (Stone stone in stones)
         {
             stone.TakeDame(bombTo1HP ? Mathf.FloorToInt(stone.hp - 1f) : 999999);
         }
@@ -635,12 +635,12 @@ public class MGDebugHotkey : MonoBehaviour
             {
                 // The autopilot object is created lazily once and then only enabled or disabled.
                 // Its Rigidbody2D has no gravity, so it does not fall.
-                var obj = new GameObject();
-                obj.name = "MGPlayerAI";
-                obj.transform.parent = null;
-                obj.transform.localPosition = Vector3.zero;
-                obj.AddComponent<Rigidbody2D>().gravityScale = 0f;
-                playerAI = obj.AddComponent<MGPlayerAI>();
+                var aiObject = new GameObject();
+                aiObject.name = "MGPlayerAI";
+                aiObject.transform.parent = null;
+                aiObject.transform.localPosition = Vector3.zero;
+                aiObject.AddComponent<Rigidbody2D>().gravityScale = 0f;
+                playerAI = aiObject.AddComponent<MGPlayerAI>();
                 playerAI.sensorLayer = playerAILayer;
             }
 
