@@ -122,17 +122,17 @@ public class OnlyBossTypeManager : MonoBehaviour
         {
             // After a start the lock is released at once; animated moves release it in EndMoveBoss
             // or EndMoveBoss2.
-            Vector3 t = bossListView[indexBossView].transform.localPosition;
-            t.x = 0;
-            bossListView[indexBossView].transform.localPosition = t;
+            Vector3 localPos = bossListView[indexBossView].transform.localPosition;
+            localPos.x = 0;
+            bossListView[indexBossView].transform.localPosition = localPos;
             bossListView[indexBossView].gameObject.SetActive(true);
             checkClick = false;
         }
         else if (isNext)
         {
-            Vector3 t = bossListView[indexBossView].transform.localPosition;
-            t.x = 4;
-            bossListView[indexBossView].transform.localPosition = t;
+            Vector3 localPos = bossListView[indexBossView].transform.localPosition;
+            localPos.x = 4;
+            bossListView[indexBossView].transform.localPosition = localPos;
             bossListView[indexBossView].gameObject.SetActive(true);
             bossListView[indexBossView].transform.DOLocalMoveX(0, 0.5f);
             // A zero-length tween is used only to fire the callback that hides the previous page.
@@ -143,9 +143,9 @@ public class OnlyBossTypeManager : MonoBehaviour
         }
         else
         {
-            Vector3 t = bossListView[indexBossView].transform.localPosition;
-            t.x = -4;
-            bossListView[indexBossView].transform.localPosition = t;
+            Vector3 localPos = bossListView[indexBossView].transform.localPosition;
+            localPos.x = -4;
+            bossListView[indexBossView].transform.localPosition = localPos;
             bossListView[indexBossView].gameObject.SetActive(true);
             bossListView[indexBossView].transform.DOLocalMoveX(0, 0.5f);
             bossListView[indexBossView + 1].transform.DOLocalMoveX(0, 0).OnComplete(EndMoveBoss2);
@@ -170,23 +170,23 @@ public class OnlyBossTypeManager : MonoBehaviour
             // Star keys use the boss level: page 2 reads "StarBoss12".
             int lv = 4 * (indexBossView + 1);
             string key = "StarBoss" + lv;
-            int d = PlayerPrefs.GetInt(key, 0);
-            if (d > i) stars[i].SetActive(true);
-            int typeLOL = indexBossView;
+            int starCount = PlayerPrefs.GetInt(key, 0);
+            if (starCount > i) stars[i].SetActive(true);
+            int chestIndex = indexBossView;
             // The chest key index shifts here: level 72 uses 1000, and levels 73 to 120 use the
             // page index minus one.
             if (lv > 72 && lv <= 120)
-                typeLOL = indexBossView - 1;
+                chestIndex = indexBossView - 1;
             else if(lv == 72)
             {
-                typeLOL = 1000;
+                chestIndex = 1000;
             }
-            Debug.Log("typeLOL" + typeLOL.ToString());
-            if (PlayerPrefs.GetInt(GAMESTATE.CLAIM_CHEST_BOSS + typeLOL.ToString(), 0) == 0)
+            Debug.Log("typeLOL" + chestIndex.ToString());
+            if (PlayerPrefs.GetInt(GAMESTATE.CLAIM_CHEST_BOSS + chestIndex.ToString(), 0) == 0)
             {
                 uiRewardBoss.objReward.SetActive(true);
-                Debug.Log("indexBossView" + typeLOL);
-                uiRewardBoss.CheckRewardBoss(typeLOL,d);
+                Debug.Log("indexBossView" + chestIndex);
+                uiRewardBoss.CheckRewardBoss(chestIndex,starCount);
             }
             else
             {
