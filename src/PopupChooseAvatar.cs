@@ -56,14 +56,14 @@ public class PopupChooseAvatar : PopupClan
         idAvatar = currentAvatar;
         typeAvatar = currentType;
         typeChosen = currentType;
-        int num = isChoose.Count;
-        int num2 = isChoosePremium.Count;
+        int basicCount = isChoose.Count;
+        int premiumCount = isChoosePremium.Count;
         if (currentType == 0)
         {
 
             basicAvatar.SetActive(true);
             premiumAvatar.SetActive(false);
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < basicCount; i++)
             {
                 if (i == currentAvatar)
                 {
@@ -79,7 +79,7 @@ public class PopupChooseAvatar : PopupClan
         {
             basicAvatar.SetActive(false);
             premiumAvatar.SetActive(true);
-            for (int i = 0; i < num2; i++)
+            for (int i = 0; i < premiumCount; i++)
             {
                 if (i == currentAvatar)
                 {
@@ -105,7 +105,7 @@ public class PopupChooseAvatar : PopupClan
 
         // Both button lists are walked with the basic list's count, so the premium list must be at
         // least that long.
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < basicCount; i++)
         {           
             // This copy is needed so each lambda keeps its own index instead of the loop
             // variable's final value.
@@ -144,10 +144,10 @@ public class PopupChooseAvatar : PopupClan
         idAvatar = avatar;
         typeChosen = typeAvatar;
         Debug.Log(avatar);
-        int num = isChoose.Count;
+        int basicCount = isChoose.Count;
         if (typeAvatar == 0)
         {
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < basicCount; i++)
             {
                 if (i == avatar)
                 {
@@ -162,7 +162,7 @@ public class PopupChooseAvatar : PopupClan
         else
         {
             // This loop is bounded by the basic list's count as well.
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < basicCount; i++)
             {
                 if (i == avatar)
                 {
