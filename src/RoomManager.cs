@@ -918,21 +918,21 @@ public class RoomManager : PvPRoomMonoBehaviour
 
 	public static string[] LeagueName(){
 		Localization.LocalizationManager localizedInstance = TSingleton<Localization.LocalizationManager>.Instance;
-		string text = localizedInstance.GetLocalizedValue("title_league_1");
-		string text2 = localizedInstance.GetLocalizedValue("title_league_2");
-		string text3 = localizedInstance.GetLocalizedValue("title_league_3");
-		string text4 = localizedInstance.GetLocalizedValue("title_league_4");
-		string text5 = localizedInstance.GetLocalizedValue("title_league_5");
-		string text6 = localizedInstance.GetLocalizedValue("txt_super_league");
+		string league1Title = localizedInstance.GetLocalizedValue("title_league_1");
+		string league2Title = localizedInstance.GetLocalizedValue("title_league_2");
+		string league3Title = localizedInstance.GetLocalizedValue("title_league_3");
+		string league4Title = localizedInstance.GetLocalizedValue("title_league_4");
+		string league5Title = localizedInstance.GetLocalizedValue("title_league_5");
+		string superLeagueTitle = localizedInstance.GetLocalizedValue("txt_super_league");
 
 		// The order matches CPRange 1..6, with the super league last for Range_6.
 		string[] league = {
-			text,
-			text2,
-			text3,
-			text4,
-			text5,
-			text6
+			league1Title,
+			league2Title,
+			league3Title,
+			league4Title,
+			league5Title,
+			superLeagueTitle
 		};
 
 		return league;
