@@ -19,7 +19,7 @@ public class SalePackInfo
 	public int CalculateViewScore(int level)
 	{
 		// The level used for the checks is read here, and the level argument is ignored.
-		int currentAccShip = DecodeData.Get(GAMESTATE.LEVEL, 0);
+		int currentLevel = DecodeData.Get(GAMESTATE.LEVEL, 0);
 		// For most types, setting viewScore to 0 is never reset, so a pack hidden once stays
 		// hidden for the life of this instance.
 		switch (packType)
@@ -29,31 +29,31 @@ public class SalePackInfo
 			case SalePackType.LegendaryPack:
 				break;
 			case SalePackType.FlowShip:
-				if (OwnedStrongerShip(3) || currentAccShip >= 20)
+				if (OwnedStrongerShip(3) || currentLevel >= 20)
 				{
 					viewScore = 0;
 				}
 				break;
 			case SalePackType.LaserShip:
-				if (OwnedStrongerShip(4) || currentAccShip >= 30)
+				if (OwnedStrongerShip(4) || currentLevel >= 30)
 				{
 					viewScore = 0;
 				}
 				break;
 			case SalePackType.ArrangeShip:
-				if (OwnedStrongerShip(5) || currentAccShip >= 40)
+				if (OwnedStrongerShip(5) || currentLevel >= 40)
 				{
 					viewScore = 0;
 				}
 				break;
 			case SalePackType.ThroughShip:
-				if (OwnedStrongerShip(6) || currentAccShip >= 50)
+				if (OwnedStrongerShip(6) || currentLevel >= 50)
 				{
 					viewScore = 0;
 				}
 				break;
 			case SalePackType.PirateKing:
-				if (OwnedStrongerShip(7) || currentAccShip > 80)
+				if (OwnedStrongerShip(7) || currentLevel > 80)
 				{
 					viewScore = 0;
 				}
@@ -253,15 +253,15 @@ public class SalePackRecommender : Singleton<SalePackRecommender>
 		int currentLevel = DecodeData.Get(GAMESTATE.LEVEL, 0);
 		int totalViewScore = CalculateTotalViewScore(currentLevel);
 
-		// num ranges from 0 to total-1, and the ranges are half-open, so a pack with score 0 is
+		// roll ranges from 0 to total-1, and the ranges are half-open, so a pack with score 0 is
 		// never picked. If the total is 0, the last pack is returned.
-		int num = Random.Range(0, totalViewScore);
+		int roll = Random.Range(0, totalViewScore);
 		float start = 0;
 		float end = 0;
 		for (int i = 0; i < listPacks.Length; i++)
 		{
 			end = start + listPacks[i].viewScore;
-			if (num >= start && num < end)
+			if (roll >= start && roll < end)
 			{
 				return listPacks[i].packType;
 			}
