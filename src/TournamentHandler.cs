@@ -94,21 +94,21 @@ public class TournamentHandler : TSingleton<TournamentHandler>
 		mTourDetail.players = tourDetail.players;
 		if (tourDetail.records != null)
 		{
-			int num = int.MaxValue;
+			int lastRecordWave = int.MaxValue;
 				mTourDetail.playerInfos = new PlayerInfo[tourDetail.records.Count];
 				for (int i = 0; i < tourDetail.records.Count; i++)
 				{
-					BraroTo.Data.TournamentUserScore TournamentUserScore = tourDetail.records[i];
+					BraroTo.Data.TournamentUserScore entry = tourDetail.records[i];
 					mTourDetail.playerInfos[i] = new PlayerInfo();
-					mTourDetail.playerInfos[i].id = TournamentUserScore.id;
-					mTourDetail.playerInfos[i].maTime = TournamentUserScore.maTime;
-					mTourDetail.playerInfos[i].nickname = TournamentUserScore.nickname;
-					mTourDetail.playerInfos[i].wave = TournamentUserScore.wave;
-					num = TournamentUserScore.wave;
+					mTourDetail.playerInfos[i].id = entry.id;
+					mTourDetail.playerInfos[i].maTime = entry.maTime;
+					mTourDetail.playerInfos[i].nickname = entry.nickname;
+					mTourDetail.playerInfos[i].wave = entry.wave;
+					lastRecordWave = entry.wave;
 				}
 			CheckSetLocalPlayerInfo(mTourDetail.playerInfos);
 			UpdateRewardInfo(mTourDetail.playerInfos, mTourDetail.rewards);
-			if (wave >= num)
+			if (wave >= lastRecordWave)
 			{
 				SavePlayerGetOnTop(true);
 			}
@@ -247,10 +247,10 @@ public class TournamentHandler : TSingleton<TournamentHandler>
     /*Common Private Method*/
     private int SaveLocalTotalScore(int additionalScore)
     {
-        int oldTotal = PlayerPrefs.GetInt("ttscore", 0);
-        oldTotal += additionalScore;
-        PlayerPrefs.SetInt("ttscore", oldTotal);
-        return oldTotal;
+        int total = PlayerPrefs.GetInt("ttscore", 0);
+        total += additionalScore;
+        PlayerPrefs.SetInt("ttscore", total);
+        return total;
     }
 
     private void UpdateRewardInfo(PlayerInfo[] playerInfos, int totalRewards)
@@ -302,13 +302,13 @@ public class TournamentHandler : TSingleton<TournamentHandler>
         }
         return BonusType.Crystal;
     }
-    private List<PlayerInfo> ParsePlayers(PlayerInfo[] player)
+    private List<PlayerInfo> ParsePlayers(PlayerInfo[] players)
     {
         List<PlayerInfo> playerInfos = new List<PlayerInfo>();
-        for (int i = 0; i < player.Length; i++)
+        for (int i = 0; i < players.Length; i++)
         {
-            PlayerInfo temp = new PlayerInfo(player[i].id, player[i].userId, player[i].nickname, player[i].wave, player[i].maTime);
-            playerInfos.Add(temp);
+            PlayerInfo playerInfo = new PlayerInfo(players[i].id, players[i].userId, players[i].nickname, players[i].wave, players[i].maTime);
+            playerInfos.Add(playerInfo);
         }
         return playerInfos;
     }
@@ -322,9 +322,9 @@ public class TournamentHandler : TSingleton<TournamentHandler>
         ResetMyWave();
     }
 
-    private void SavePlayerGetOnTop(bool yes)
+    private void SavePlayerGetOnTop(bool isOnTop)
     {
-        PlayerPrefs.SetInt("playerOnTop", (yes ? 1 : 0));
+        PlayerPrefs.SetInt("playerOnTop", (isOnTop ? 1 : 0));
     }
 
     public bool IsPlayerGetOnTop()
@@ -505,20 +505,20 @@ public class TournamentHandler : TSingleton<TournamentHandler>
         {
             for (int j = 0; j < rankRewards[i].rewards.Count; j++)
             {
-                BraroTo.Data.Reward temp = rankRewards[i].rewards[j];
-                switch (temp.rewardType)
+                BraroTo.Data.Reward reward = rankRewards[i].rewards[j];
+                switch (reward.rewardType)
                 {
                     case BraroTo.Data.RewardType.PERCENT_GOLD:
-                        rewardPercentage[i] = temp.amount;
+                        rewardPercentage[i] = reward.amount;
                         break;
                     case BraroTo.Data.RewardType.NORMAL_CHEST:
                     case BraroTo.Data.RewardType.EPIC_CHEST:
                     case BraroTo.Data.RewardType.CRYSTAL:
-                        rewardQuality[i] = (int)temp.amount;
-                        rewardChessType[i] = (RewardType)temp.rewardType;
+                        rewardQuality[i] = (int)reward.amount;
+                        rewardChessType[i] = (RewardType)reward.rewardType;
                         break;
                     case BraroTo.Data.RewardType.SCORE:
-                        rewardScore[i] = temp.amount;
+                        rewardScore[i] = reward.amount;
                         break;
                 }
             }
