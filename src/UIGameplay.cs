@@ -335,12 +335,12 @@ public class UIGameplay : MonoBehaviour
 		// differ from a random number, not from the track played before. The loop ends because
 		// there are four choices.
 		this.lastBgMusic = UnityEngine.Random.Range(0, 4);
-		int num = UnityEngine.Random.Range(0, 4);
-		while (num == this.lastBgMusic)
+		int track = UnityEngine.Random.Range(0, 4);
+		while (track == this.lastBgMusic)
 		{
-			num = UnityEngine.Random.Range(0, 4);
+			track = UnityEngine.Random.Range(0, 4);
 		}
-		switch (num)
+		switch (track)
 		{
 		case 0:
 			Singleton<SoundManager>.Instance.PlayMusic(GAMESTATE.MUSIC_GAMEPLAY1, true);
@@ -658,8 +658,8 @@ public class UIGameplay : MonoBehaviour
 		{
 			// rateInappPopupEndgame is a percentage: a roll from 0 to 99 below it shows an offer
 			// first, so 30 means about 30% of the time.
-			int num = UnityEngine.Random.Range(0, 100);
-			if (num < ItemManager.rateInappPopupEndgame)
+			int roll = UnityEngine.Random.Range(0, 100);
+			if (roll < ItemManager.rateInappPopupEndgame)
 			{
 				this.CheckShowInapp(typePopupShow);
 				return;
@@ -1020,17 +1020,17 @@ public class UIGameplay : MonoBehaviour
 		Singleton<SoundManager>.Instance.PlaySoundUI(GAMESTATE.SOUND_CLICK, false);
 		Singleton<CrossAdsManager>.Instance.HideFloatAds();
         Singleton<AnalysticManager>.Instance.ClickSaveMe();
-        int num = UISaveMe.instance.GoldCost;
+        int goldCost = UISaveMe.instance.GoldCost;
 		if (GameManager.Instance.dieByBossCampaign != 0)
 		{
 			// dieByBossCampaign is 1-based: a value of n reads entry n-1, so boss 1 costs 5000
 			// gold. Values above the table length (40) throw IndexOutOfRangeException; a negative
 			// value also throws because of the minus one.
-			num = UIGameplay.reviveGoldBoss[GameManager.Instance.dieByBossCampaign - 1];
+			goldCost = UIGameplay.reviveGoldBoss[GameManager.Instance.dieByBossCampaign - 1];
 		}
-		if (Singleton<GoldInapp>.Instance.CheckGold(num))
+		if (Singleton<GoldInapp>.Instance.CheckGold(goldCost))
 		{
-            Singleton<GoldInapp>.Instance.UpdateGold(-num, SpendGold.Relife);
+            Singleton<GoldInapp>.Instance.UpdateGold(-goldCost, SpendGold.Relife);
 			Singleton<EventBackButton>.Instance.endGameSuccess = false;
 			if (this.endless && !GameManager.Instance.isTournament)
 			{
@@ -1040,9 +1040,9 @@ public class UIGameplay : MonoBehaviour
 			}
 			this.dialogSaveMe.SetActive(false);
 			SingletonPopup<DialogPauseAds>.Instance.Show();
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary["fb_content_id"] = "Relife";
-			SingletonGame<FBManager>.Instance.PutEventFB("fb_mobile_spent_credits", (float)num, dictionary);
+			Dictionary<string, object> eventParams = new Dictionary<string, object>();
+			eventParams["fb_content_id"] = "Relife";
+			SingletonGame<FBManager>.Instance.PutEventFB("fb_mobile_spent_credits", (float)goldCost, eventParams);
 		}
 		else
 		{
@@ -1064,40 +1064,40 @@ public class UIGameplay : MonoBehaviour
 	/// </summary>
 	public int GetCrystalRelife()
 	{
-		int num = 1;
+		int crystalCost = 1;
 		if (this.countRelife != 0)
 		{
 			if (ItemManager.vip >= 12)
 			{
 				if (this.countRelife == 1)
 				{
-					num = 2;
+					crystalCost = 2;
 				}
 				else
 				{
-					num = 4;
+					crystalCost = 4;
 				}
 			}
 			else if (ItemManager.vip >= 5 && ItemManager.vip < 12)
 			{
-				num = 2;
+				crystalCost = 2;
 			}
 		}
 		else if (GameManager.levelScene <= 100)
 		{
-			num = 1;
+			crystalCost = 1;
 		}
 		else
 		{
-			num = 2;
+			crystalCost = 2;
 		}
 		if (GameManager.Instance.dieByBossCampaign != 0)
 		{
 			// A boss death overrides every count and VIP rule above, so the boss table alone sets
 			// the price. Example: dieByBossCampaign 36 reads index 35 and costs 8 crystals.
-			num = UIGameplay.reviveCrystalBoss[GameManager.Instance.dieByBossCampaign - 1];
+			crystalCost = UIGameplay.reviveCrystalBoss[GameManager.Instance.dieByBossCampaign - 1];
 		}
-		return num;
+		return crystalCost;
 	}
 
 	public void ClickRelifeCrystal()
@@ -1117,9 +1117,9 @@ public class UIGameplay : MonoBehaviour
 			}
 			this.dialogSaveMe.SetActive(false);
 			SingletonPopup<DialogPauseAds>.Instance.Show();
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary["fb_content_id"] = "Relife";
-			SingletonGame<FBManager>.Instance.PutEventFB("fb_mobile_spent_credits", (float)this.GetCrystalRelife(), dictionary);
+			Dictionary<string, object> eventParams = new Dictionary<string, object>();
+			eventParams["fb_content_id"] = "Relife";
+			SingletonGame<FBManager>.Instance.PutEventFB("fb_mobile_spent_credits", (float)this.GetCrystalRelife(), eventParams);
 			// The counter goes up only after a paid crystal revive, so gold and video revives
 			// never raise the next crystal price.
 			this.countRelife++;
@@ -1195,17 +1195,17 @@ public class UIGameplay : MonoBehaviour
 		Singleton<SoundManager>.Instance.PlaySoundUI(GAMESTATE.SOUND_CLICK, false);
 		// levelScene is 1-based, so level 1 reads Url[0]. Level 0 or a level past the table length
 		// throws.
-		string text = GAMESTATE.Url[GameManager.levelScene - 1];
+		string helpUrl = GAMESTATE.Url[GameManager.levelScene - 1];
 		if (this.indexShow == 81)
 		{
-			text = GAMESTATE.Url[80];
+			helpUrl = GAMESTATE.Url[80];
 		}
 		// An empty entry means that level has no help page, and nothing opens.
-		if (text == string.Empty)
+		if (helpUrl == string.Empty)
 		{
 			return;
 		}
-		Application.OpenURL(text);
+		Application.OpenURL(helpUrl);
 	}
 
 	public void ShowSaveMe()
@@ -1291,8 +1291,8 @@ public class UIGameplay : MonoBehaviour
 			{
 				// Random.Range with int bounds excludes the upper bound, so this is a coin flip
 				// between 0 and 1.
-				int num = UnityEngine.Random.Range(0, 2);
-				if (num == 1)
+				int coinFlip = UnityEngine.Random.Range(0, 2);
+				if (coinFlip == 1)
 				{
 					ItemManager.typeInappShow = 1;
 				}
@@ -1443,8 +1443,8 @@ public class UIGameplay : MonoBehaviour
 		}
 		// This needs an object tagged Player with a BoxCollider2D; if either is missing, it
 		// throws.
-		GameObject gameObject = GameObject.FindWithTag("Player");
-		gameObject.GetComponent<BoxCollider2D>().enabled = this.isEnable;
+		GameObject playerObject = GameObject.FindWithTag("Player");
+		playerObject.GetComponent<BoxCollider2D>().enabled = this.isEnable;
 	}
 
 	public static void LoadPvPHome(PvPGameConfig config)
