@@ -360,23 +360,23 @@ public class UIUpgradeShip : MonoBehaviour
         selectMain.SetActive(false);
         selectMini.SetActive(true);
         notiMiniTab.SetActive(false);
-        int num = 0;
+        int highestDrone = 0;
         // Drone ids are one-based; this finds the highest unlocked drone, where 1 means unlocked.
         for (int i = 1; i <= SyncDataUtil.MAX_DRONE; i++)
         {
             if (Singleton<ItemManager>.Instance.GetMiniShip(i) == 1)
             {
-                num = i;
+                highestDrone = i;
             }
         }
         // If no drone is unlocked, the selection and scroll are left unchanged.
-        if (num != 0)
+        if (highestDrone != 0)
         {
-            ClickSelectMini(num - 1);
+            ClickSelectMini(highestDrone - 1);
         }
         // Drones beyond the fifth would be off-screen, so the tab strip shifts left by one
         // 440-unit cell. This is relative, so it is applied only once.
-        if (num > 5 && !isTabMiniShifted)
+        if (highestDrone > 5 && !isTabMiniShifted)
         {
             isTabMiniShifted = true;
             rectTabMini.localPosition = new Vector3(rectTabMini.localPosition.x - 440f, rectTabMini.localPosition.y, rectTabMini.localPosition.z);
@@ -420,38 +420,38 @@ public class UIUpgradeShip : MonoBehaviour
         {
             starMain[i].sprite = sprStarDeactive;
         }
-        int num = 0;
+        int starCount = 0;
         // Out-of-range indices get zero base stars.
         if (index >= 1 && index <= 3)
         {
-            num = 1;
+            starCount = 1;
         }
         else if (index == 4 || index == 5)
         {
-            num = 2;
+            starCount = 2;
         }
         else if (index == 6)
         {
-            num = 3;
+            starCount = 3;
         }
         else if (index == 7 || index == 8)
         {
-            num = 4;
+            starCount = 4;
         }
         else if (index == 9 || index == 10)
         {
-            num = 5;
+            starCount = 5;
         }
         // Skin 1 adds one star and skins 2 or 3 add two, but only when that stays within five.
-        if (GetSkinShipUsing(index) == 1 && num <= 4)
+        if (GetSkinShipUsing(index) == 1 && starCount <= 4)
         {
-            num++;
+            starCount++;
         }
-        else if ((GetSkinShipUsing(index) == 2 || GetSkinShipUsing(index) == 3) && num <= 3)
+        else if ((GetSkinShipUsing(index) == 2 || GetSkinShipUsing(index) == 3) && starCount <= 3)
         {
-            num += 2;
+            starCount += 2;
         }
-        for (int j = 0; j < num; j++)
+        for (int j = 0; j < starCount; j++)
         {
             starMain[j].sprite = sprStarActive;
         }
