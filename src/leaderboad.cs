@@ -88,19 +88,19 @@ public class leaderboad : MonoBehaviour
     /// </summary>
     public static string Getpicture(string facebookID, int? width = null, int? height = null, string type = null, bool onlyURL = false)
     {
-        string text = string.Format("/{0}/picture", facebookID);
-        string text2 = (width == null) ? string.Empty : ("&width=" + width.ToString());
-        text2 += ((height == null) ? string.Empty : ("&height=" + height.ToString()));
-        text2 += ((type == null) ? string.Empty : ("&type=" + type));
+        string path = string.Format("/{0}/picture", facebookID);
+        string query = (width == null) ? string.Empty : ("&width=" + width.ToString());
+        query += ((height == null) ? string.Empty : ("&height=" + height.ToString()));
+        query += ((type == null) ? string.Empty : ("&type=" + type));
         if (onlyURL)
         {
-            text2 += "&redirect=false";
+            query += "&redirect=false";
         }
-        if (text2 != string.Empty)
+        if (query != string.Empty)
         {
-            text = text + "?g" + text2;
+            path = path + "?g" + query;
         }
-        return text;
+        return path;
     }
 
     public int score;
