@@ -131,8 +131,8 @@ public class PvPLevelGenerator : TSingleton<PvPLevelGenerator>
 	{
 		PvPLevelData data = new PvPLevelData();
 		// L is offset by 500 with a single wave, and S indexes speeds by bossId - 1.
-		data.L = (bossIndex * 4) + 500;
-		data.O = bossIndex * 4;
+		data.L = (bossIndex * CAMPAIN_BOSS_WAVE_DELTA) + 500;
+		data.O = bossIndex * CAMPAIN_BOSS_WAVE_DELTA;
 		data.W = 1;
 		data.B = true;
 		data.H = CalculateBossHP(bossIndex, cpRange);
@@ -180,7 +180,7 @@ public class PvPLevelGenerator : TSingleton<PvPLevelGenerator>
 		for (int i = 0; i < tmpAllBossLevels.Length; i++)
 		{
 			// Campaign boss levels fall every 4th level: 4, 8, ..., 160.
-			tmpAllBossLevels[i] = 4 * (i + 1);
+			tmpAllBossLevels[i] = CAMPAIN_BOSS_WAVE_DELTA * (i + 1);
 		}
 
 		return tmpAllBossLevels;
@@ -269,7 +269,7 @@ public class PvPLevelGenerator : TSingleton<PvPLevelGenerator>
 		// levels not divisible by 4.
 		int waveIndex = (pvpWave > 8) ? Random.Range(1, 10) : pvpWave;
 
-		if ((level % 4 != 0) && (pvpWave > 8))
+		if ((level % CAMPAIN_BOSS_WAVE_DELTA != 0) && (pvpWave > 8))
 		{
 			waveIndex = Random.Range(1, 11);
 		}
