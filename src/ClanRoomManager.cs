@@ -37,7 +37,7 @@ public class ClanRoomManager : PvPRoomMonoBehaviour
         }
 
         // The first argument is two players, so the room is one-on-one.
-        PvPGameConfig config = PvPGameConfig.CreateGameConfig(2, bet, betType, nameRoom, PVPType.PvP1vs1Clan,3);
+        PvPGameConfig config = PvPGameConfig.CreateGameConfig(2, bet, betType, nameRoom, PVPType.PvP1vs1Clan, UIQuickPlay1vs1.MATCH_MINUTES);
         // The creator and the joiner set the same filter value, so a join by name matches a clan
         // room.
         config.roomFilters = new[] { 1111111 };
@@ -83,7 +83,7 @@ public class ClanRoomManager : PvPRoomMonoBehaviour
             betType = BetType.Crystal;
         }
 
-        PvPGameConfig config = PvPGameConfig.CreateGameConfig(2, bet, betType, nameRoom, PVPType.PvP1vs1Clan,3);
+        PvPGameConfig config = PvPGameConfig.CreateGameConfig(2, bet, betType, nameRoom, PVPType.PvP1vs1Clan, UIQuickPlay1vs1.MATCH_MINUTES);
         config.roomFilters = new[] { 1111111 };
         TSingleton<PvPGameFlowHandler>.Instance.SetPhotoEventCallback(PVPMode.PVPSingle);
         TSingleton<PvPGameFlowHandler>.Instance.Connect(success =>
