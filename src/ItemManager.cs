@@ -1813,24 +1813,15 @@ public class ItemManager : Singleton<ItemManager>
 
     public bool CheckMaxUpgradeShip()
     {
-        bool check = false;
         for (int i = 1; i <= 10; i++)
         {
             if (DecodeData.Get(GAMESTATE.POWER_UP_SHIP + i, 0) < 10)
             {
                 return false;
             }
-            else
-            {
-                check = false;
-            }
             if (DecodeData.Get(GAMESTATE.LIMIT_POWER + i, 0) < 4)
             {
                 return false;
-            }
-            else
-            {
-                check = false;
             }
 
         }
@@ -1844,10 +1835,6 @@ public class ItemManager : Singleton<ItemManager>
             if (DecodeData.Get(GAMESTATE.POWER_MINI_SHIP + i, 0) < 10)
             {
                 return false;
-            }
-            else
-            {
-                continue;
             }
         }
         return true;
