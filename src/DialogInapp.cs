@@ -499,8 +499,6 @@ public class DialogInapp : SingletonPopup<DialogInapp>
         SingletonGame<FBManager>.Instance.PutEventFB("TimesShowVideo", 100, objFb);
         Singleton<ItemManager>.Instance.SetDailyVideoWatched(1);
         yield return new WaitForSeconds(3.1f);
-        btnFreeGold.interactable = false;
-        animFreeGold.enabled = false;
         Singleton<SoundManager>.Instance.PlaySoundUI(GAMESTATE.SOUND_CLICK_GETCOINDAILY);
         Singleton<GoldInapp>.Instance.UpdateGold(gold, CollectGold.WatchVideoInShop);
         ItemManager.isAnimGoldReceive = false;
