@@ -136,7 +136,7 @@ public class CombatPowerManager
 		public int[] GetDevideCPRange (float[] CPRanges, int range)
 		{
 				if (ItemManager.isPvpFullSkill)
-						return new int[DEFAULL_CP];
+						return new int[] {DEFAULL_CP};
 				if (CPRanges == null || (CPRanges != null && CPRanges.Length == 0)) {
 						CPRanges = combatPowerPvPRanges;
 				}

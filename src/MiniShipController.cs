@@ -239,7 +239,7 @@ public class MiniShipController : MonoBehaviour {
                 break;
             case 4:
                 // This is only the delay before the first beam. FireMiniShip4 replaces it with 5 -
-                // level/10 after each burst, e.g. 4 s at level 10.
+                // level/10 as each burst starts, e.g. 4 s at level 10.
                 shootDelay = 1f;
                 damage = dmgBulletMini4[levelPower];
                 // At level 10 the width is 0.2 + 0.3 = 0.5. The edge raycasts in FireLazeMini4 use
@@ -767,13 +767,14 @@ public class MiniShipController : MonoBehaviour {
     }
 
     IEnumerator FireMiniShip4() {
+        // Later bursts wait longer than the first, e.g. 5 - 0.5 = 4.5 s at level 5. It is set at
+        // once, so Shoot starts no second burst while this one runs.
+        shootDelay = 5 - (levelPower / 10f);
         yield return new WaitForSeconds(1f);
         Singleton<SoundManager>.Instance.PlaySoundFx(GAMESTATE.SOUND_MINI_4);
         laserObj.SetActive(true);
         StartCoroutine(DmgFireMiniShip4());
         yield return waitFire;
-        // Later bursts wait longer than the first, e.g. 5 - 0.5 = 4.5 s at level 5.
-        shootDelay = 5 - (levelPower / 10f);
         laserObj.SetActive(false);
     }
 

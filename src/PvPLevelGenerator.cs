@@ -113,9 +113,8 @@ public class PvPLevelGenerator : TSingleton<PvPLevelGenerator>
 				if (!replacePvPBossPlaceHolder)
 				{
 					pvpLevelData[i - 1] = RandomBossWave(cpRange, i);
-					// Wave 6 maps to bossIndex 0, so CalculateBossHP gets bossIndex - 1 = -1 and
-					// returns start minus one offset.
-					int bossIndex = (i / TARGET_BOSS_WAVE_DELTA) - 1;
+					// bossIndex is 1-based as CalculateBossHP takes it, so wave 6 gets the start HP.
+					int bossIndex = i / TARGET_BOSS_WAVE_DELTA;
 					pvpLevelData[i - 1].H = CalculateBossHP(bossIndex, (int)cpRange);
 				}
 			}

@@ -171,7 +171,7 @@ public class SyncData
     public string epicChest;
     public string normalChest;
     public string piece;
-    public string wingSuper;
+    public string[] wingSuper;
     public string wingSuperUsing;
     public string ticketMiniship;
     public int bestTimeEndless;

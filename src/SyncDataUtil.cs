@@ -313,11 +313,10 @@ public class SyncDataUtil
         syncData.epicChest = PlayerPrefs.GetString(GAMESTATE.EPIC_CHEST);
         syncData.normalChest = PlayerPrefs.GetString(GAMESTATE.NORMAL_CHEST);
         syncData.piece = PlayerPrefs.GetString(GAMESTATE.PIECE);
-        // Every pass assigns the same field, so the value from "SuperWing" + MAX_WING is the one
-        // kept.
+        syncData.wingSuper = new string[MAX_WING];
         for (int i = 1; i <= MAX_WING; i++)
         {
-            syncData.wingSuper = PlayerPrefs.GetString("SuperWing" + i.ToString());
+            syncData.wingSuper[i - 1] = PlayerPrefs.GetString("SuperWing" + i.ToString());
         }
         syncData.wingSuperUsing = PlayerPrefs.GetString("SuperWingUsing");
         syncData.ticketMiniship = PlayerPrefs.GetString("TicketMiniship");
@@ -700,8 +699,10 @@ public class SyncDataUtil
         PlayerPrefs.SetString(GAMESTATE.EPIC_CHEST, data.epicChest);
         PlayerPrefs.SetString(GAMESTATE.NORMAL_CHEST, data.normalChest);
         PlayerPrefs.SetString(GAMESTATE.PIECE, data.piece);
-        // The single synced value goes back only to "SuperWing" + MAX_WING, the key it was read from.
-        PlayerPrefs.SetString("SuperWing" + MAX_WING.ToString(), data.wingSuper);
+        for (int i = 1; i <= MAX_WING; i++)
+        {
+            PlayerPrefs.SetString("SuperWing" + i.ToString(), data.wingSuper[i - 1]);
+        }
         PlayerPrefs.SetString("SuperWingUsing", data.wingSuperUsing);
         PlayerPrefs.SetString("TicketMiniship", data.ticketMiniship);
         PlayerPrefs.SetInt("BestTimeEndless", data.bestTimeEndless);

@@ -113,18 +113,17 @@ public class UiLoseBossWorld : MonoBehaviour
     }
 
     /// <summary>
-    /// The interstitial check runs before the network check, and both paths can call LoadScene, so
-    /// the scene named by whichever call runs last is the one that stays.
+    /// The network check picks the scene, and the interstitial check loads it, after the ad closes
+    /// when one is shown.
     /// </summary>
     public void HomeBossWorld()
     {
-        CheckShowAdClickHome();
         // Without a network connection the boss world flag is cleared and the game returns to Home
         // without asking the server.
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             GAMESTATE.isBossWorld = false;
-            Singleton<WaitScene>.Instance.LoadScene("Home");
+            CheckShowAdClickHome("Home");
         }
         else
         {
@@ -133,13 +132,13 @@ public class UiLoseBossWorld : MonoBehaviour
                 if (callback)
                 {
                     Singleton<SoundManager>.Instance.PlaySoundUI(GAMESTATE.SOUND_CLICK);
-                    Singleton<WaitScene>.Instance.LoadScene("BossWorldLoopy");
+                    CheckShowAdClickHome("BossWorldLoopy");
                 }
                 else
                 {
                     GAMESTATE.isBossWorld = false;
                     Singleton<SoundManager>.Instance.PlaySoundUI(GAMESTATE.SOUND_CLICK);
-                    Singleton<WaitScene>.Instance.LoadScene("Home");
+                    CheckShowAdClickHome("Home");
                 }
             }, Error);
         }
@@ -151,9 +150,9 @@ public class UiLoseBossWorld : MonoBehaviour
     }
 
     /// <summary>
-    /// Every branch ends by loading BossWorldLoopy, after the ad closes when one is shown.
+    /// Every branch ends by loading nameScene, after the ad closes when one is shown.
     /// </summary>
-    public void CheckShowAdClickHome()
+    public void CheckShowAdClickHome(string nameScene)
     {
         if (Singleton<ItemManager>.Instance.CheckSpamInter() && FBRemoteConfigManager.Instance.GetIntValue(RemoteConfigKey.is_accept_spam_show_inter) == 1)
         {
@@ -162,18 +161,18 @@ public class UiLoseBossWorld : MonoBehaviour
                 Singleton<AnalysticManager>.Instance.LoadInter(1);
                 AdmobManager.Instance.ShowInterstitial(() =>
                 {
-                    Singleton<WaitScene>.Instance.LoadScene("BossWorldLoopy");
+                    Singleton<WaitScene>.Instance.LoadScene(nameScene);
                 });
             }
             else
             {
                 Singleton<AnalysticManager>.Instance.LoadInter(0);
-                Singleton<WaitScene>.Instance.LoadScene("BossWorldLoopy");
+                Singleton<WaitScene>.Instance.LoadScene(nameScene);
             }
         }
         else
         {
-            Singleton<WaitScene>.Instance.LoadScene("BossWorldLoopy");
+            Singleton<WaitScene>.Instance.LoadScene(nameScene);
         }
     }
 

@@ -120,6 +120,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALaserDroneFiresItsNextBeamOnlyAfterTheLastEnds()
+        {
+            Boot();
+            Campaign(1, 1);
+            MiniShipController drone = Child<MiniShipController>("Drone4", player.transform, false);
+            drone.typeMiniShip = 4;
+            player.miniShips = new[] { null, null, null, drone };
+            player.ActiveMiniShip(4);
+
+            // Each beam stays on for its 2.5 s burst.
+            var beams = new System.Collections.Generic.List<float>();
+            float onAt = -1f;
+            Engine.RunUntil(() =>
+            {
+                bool on = drone.laserObj.activeSelf;
+                if (on && onAt < 0f) onAt = Time.time;
+                if (!on && onAt >= 0f) { beams.Add(Time.time - onAt); onAt = -1f; }
+                return false;
+            }, 10f);
+            Assert.Equal(2, beams.Count);
+            Assert.All(beams, seconds => Assert.InRange(seconds, 2.45f, 2.55f));
+        }
+
+        [Fact]
         public void AnEventLevelPlaysItsCampaignWaveAndBossAndOpensTheNextEventLevel()
         {
             Boot();

@@ -1,3 +1,4 @@
+using System.Linq;
 using BraroTo;
 using BraroTo.Data;
 using Facebook.Unity;
@@ -18,6 +19,8 @@ namespace Game.Tests
             DecodeData.Set(GAMESTATE.GOLD, 12345);
             DecodeData.Set(GAMESTATE.LEVEL, 25);
             Scene();
+            Singleton<ItemManager>.Instance.SetSuperWing(2, 1);
+            Singleton<ItemManager>.Instance.SetSuperWing(4, 1);
             LogIn();
             Assert.Equal(13345, DecodeData.Get(GAMESTATE.GOLD)); // with the first login's gold
             Assert.Equal(1, PlayerPrefs.GetInt(SaveVersion));
@@ -33,6 +36,7 @@ namespace Game.Tests
 
             Assert.Equal(13345, DecodeData.Get(GAMESTATE.GOLD));
             Assert.Equal(25, DecodeData.Get(GAMESTATE.LEVEL));
+            Assert.Equal(new[] { 1, 0, 1 }, new[] { 2, 3, 4 }.Select(Singleton<ItemManager>.Instance.GetSuperWing));
             Assert.Equal(1, PlayerPrefs.GetInt(SaveVersion));
             Assert.True(DialogConfirm.Instance.gameObject.activeSelf);
             Engine.RunFor(5.1f);

@@ -82,6 +82,25 @@ namespace Game.Tests
             Assert.Equal("25,000", top.txtScores[0].text);
             Assert.False(top.rows[2].activeSelf);
             Assert.Equal("1", top.txtMyRank.text);
+
+            // Offline, Home leaves the boss world for Home, after the interstitial that the remote
+            // config lets show.
+            Firebase.RemoteConfig.FirebaseRemoteConfig.SetDefaults(new Map { { "is_accept_spam_show_inter", 1 }, { "spam_inter_rate", 100 } });
+            PlayerPrefs.SetString("TimeSpamInter", DateTime.Now.AddHours(-1).ToBinary().ToString());
+            DecodeData.Set(GAMESTATE.LEVEL, 6);
+            Application.internetReachability = NetworkReachability.NotReachable;
+            try
+            {
+                lose = Place<UiLoseBossWorld>();
+                Engine.Tick();
+                lose.Home.onClick.Invoke();
+                Engine.RunFor(1f);
+            }
+            finally
+            {
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            }
+            Assert.Equal("Home", SceneManager.GetActiveScene().name);
             Assert.Empty(Engine.Errors);
         }
 

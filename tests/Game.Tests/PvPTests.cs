@@ -68,6 +68,8 @@ namespace Game.Tests
             Assert.Equal(PvPLevelGenerator.Instance.ToJsonString(), b.level);
             PvPLevelGenerator.Instance.ParseLevelData(b.level);
             Assert.Equal(PvPLevelGenerator.TARGET_MAX_WAVE, PvPLevelGenerator.Instance.Levels.Length);
+            // A's league is the first: its first boss, on wave 6, starts at 3000 HP, 2000 more a boss.
+            Assert.Equal(new[] { 3000f, 5000f }, new[] { 5, 11 }.Select(i => PvPLevelGenerator.Instance.Levels[i].H));
 
             // A reaches wave 3; B is shot down on wave 2: A takes both stakes.
             Wave(3);
@@ -174,6 +176,10 @@ namespace Game.Tests
             Assert.Equal(1, c.handler.PVPController.Actors.Count);
             Assert.Equal("Rival", room.playerProfiles[1].nickname.text);
             Assert.Equal("1000", room.betAmount.text);
+
+            // Full skill sets power aside: every player looks in one filter.
+            ItemManager.isPvpFullSkill = true;
+            Assert.Single(QuickConfig(4, 7, PVPType.PvP2vs2Crazy, 50000).roomFilters);
             AssertNoErrors();
         }
 
